@@ -1,0 +1,90 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Singleton-style access; the instance getter finds the first AvisosController in the scene the
+/// first time it is read and caches it until that object is destroyed.
+/// </summary>
+public class AvisosController : MonoBehaviour {
+
+	public static AvisosController _myInstance;
+
+	public static AvisosController instance {
+		get {
+			if (_myInstance == null) {
+				_myInstance = GameObject.FindObjectOfType<AvisosController>();
+			}
+			return _myInstance;
+		}
+	}
+
+	public AvisoData avisoPequeno;
+	public AvisoData avisoGrande;
+
+	public enum TipoAviso {
+		Pequeno,
+		Grande
+	}
+
+	public class AvisoData {
+		public GameObject aviso;
+
+		public Text texto;
+
+		public GameObject botaoUnico;
+		public Text botaoUnicoTexto;
+
+		public GameObject botaoEsquerdo;
+		public Text botaoEsquerdoTexto;
+
+		public GameObject botaoDireito;
+		public Text botaoDireitoTexto;
+	}
+	
+	public GameObject rootCanvas {
+		get {
+			return transform.root.gameObject;
+		}
+	}
+
+	/// <summary>
+	/// The large popup is used for any type other than Pequeno. With doisBotoes, textoBotao labels
+	/// the left button and textoBotaoDireito labels the right one. Otherwise only textoBotao is
+	/// used, on the single button.
+	/// </summary>
+	public void MostrarAviso(TipoAviso tipo, string texto, string textoBotao = "OK", string textoBotaoDireito = "Cancelar", bool doisBotoes = false, Delegates.EmptyDelegate onBotaoEsquerdo = null, Delegates.EmptyDelegate onBotaoDireito = null) {
+		AvisoData avisoAtivo = null;
+		switch (tipo) {
+			case TipoAviso.Pequeno:
+				avisoAtivo = avisoPequeno;
+				break;
+			default:
+				avisoAtivo = avisoGrande;
+				break;
+		}
+
+		avisoAtivo.texto.text = texto;
+
+		if (doisBotoes) {
+			avisoAtivo.botaoEsquerdoTexto.text = textoBotao;
+			avisoAtivo.botaoDireitoTexto.text = textoBotaoDireito;
+
+			// Exactly one button layout is left active, so a popup reused after a two-button call
+			// doesn't keep stale buttons.
+			avisoAtivo.botaoUnico.SetActive(false);
+			avisoAtivo.botaoEsquerdo.SetActive(true);
+			avisoAtivo.botaoDireito.SetActive(true);
+		} else {
+			avisoAtivo.botaoUnicoTexto.text = textoBotao;
+
+			avisoAtivo.botaoUnico.SetActive(true);
+			avisoAtivo.botaoEsquerdo.SetActive(false);
+			avisoAtivo.botaoDireito.SetActive(false);
+		}
+	}
+
+	public void OcultarAvisos() {
+		
+	}
+
+}

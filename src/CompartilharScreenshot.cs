@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class CompartilharScreenshot : MonoBehaviour {
+	
+	
+	/// <summary>
+	/// Always writes to the same file, so each capture replaces the previous one.
+	/// </summary>
+	public void _Compartilhar(string texto){
+		string path = Application.persistentDataPath+"/screenshots/screenshot.png";
+		ScreenCapture.CaptureScreenshot(path);
+		NativeShare.Share(texto, path, null, string.Empty, "text/html", false, "Select sharing app");
+	}
+}
