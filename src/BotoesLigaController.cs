@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
 using AppData;
-using AppData.Camera;
-using AppData.Connection;
 using AppData.DataTypes;
-using AppData.Delegates;
-using AppData.Image;
 using UnityEngine;
 using UnityEngine.UI;
 

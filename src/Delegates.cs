@@ -2,13 +2,12 @@ using System.Collections;
 using System.Collections.Generic;
 using EnhancedUI.EnhancedScroller;
 using UnityEngine;
-using UnityEngine.Events;
 using SimpleJSON;
 
 /// <summary>
 /// Shared callback signatures used by request helpers, lists and UI code.
 /// </summary>
-public static class Delegates {
+namespace Delegates {
 
     public delegate void IntDelegate(int a);
 

@@ -41,7 +41,7 @@ public class InterfaceLoginController : MonoBehaviour
         }
 
         // Yellow version text marks a build pointed at the test server.
-        if( ControladorLogin.instance.usarServidor == ControladorLogin.enumServidor.Teste ){
+        if( ControladorLogin.instance.usarServidor == ControladorLogin.ServidorType.Testes ){
             textoVersao.color = Color.yellow;
         }
 

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using AppData;
-using AppData.Connection;
-using AppData.Delegates;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using AppData;
-using AppData.Connection;
 using EnhancedUI.EnhancedScroller;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using AppData;
-using AppData.Delegates;
 using UnityEngine;
 using UnityEngine.UI;
 using EnhancedUI.EnhancedScroller;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using AppData;
-using AppData.Connection;
 using AppData.DataTypes;
-using AppData.Delegates;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using AppData;
-using AppData.Connection;
 using EnhancedUI.EnhancedScroller;
 using UnityEngine;
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Events;
 using UnityEngine.SceneManagement;
-using UnityEngine.Networking;
 using SimpleJSON;
 using Facebook.Unity;
 

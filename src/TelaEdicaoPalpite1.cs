@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using AppData;
 using AppData.DataTypes;
-using AppData.Delegates;
 
 /// <summary>
 /// Score step of the match prediction: shows both team names and lets the fan set each side's goals

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using AppData;
 using AppData.DataTypes;
-using AppData.Helpers;
 using EnhancedUI.EnhancedScroller;
 
 /// <summary>

@@ -5,9 +5,7 @@ using AppData;
 using Delegates;
 using AppData.DataTypes;
 using GameDataConstants = AppData.GameDataConstants;
-using FirstPartyNativeUI;
 using Facebook.Unity;
-using Facebook.MiniJSON;
 
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using EmeraldAI;
 using EnhancedUI.EnhancedScroller;
 using System.Collections.Generic;
 

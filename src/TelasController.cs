@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using AppData;
+using AppData.DataTypes;
 
 using System.Collections.Generic;
 

@@ -566,7 +566,7 @@ namespace AppData.DataTypes{
 		public bool temMais = true;
 
 		//aqui vai ficar guardado os usurarios do ranking
-		public List<DataTypes.ObjetoRankingData> ranking = new List<DataTypes.ObjetoRankingData>(AppData.GameDataConstants.QuantUsuariosRankingPorPagina);
+		public List<ObjetoRankingData> ranking = new List<ObjetoRankingData>(AppData.GameDataConstants.QuantUsuariosRankingPorPagina);
 
 		//aqui vão ficar os convidados. Em tese essa parte deveria ser mais independente do resto pois pessoas são convidadas
 		//a ligas antigas e atuais. Entretanto, o ranking_liga_ver retorna em ordem decrescente de pontos por mês.
@@ -575,7 +575,7 @@ namespace AppData.DataTypes{
 		//ao solicitar a lista do ano, verificamos quais ligas são desse ano e jogamos os convidados na lista "ranking"
 		//ao solicitar a lista dos meses, realizamos um "merge" - caso o usuário esteja no ranking do ano, usamos a pontuação
 		//do ano, caso contrário, atribuímos 0 pontos
-		public List<DataTypes.LigasBuscaData> convidados = new List<DataTypes.LigasBuscaData> ();
+		public List<LigasBuscaData> convidados = new List<LigasBuscaData> ();
 	}
 
 	public class RankingDetalhes{
