@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// The bar shown over the previous match's guesses.
+/// </summary>
+public class BotoesPalpitesJogoAnterior : MonoBehaviour {
+}
