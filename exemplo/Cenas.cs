@@ -11,10 +11,10 @@ public static class Cenas {
     // Registers the four scenes in build order (call after Host.Reset).
     public static void Registrar() {
         Host.RegisterScene("Login", Login);
-        Host.RegisterScene("Inicial Time 1", () => InicialTime(1, "Exemplo FC", "Exemplo Futebol Clube", "Exemplo", "EFC", "exemplofc",
-            new Color(0.75f, 0.1f, 0.1f), Color.white, Color.black, new Color(1f, 0.8f, 0.2f)));
-        Host.RegisterScene("Inicial Time 2", () => InicialTime(2, "Modelo EC", "Esporte Clube Modelo", "Modelo", "ECM", "modeloec",
-            new Color(0.1f, 0.5f, 0.2f), Color.white, Color.black, new Color(0.9f, 0.9f, 0.3f)));
+        Host.RegisterScene("Inicial Time 1", () => InicialTime(1, "Alvinegro FC", "Alvinegro Futebol Clube", "Alvinegro", "ALV", "alvinegrofc",
+            Color.black, Color.white, new Color(0.5f, 0.5f, 0.5f), new Color(1f, 0.8f, 0.2f)));
+        Host.RegisterScene("Inicial Time 2", () => InicialTime(2, "Tricolor EC", "Tricolor Esporte Clube", "Tricolor", "TRI", "tricolorec",
+            new Color(0.8f, 0.1f, 0.1f), Color.white, new Color(0.1f, 0.2f, 0.6f), Color.black));
         Host.RegisterScene("Cena Principal", Principal);
     }
 
@@ -29,6 +29,8 @@ public static class Cenas {
         var ui = Novo<InterfaceLoginController>("Interface Login");
         ui.avisoPing.AddComponent<Text>();
         ui.avisoPingUrl = string.Empty;
+        ui.telaLogin.SetActive(false);     // the screens open when the app shows them
+        ui.telaCadastro.SetActive(false);
         // The login screen's popup slots are the PopupController's own popups.
         ui.popupEsqueciSenha = Trocar(ui.popupEsqueciSenha, popups.popupEsqueciSenha.gameObject);
         ui.popupTenhoCodigo = Trocar(ui.popupTenhoCodigo, popups.popupDigiteCodigo.gameObject);
