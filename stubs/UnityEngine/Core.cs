@@ -61,13 +61,13 @@ namespace UnityEngine {
 #pragma warning restore CS0660, CS0661
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
     public sealed class GameObject : Object {
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfValue = true;
         internal bool keep;     // DontDestroyOnLoad
-        internal bool prefab;   // made by Host.Prefab: outside every scene
+        internal bool prefab;   // made by Host.Prefab: outside every scene, never active in the hierarchy
+        internal bool copyActive = true;   // a prefab's copies start active unless scene code set it inactive
         internal Transform transformValue;
 
         public GameObject() : this("New Game Object") { }
@@ -89,15 +89,16 @@ namespace UnityEngine {
         public bool activeSelf { get { return activeSelfValue; } }
         public bool activeInHierarchy {
             get {
-                for (Transform t = transformValue; t != null; t = t.parentValue)
+                Transform t = transformValue;
+                for (; t.parentValue != null; t = t.parentValue)
                     if (!t.gameObject.activeSelfValue) return false;
-                return !destroyed;
+                return t.gameObject.activeSelfValue && !t.gameObject.prefab && !destroyed;
             }
         }
-        public bool isStatic { get; set; }
         public SceneManagement.Scene scene { get { return Engine.SceneOf(this); } }
 
         public void SetActive(bool value) {
+            if (prefab) copyActive = value;
             if (activeSelfValue == value || destroyed) return;
             activeSelfValue = value;
             Engine.RefreshTree(this);
@@ -112,10 +113,6 @@ namespace UnityEngine {
         }
         public Component GetComponent(Type type) {
             foreach (Component c in components) if (type.IsInstanceOfType(c)) return c;
-            return null;
-        }
-        public Component GetComponent(string type) {
-            foreach (Component c in components) if (c.GetType().Name == type) return c;
             return null;
         }
         public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
@@ -165,10 +162,7 @@ namespace UnityEngine {
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) {
-            Engine.SendMessage(this, methodName, value, options, false);
-        }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-            Engine.SendMessage(this, methodName, value, options, true);
+            Engine.SendMessage(this, methodName, value, options);
         }
 
         public static GameObject Find(string name) {
@@ -193,7 +187,6 @@ namespace UnityEngine {
 
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
-        public Component GetComponent(string type) { return owner.GetComponent(type); }
         public bool TryGetComponent<T>(out T component) { return owner.TryGetComponent(out component); }
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
         public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
@@ -211,9 +204,6 @@ namespace UnityEngine {
         public void SendMessage(string methodName) { owner.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-            owner.BroadcastMessage(methodName, value, options);
-        }
 
         internal virtual bool IsEnabled { get { return true; } }
     }
@@ -288,22 +278,11 @@ namespace UnityEngine {
         }
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator {
         public abstract bool keepWaiting { get; }
         public object Current { get { return null; } }
         public bool MoveNext() { return keepWaiting; }
         public virtual void Reset() { }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-    public sealed class WaitWhile : CustomYieldInstruction {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
@@ -312,14 +291,5 @@ namespace UnityEngine {
     public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
     [AttributeUsage(AttributeTargets.Field)]
     public class TooltipAttribute : Attribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 }

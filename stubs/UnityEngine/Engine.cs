@@ -57,11 +57,10 @@ namespace UnityEngine {
             foreach (GameObject g in objects.ToArray()) if (!g.destroyed) yield return g;
         }
 
-        static bool InPrefab(GameObject g) { return g.transform.root.gameObject.prefab; }
 
         internal static IEnumerable<Object> FindAll(Type type) {
             foreach (GameObject g in LiveObjects()) {
-                if (!g.activeInHierarchy || InPrefab(g)) continue;
+                if (!g.activeInHierarchy) continue;
                 if (type == typeof(GameObject) || type == typeof(Object)) { yield return g; continue; }
                 foreach (Component c in g.components.ToArray()) if (!c.destroyed && type.IsInstanceOfType(c)) yield return c;
             }
@@ -182,20 +181,17 @@ namespace UnityEngine {
             Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
         }
 
-        internal static void SendMessage(GameObject g, string name, object value, SendMessageOptions options, bool broadcast) {
+        internal static void SendMessage(GameObject g, string name, object value, SendMessageOptions options) {
             bool received = false;
-            var targets = broadcast ? Tree(g) : new List<GameObject> { g };
-            foreach (GameObject o in targets) {
-                foreach (Component c in o.components.ToArray()) {
-                    if (!(c is MonoBehaviour) || c.destroyed) continue;
-                    MethodInfo m = FindMethod(c.GetType(), name, value);
-                    if (m == null) continue;
-                    received = true;
-                    try {
-                        m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value });
-                    } catch (TargetInvocationException e) {
-                        LogException(e.InnerException ?? e);
-                    }
+            foreach (Component c in g.components.ToArray()) {
+                if (!(c is MonoBehaviour) || c.destroyed) continue;
+                MethodInfo m = FindMethod(c.GetType(), name, value);
+                if (m == null) continue;
+                received = true;
+                try {
+                    m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value });
+                } catch (TargetInvocationException e) {
+                    LogException(e.InnerException ?? e);
                 }
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
@@ -280,7 +276,7 @@ namespace UnityEngine {
             try {
                 copy = CopyObject(src, map, pairs);
                 copy.name = src.name + "(Clone)";
-                if (src.prefab) copy.activeSelfValue = true;
+                if (src.prefab) copy.activeSelfValue = src.copyActive;
                 foreach (var p in pairs) CopyFields(p.Value, p.Key, map);
             } finally { building--; }
             foreach (var p in pairs) deferred.Remove(p.Value);
@@ -348,6 +344,10 @@ namespace UnityEngine {
                 && !t.IsGenericTypeDefinition;
         }
 
+        static bool IsPlainStruct(Type t) {
+            return t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly && !(t.Namespace ?? "").StartsWith("System");
+        }
+
         static bool IsSerializableType(Type t) {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsValueType) return true;
             if (typeof(Object).IsAssignableFrom(t)) return true;
@@ -360,7 +360,14 @@ namespace UnityEngine {
             if (v == null) return null;
             if (v is Object uo) return map.TryGetValue(uo, out object m) ? m : v;
             Type vt = v.GetType();
-            if (vt.IsValueType || v is string) return v;
+            if (v is string || vt.IsPrimitive || vt.IsEnum) return v;
+            if (vt.IsValueType) {
+                // [Serializable] structs of the app may hold references into the hierarchy.
+                if (vt.Assembly == typeof(Engine).Assembly || !IsPlainStruct(vt)) return v;
+                object s = Activator.CreateInstance(vt);
+                CopyFields(s, v, map, depth + 1);
+                return s;
+            }
             if (v is Array arr) {
                 Type et = vt.GetElementType();
                 Array na = Array.CreateInstance(et, arr.Length);

@@ -107,7 +107,15 @@ namespace UnityEngine {
 
         static object Make(Type t, string name, GameObject go, int depth) {
             if (t == typeof(GameObject)) return Child(name, go);
-            if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) return Child(name, go).AddComponent(t);
+            if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) {
+                GameObject child = Child(name, go);
+                if (!typeof(UI.Selectable).IsAssignableFrom(t)) return child.AddComponent(t);
+                // A selectable comes with its Image as target graphic, as the editor makes it.
+                var image = child.AddComponent<UI.Image>();
+                var sel = (UI.Selectable)child.AddComponent(t);
+                sel.targetGraphic = image;
+                return sel;
+            }
             if (Engine.IsPlainSerializableClass(t) && depth < 10) {
                 object n = Activator.CreateInstance(t, true);
                 FillFields(n, go, depth + 1);

@@ -74,7 +74,6 @@ namespace UnityEngine {
 
     public sealed class RectTransform : Transform {
         public enum Axis { Horizontal, Vertical }
-        public enum Edge { Left, Right, Top, Bottom }
 
         [SerializeField] Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
         [SerializeField] Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
@@ -90,7 +89,6 @@ namespace UnityEngine {
             get { return new Vector2(localPosition.x, localPosition.y); }
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
-        public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
 
         Vector2 ParentSize() {
             var p = parentValue as RectTransform;
@@ -128,6 +126,5 @@ namespace UnityEngine {
             sd[i] = size - ps[i] * (m_AnchorMax[i] - m_AnchorMin[i]);
             m_SizeDelta = sd;
         }
-        public void ForceUpdateRectTransforms() { }
     }
 }

@@ -85,6 +85,7 @@ namespace UnityEngine.UI {
         [SerializeField] string m_Text = "";
         public Text textComponent;
         public Graphic placeholder;
+        public Color caretColor = new Color(0.2f, 0.2f, 0.2f, 1f);
         public int characterLimit;
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         public SubmitEvent onEndEdit = new SubmitEvent();
