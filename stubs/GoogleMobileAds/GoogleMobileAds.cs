@@ -1,0 +1,111 @@
+// Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api): ads that load and show on later frames, or fail when GoogleMobileAdsStandIn.Fail is set.
+using System;
+using System.Collections.Generic;
+
+namespace GoogleMobileAds.Api {
+    public static class GoogleMobileAdsStandIn {
+        public static bool Fail = false;
+        public static string FailMessage = "No fill";
+        public static string RewardType = "coins";
+        public static double RewardAmount = 1;
+    }
+
+    public class AdRequest {
+        public List<string> TestDevices { get; private set; }
+
+        AdRequest(List<string> testDevices) { TestDevices = testDevices; }
+
+        public class Builder {
+            readonly List<string> _devices = new List<string>();
+
+            public Builder AddTestDevice(string deviceId) {
+                _devices.Add(deviceId);
+                return this;
+            }
+
+            public AdRequest Build() { return new AdRequest(new List<string>(_devices)); }
+        }
+    }
+
+    public class AdFailedToLoadEventArgs : EventArgs {
+        public string Message { get; set; }
+    }
+
+    public class Reward : EventArgs {
+        public string Type { get; set; }
+        public double Amount { get; set; }
+    }
+
+    public class CustomNativeEventArgs : EventArgs { }
+
+    // Load and show shared by both formats: one ad at a time, used up by Show.
+    public abstract class StandInAd {
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdOpening;
+        public event EventHandler<EventArgs> OnAdClosed;
+        // The stand-in never leaves the app.
+        public event EventHandler<EventArgs> OnAdLeavingApplication { add { } remove { } }
+
+        protected string adUnitId;
+        bool _loaded;
+
+        protected void Load(AdRequest request) {
+            if (request == null) throw new ArgumentNullException("request");
+            bool fail = GoogleMobileAdsStandIn.Fail;
+            string message = GoogleMobileAdsStandIn.FailMessage;
+            UnityEngine.Host.PostAfterFrames(1, () => {
+                if (fail) {
+                    _loaded = false;
+                    OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = message });
+                } else {
+                    _loaded = true;
+                    OnAdLoaded?.Invoke(this, EventArgs.Empty);
+                }
+            });
+        }
+
+        public bool IsLoaded() { return _loaded; }
+
+        // Opening, then what the format adds (rewarded video: start and reward), then closed, a frame apart.
+        public void Show() {
+            if (!_loaded) return;
+            _loaded = false;
+            UnityEngine.Debug.Log("Ad shown: " + adUnitId);
+            UnityEngine.Host.PostAfterFrames(1, () => {
+                OnAdOpening?.Invoke(this, EventArgs.Empty);
+                UnityEngine.Host.PostAfterFrames(1, () => {
+                    Watched();
+                    UnityEngine.Host.PostAfterFrames(1, () => OnAdClosed?.Invoke(this, EventArgs.Empty));
+                });
+            });
+        }
+
+        protected virtual void Watched() { }
+    }
+
+    public class InterstitialAd : StandInAd {
+        public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
+
+        public void LoadAd(AdRequest request) { Load(request); }
+    }
+
+    public class RewardBasedVideoAd : StandInAd {
+        public static readonly RewardBasedVideoAd Instance = new RewardBasedVideoAd();
+
+        public event EventHandler<EventArgs> OnAdStarted;
+        public event EventHandler<Reward> OnAdRewarded;
+
+        RewardBasedVideoAd() { }
+
+        public void LoadAd(AdRequest request, string adUnitId) {
+            this.adUnitId = adUnitId;
+            Load(request);
+        }
+
+        protected override void Watched() {
+            OnAdStarted?.Invoke(this, EventArgs.Empty);
+            OnAdRewarded?.Invoke(this, new Reward { Type = GoogleMobileAdsStandIn.RewardType, Amount = GoogleMobileAdsStandIn.RewardAmount });
+        }
+    }
+}
