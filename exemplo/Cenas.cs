@@ -133,17 +133,14 @@ public static class Cenas {
             botao.gameObject.AddComponent<Image>();
             Pele<TrocaSpriteButton>(botao).sprite = ConfiguracaoTime.ButtonTypeList.BotaoNormal;
         }
-        telas.telaConvites.inputInserirCodigo.gameObject.AddComponent<Image>();
         var campo = Pele<TrocaSpriteInputField>(telas.telaConvites.inputInserirCodigo);
         campo.sprite = ConfiguracaoTime.ButtonTypeList.InputField;
         campo.corCaret = 1;
 
         // The options' switches call their handlers as the scene's toggles do.
         OpcoesController opcoes = telas.telaOpcoes;
-        foreach (Toggle t in new[] { opcoes.togglePush, opcoes.togglePartidas, opcoes.togglePromocoes, opcoes.toggleLiga }) {
-            t.gameObject.AddComponent<Image>();
+        foreach (Toggle t in new[] { opcoes.togglePush, opcoes.togglePartidas, opcoes.togglePromocoes, opcoes.toggleLiga })
             Pele<TrocaSpriteToggle>(t).sprite = ConfiguracaoTime.ButtonTypeList.ToggleField;
-        }
         opcoes.togglePush.onValueChanged.AddListener(v => opcoes._LigarPush());
         opcoes.togglePartidas.onValueChanged.AddListener(v => opcoes._LigarPushPartidas());
         opcoes.togglePromocoes.onValueChanged.AddListener(v => opcoes._LigarPushPromocoes());
