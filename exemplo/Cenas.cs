@@ -3,7 +3,6 @@ using System;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Video;
 using EnhancedUI.EnhancedScroller;
 
 public static class Cenas {
