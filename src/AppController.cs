@@ -272,7 +272,7 @@ public class AppController : MonoBehaviour
                 // Returning right after Remove is required, because continuing a foreach over a
                 // modified list throws.
                 palpiteAtual.jogadores.Remove(jogador);
-                PopupController.instance.popupEditarEscalacao.SelecionarJogador(id, false);
+                TelasController.instance.telaEdicaoPalpite2.SelecionarJogador(id, false);
                 return;
             }
         }
@@ -281,7 +281,7 @@ public class AppController : MonoBehaviour
         if (palpiteAtual.jogadores.Count < 11)
         {
             palpiteAtual.jogadores.Add(Methods.PegarJogadorPorId(id, StaticData.jogadores));
-            PopupController.instance.popupEditarEscalacao.SelecionarJogador(id, true);
+            TelasController.instance.telaEdicaoPalpite2.SelecionarJogador(id, true);
         }
     }
     

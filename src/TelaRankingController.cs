@@ -417,7 +417,7 @@ public class TelaRankingController : MonoBehaviour
 	{
 		// Caso tenha mais, pega a próxima página
 		if (_myRanking.temMais)
-			_MyPegarRanking(_myRanking.paginaAtual+1, GameDataConstants.QuantUsuariosRankingPorPagina, false, 0,false);
+			_MyPegarRanking(_myRanking.paginaAtual+1, GameDataConstants.QuantUsuariosRankingPorPagina, false, _myRankingIndex, facebook);
 	}
 	/// <summary>
 	/// Seta o texto do periodo atual

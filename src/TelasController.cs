@@ -37,6 +37,9 @@ public class TelasController : MonoBehaviour
     public OpcoesController telaOpcoes;
     public VideoController telaVideo;
 	public TelaNoticiasPrincipalController telaNoticiasPrincipalController;
+    public TelaEdicaoPalpite1 telaEdicaoPalpite1;
+    public TelaEdicaoPalpite2 telaEdicaoPalpite2;
+    public TelaEdicaoPalpite3 telaEdicaoPalpite3;
 
     /* Auxiliares do controller */
     public Text botaoTrocaTime;
@@ -51,6 +54,7 @@ public class TelasController : MonoBehaviour
         botaoTrocaTime.text = ConfiguracaoTime.instance.siglaClube;
         AddImageDeFotoDoUsuario(telaRanking.fotoUsuario);
         Debug.Log("Executa o AtivarSet do ControladorBanners");
+        ControladorBanners.instance.AtivarSet();
         // Starts with every screen closed, including the leagues screen.
         FecharTelas(false);
     }
@@ -84,6 +88,18 @@ public class TelasController : MonoBehaviour
             // Only step 1 takes the guess out of the next-match list. Other steps keep the current
             // one.
             AppController.palpiteAtual = AppData.StaticData.palpitesProximaPartida[_myPalpiteIndex];
+            telaEdicaoPalpite1.rootCanvas.SetActive(true);
+            telaEdicaoPalpite1.Initialize();
+        }
+        else if (etapa == 2)
+        {
+            telaEdicaoPalpite2.rootCanvas.SetActive(true);
+            telaEdicaoPalpite2.Initialize();
+        }
+        else
+        {
+            telaEdicaoPalpite3.rootCanvas.SetActive(true);
+            telaEdicaoPalpite3.Initialize();
         }
     }
     /* Abre a tela de Rankings */
@@ -212,6 +228,9 @@ public class TelasController : MonoBehaviour
         telaConvites.rootCanvas.SetActive(false);
         telaOpcoes.rootCanvas.SetActive(false);
 		telaNoticiasPrincipalController.rootCanvas.SetActive(false);
+        telaEdicaoPalpite1.rootCanvas.SetActive(false);
+        telaEdicaoPalpite2.rootCanvas.SetActive(false);
+        telaEdicaoPalpite3.rootCanvas.SetActive(false);
         telaBares.listaBaresController.LimparLista();
     }
 

@@ -1015,7 +1015,7 @@ public class WebserviceController : MonoBehaviour {
                 onGetConvites(false);
             } else {
                 Debug.LogWarning("Erro ao baixar convites");
-                onGetConvites(false);
+                onGetConvites(true);
             }
         });
     }
@@ -1355,7 +1355,6 @@ public class WebserviceController : MonoBehaviour {
                 // one lands.
                 TextureCache.GetTexture(auxNome[1], AppData.StaticData.fotoSocialLocalPath, delegate (Texture2D texture) {
                     _novaNoticiaSocial.image = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), Vector2.one * .5f);
-                    AppData.StaticData.listaSocial.Add(_novaNoticiaSocial);
                     listaSocial.targetScroller.ReloadData(0f);
                 });
 
