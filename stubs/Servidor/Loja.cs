@@ -1,4 +1,4 @@
-// Game server stand-in: the in-memory store, loaded from dados.json; every endpoint reads and writes it.
+// Stand-in for the game's web service (the game server stand-in): the in-memory store, loaded from dados.json; every endpoint reads and writes it.
 using System.Globalization;
 using System.Text.Json;
 using System.Text.Json.Serialization;

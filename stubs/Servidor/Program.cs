@@ -1,4 +1,4 @@
-// Game server stand-in: a small web program that answers every endpoint of the app's web service from the store (Loja).
+// Stand-in for the game's web service (the game server stand-in): a small web program answering every endpoint the app calls, from the store (Loja).
 using System.Globalization;
 using System.IO.Compression;
 using System.Text;
