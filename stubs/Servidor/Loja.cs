@@ -18,7 +18,7 @@ public class Loja {
         public string IdOneSignal, TokenFacebook, VersaoApp, TipoCelular, VersaoAndroid, CodigoRecuperacao;
         public bool CodigoVerificado;
         public double? Latitude, Longitude;
-        public List<int> MensagensLidas = new(), PromocoesVistas = new();
+        public List<int> MensagensLidas = new(), PromocoesVistas = new(), ConvitesVistos = new();
     }
     public class Jogador { public int Id, IdTime; public string Nome, Posicao, Foto; public bool Ativo = true; }
     public class Partida {

@@ -245,7 +245,7 @@ public static class Respostas {
 
     static bool MensagemNova(Loja l, Usuario u, int idTime) => l.Mensagens.Exists(m => (m.IdUser == 0 || m.IdUser == u.Id)
         && (m.IdTime == 0 || m.IdTime == idTime) && !u.MensagensLidas.Contains(m.Id));
-    static bool ConviteNovo(Loja l, Usuario u, int idTime) => l.Ligas.Exists(g => g.IdTime == idTime && g.Convidados.Contains(u.Id));
+    static bool ConviteNovo(Loja l, Usuario u, int idTime) => l.Ligas.Exists(g => g.IdTime == idTime && g.Convidados.Contains(u.Id) && !u.ConvitesVistos.Contains(g.Id));
     static bool PromocaoNova(Loja l, Usuario u, int idTime) => l.Promocoes.Exists(x => x.IdTime == idTime && l.PromocaoVigente(x) && !u.PromocoesVistas.Contains(x.Id));
 
     static object PegarDados(Loja l, Pedido p) {
@@ -367,6 +367,7 @@ public static class Respostas {
         if (aviso == null || aviso == "push_partida") u.PushPartida = valor;
         if (aviso == null || aviso == "push_promocao") u.PushPromocao = valor;
         if (aviso == null || aviso == "push_liga") u.PushLiga = valor;
+        if (aviso == "tem_convite" && !valor) u.ConvitesVistos.AddRange(l.Ligas.FindAll(g => g.Convidados.Contains(u.Id)).ConvertAll(g => g.Id));
         return Ok();
     }
 
