@@ -36,7 +36,9 @@ public static class ServidorStandIn {
     // Starts listening on 127.0.0.1:porta (0 = a free port, read it from Porta or PortaDe) and returns once listening.
     public static WebApplication Iniciar(int porta = 0, string caminhoDados = null) => Iniciar("http://127.0.0.1:" + porta, caminhoDados, false);
 
-    public static Loja LojaDe(WebApplication app) => app.Services.GetRequiredService<Loja>();
+    // A fresh copy of the data for the server already listening (a clean store for each test).
+    public static void Recarregar(string caminhoDados = null) => Loja = Loja.Carregar(caminhoDados ?? CaminhoPadrao());
+
     public static int PortaDe(WebApplication app) => new Uri(app.Urls.First()).Port;
 
     public static string CaminhoPadrao() {
@@ -52,9 +54,8 @@ public static class ServidorStandIn {
         b.WebHost.UseUrls(url);
         // Proxied requests name their host in the request line; any case of it is accepted.
         b.WebHost.ConfigureKestrel(k => k.AllowHostHeaderOverride = true);
-        b.Services.AddSingleton(loja);
         WebApplication app = b.Build();
-        app.Use((HttpContext ctx, RequestDelegate _) => Respostas.Atender(ctx, loja, log));
+        app.Use((HttpContext ctx, RequestDelegate _) => Respostas.Atender(ctx, Loja, log));
         app.StartAsync().GetAwaiter().GetResult();
         Loja = loja;
         Porta = PortaDe(app);
