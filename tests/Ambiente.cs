@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Http;
@@ -6,6 +7,8 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Facebook.Unity;
+using GoogleMobileAds.Api;
 using Microsoft.AspNetCore.Builder;
 using Servidor;
 using Xunit;
@@ -32,20 +35,27 @@ public abstract class TesteApp : IDisposable {
         }
         Host.Reset(_pasta);
         Host.Version = "2.1";
-        foreach (Type t in typeof(AppController).Assembly.GetTypes()) Reiniciar(t);
+        if (_estaticos == null) {
+            _estaticos = new Dictionary<FieldInfo, object>();
+            foreach (Type t in typeof(AppController).Assembly.GetTypes()) {
+                if (t.IsGenericTypeDefinition || t.Name.Contains('<')) continue;
+                RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+                    if (!f.IsLiteral && !f.IsInitOnly) _estaticos[f] = f.GetValue(null);
+                }
+            }
+        }
+        // The app's statics as at a first start (collections copied, as the app fills them).
+        foreach (KeyValuePair<FieldInfo, object> e in _estaticos) {
+            e.Key.SetValue(null, e.Value is ICloneable c && !(e.Value is string) ? c.Clone() : e.Value);
+        }
+        FacebookStandIn.Reset();
+        OneSignalStandIn.Reset();
+        GoogleMobileAdsStandIn.Fail = false;
         Cenas.Registrar();
     }
 
-    /// <summary>
-    /// Static fields back to their defaults, then the static initializer again.
-    /// </summary>
-    static void Reiniciar(Type t) {
-        if (t.IsGenericTypeDefinition || t.IsEnum || t.IsInterface || t.Name.Contains('<')) return;
-        foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-            if (!f.IsLiteral && !f.Name.Contains('<')) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-        }
-        t.TypeInitializer?.Invoke(null, null);
-    }
+    static Dictionary<FieldInfo, object> _estaticos;
 
     protected static void SalvarLogin(string email, string senha) {
         PlayerPrefs.SetInt(AppData.PlayerPrefsKeys.LoginNormal, 1);
