@@ -1,4 +1,4 @@
-// Game server stand-in: the in-memory store, loaded from dados.json; every endpoint reads and writes it.
+// Stand-in for the game's web service (the game server stand-in): the in-memory store, loaded from dados.json; every endpoint reads and writes it.
 using System.Globalization;
 using System.Text.Json;
 using System.Text.Json.Serialization;
@@ -18,7 +18,7 @@ public class Loja {
         public string IdOneSignal, TokenFacebook, VersaoApp, TipoCelular, VersaoAndroid, CodigoRecuperacao;
         public bool CodigoVerificado;
         public double? Latitude, Longitude;
-        public List<int> MensagensLidas = new(), PromocoesVistas = new();
+        public List<int> MensagensLidas = new(), PromocoesVistas = new(), ConvitesVistos = new();
     }
     public class Jogador { public int Id, IdTime; public string Nome, Posicao, Foto; public bool Ativo = true; }
     public class Partida {

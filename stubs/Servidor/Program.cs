@@ -1,4 +1,4 @@
-// Game server stand-in: a small web program that answers every endpoint of the app's web service from the store (Loja).
+// Stand-in for the game's web service (the game server stand-in): a small web program answering every endpoint the app calls, from the store (Loja).
 using System.Globalization;
 using System.IO.Compression;
 using System.Text;
@@ -36,7 +36,9 @@ public static class ServidorStandIn {
     // Starts listening on 127.0.0.1:porta (0 = a free port, read it from Porta or PortaDe) and returns once listening.
     public static WebApplication Iniciar(int porta = 0, string caminhoDados = null) => Iniciar("http://127.0.0.1:" + porta, caminhoDados, false);
 
-    public static Loja LojaDe(WebApplication app) => app.Services.GetRequiredService<Loja>();
+    // A fresh copy of the data for the server already listening (a clean store for each test).
+    public static void Recarregar(string caminhoDados = null) => Loja = Loja.Carregar(caminhoDados ?? CaminhoPadrao());
+
     public static int PortaDe(WebApplication app) => new Uri(app.Urls.First()).Port;
 
     public static string CaminhoPadrao() {
@@ -52,9 +54,8 @@ public static class ServidorStandIn {
         b.WebHost.UseUrls(url);
         // Proxied requests name their host in the request line; any case of it is accepted.
         b.WebHost.ConfigureKestrel(k => k.AllowHostHeaderOverride = true);
-        b.Services.AddSingleton(loja);
         WebApplication app = b.Build();
-        app.Use((HttpContext ctx, RequestDelegate _) => Respostas.Atender(ctx, loja, log));
+        app.Use((HttpContext ctx, RequestDelegate _) => Respostas.Atender(ctx, Loja, log));
         app.StartAsync().GetAwaiter().GetResult();
         Loja = loja;
         Porta = PortaDe(app);
@@ -245,7 +246,7 @@ public static class Respostas {
 
     static bool MensagemNova(Loja l, Usuario u, int idTime) => l.Mensagens.Exists(m => (m.IdUser == 0 || m.IdUser == u.Id)
         && (m.IdTime == 0 || m.IdTime == idTime) && !u.MensagensLidas.Contains(m.Id));
-    static bool ConviteNovo(Loja l, Usuario u, int idTime) => l.Ligas.Exists(g => g.IdTime == idTime && g.Convidados.Contains(u.Id));
+    static bool ConviteNovo(Loja l, Usuario u, int idTime) => l.Ligas.Exists(g => g.IdTime == idTime && g.Convidados.Contains(u.Id) && !u.ConvitesVistos.Contains(g.Id));
     static bool PromocaoNova(Loja l, Usuario u, int idTime) => l.Promocoes.Exists(x => x.IdTime == idTime && l.PromocaoVigente(x) && !u.PromocoesVistas.Contains(x.Id));
 
     static object PegarDados(Loja l, Pedido p) {
@@ -367,6 +368,7 @@ public static class Respostas {
         if (aviso == null || aviso == "push_partida") u.PushPartida = valor;
         if (aviso == null || aviso == "push_promocao") u.PushPromocao = valor;
         if (aviso == null || aviso == "push_liga") u.PushLiga = valor;
+        if (aviso == "tem_convite" && !valor) u.ConvitesVistos.AddRange(l.Ligas.FindAll(g => g.Convidados.Contains(u.Id)).ConvertAll(g => g.Id));
         return Ok();
     }
 
