@@ -86,7 +86,8 @@ public static class Cenas {
         var telas = Novo<TelasController>("Telas");
         foreach (Component tela in new Component[] { telas.telaPalpiteEscalacao, telas.telaRanking, telas.telaRankingFacebook,
                 telas.telaLigas, telas.telaTimes, telas.telaBares, telas.telaMensagens, telas.telaSocial, telas.telaConvites,
-                telas.telaOpcoes, telas.telaVideo, telas.telaNoticiasPrincipalController })
+                telas.telaOpcoes, telas.telaVideo, telas.telaNoticiasPrincipalController,
+                telas.telaEdicaoPalpite1, telas.telaEdicaoPalpite2, telas.telaEdicaoPalpite3 })
             tela.transform.SetParent(null);
 
         PalpiteEstaticoController palpite = telas.telaPalpiteEscalacao;
@@ -147,13 +148,13 @@ public static class Cenas {
         LigasBuscaController busca = telas.telaLigas.buscaUsuario;
         busca.campoDeBusca.onValueChanged.AddListener(busca._AlteraTextoBusca);
 
-        // The guess editing steps (kept visible: nothing in the app opens or closes them).
-        var passo1 = Novo<TelaEdicaoPalpite1>("Edicao Palpite 1");
+        // The guess's steps: typed scores are checked as the fields change; step 3's own prefabs.
+        TelaEdicaoPalpite1 passo1 = telas.telaEdicaoPalpite1;
         passo1.placarMeuTime.onValueChanged.AddListener(passo1._AtualizarGolsMeuTime);
         passo1.placarOponente.onValueChanged.AddListener(passo1._AtualizarGolsOponente);
-        Novo<TelaEdicaoPalpite2>("Edicao Palpite 2");
-        var passo3 = Novo<TelaEdicaoPalpite3>("Edicao Palpite 3");
+        TelaEdicaoPalpite3 passo3 = telas.telaEdicaoPalpite3;
         passo3.golsController.prefabGoleador = Trocar(passo3.golsController.prefabGoleador, GoleadorEstatico().gameObject);
+        passo3.prefabJogador = Trocar(passo3.prefabJogador, Modelo<ObjetoGoleadorView>("Goleador"));
 
         var app = new GameObject("App").AddComponent<AppController>();
         app.telasController = telas;
