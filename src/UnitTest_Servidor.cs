@@ -21,7 +21,6 @@ public class UnitTest_Servidor : MonoBehaviour {
 	public static void TestarWebserviceTestes() {
 		GameObject go = new GameObject("_Testes webservice");
 		UnitTest_Servidor us = go.AddComponent<UnitTest_Servidor>();
-		us.Initialize();
 	}
 
 	private void Start() {
