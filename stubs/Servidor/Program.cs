@@ -718,7 +718,10 @@ public static class Respostas {
         Usuario u = l.PorToken(p["Token"]);
         if (u == null) return SemToken;
         int idTime = IdTime(l, p, u);
-        var itens = l.Noticias.Where(n => n.IdTime == 0 || n.IdTime == idTime).Select(n => (JsonNode)new JsonObject {
+        // The links to guess 2 ("fazer_aposta2", "editar_aposta2") go only to a user who has a second guess on the next match.
+        Partida proxima = l.Proxima(idTime);
+        bool segundo = proxima != null && l.ApostasDe(u.Id, proxima.Id).Count > 1;
+        var itens = l.Noticias.Where(n => (n.IdTime == 0 || n.IdTime == idTime) && (segundo || !(n.Tela ?? "").EndsWith("_aposta2"))).Select(n => (JsonNode)new JsonObject {
             ["id"] = n.Alvo > 0 ? n.Alvo : n.Id, ["titulo"] = n.Titulo, ["descricao"] = n.Descricao, ["tela"] = n.Tela,
             ["url"] = n.Url, ["tipo"] = n.Tipo, ["imagem"] = n.Imagem }).ToList();
         // The invite this user sent (kept by the app until told) shows as accepted once the guest is a member.
