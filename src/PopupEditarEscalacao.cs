@@ -90,6 +90,8 @@ public class PopupEditarEscalacao : PopupBase
             else
             {
                 PopupController.instance.MostrarNotificacao("Você já escalou 11 jogadores");
+                my_jogador.selecionado = false;
+                listaJogadores.targetScroller.ReloadData(my_posicao);
                 return;
             }
         }

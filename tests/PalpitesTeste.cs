@@ -2,6 +2,7 @@ using System.Linq;
 using AppData;
 using EnhancedUI.EnhancedScroller;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -23,6 +24,22 @@ public class PalpitesTeste : TesteApp {
 
     static void SemErros() {
         Assert.DoesNotContain(Host.Logs, l => l.StartsWith("ERROR: ") && l.Contains("Exception"));
+    }
+
+    // The list's cell that matches, the list scrolled until it shows it.
+    static T Celula<T>(EnhancedScroller lista, System.Func<T, bool> qual) where T : Component {
+        Host.RunFrame();
+        for (float y = 0; y < 6000; y += 300) {
+            lista.ScrollPosition = y;
+            T c = lista.GetComponentsInChildren<T>().FirstOrDefault(qual);
+            if (c != null) return c;
+        }
+        Assert.Fail("célula não encontrada");
+        return null;
+    }
+
+    static string[] Textos<T>(Component raiz, System.Func<T, Text> texto) where T : Component {
+        return raiz.GetComponentsInChildren<T>().Select(c => texto(c).text).ToArray();
     }
 
     // Back to the news screen, the item with that tela scrolled into view and tapped.
@@ -83,6 +100,73 @@ public class PalpitesTeste : TesteApp {
         Assert.True(Telas.telaEdicaoPalpite1.rootCanvas.activeSelf);
         Assert.Same(StaticData.palpitesProximaPartida[1], AppController.palpiteAtual);
         Assert.Equal("0", Telas.telaEdicaoPalpite1.placarMeuTime.text);
+        SemErros();
+    }
+
+    [Fact]
+    public void ProximaPartidaEditadaPelosPopups() {
+        Loja.PartidaPorId(11).Mandante = false;
+        Loja.NovaAposta(1, 11);
+        Entrar();
+        Telas._AbrirPalpiteProximaPartida(0);
+        PalpiteEstaticoController tela = Telas.telaPalpiteEscalacao;
+        Assert.True(tela.rootCanvas.activeSelf);
+        Assert.Equal(new[] { "União EC", "0", "Alvinegro FC", "1" }, new[] { tela.placarController.timeMandante.text,
+            tela.placarController.placarMandante.text, tela.placarController.timeDesafiante.text, tela.placarController.placarDesafiante.text });
+        Assert.Equal(11, tela.escalacaoController.GetComponentsInChildren<ObjetoJogadorEstatico>().Length);
+        Assert.Equal(new[] { "R. GOMES" }, Textos<ObjetoGoleadorEstatico>(tela.golsController.rootGoleadores, g => g.nome));
+        Assert.True(tela.palpitesController.botoesPalpites[1].gameObject.activeSelf);
+        Assert.False(tela.palpitesController.botoesPalpites[0].interactable);
+
+        // Score: the popup shows home on top; -1 at 0 is ignored.
+        tela._EditarPalpitePlacar();
+        PopupEditarPlacar placar = Popups.popupEditarPlacar;
+        Assert.Equal("União EC", placar.nomeMandante.text);
+        placar._SomaMandante(-1);
+        placar._SomaMandante(1);
+        placar._SomaDesafiante(1);
+        Assert.Equal("1", placar.placarMandante.text);
+        placar._OK();
+        Esperar(() => !placar.gameObject.activeSelf, "o placar salvo");
+        Assert.Equal((2, 1), (Loja.ApostaPorId(1003).GolsFavor, Loja.ApostaPorId(1003).GolsContra));
+        Assert.Equal(("1", "2"), (tela.placarController.placarMandante.text, tela.placarController.placarDesafiante.text));
+
+        // Line-up: full at 11, so one out before another comes in.
+        tela._EditarPalpiteEscalacao();
+        PopupEditarEscalacao escalacao = Popups.popupEditarEscalacao;
+        Assert.True(escalacao.gameObject.activeSelf);
+        Celula<ObjetoJogadorView>(escalacao.listaJogadores.targetScroller, v => v.id == 19)._ClickJogador();
+        Assert.Equal("Você já escalou 11 jogadores", Popups.popupNotificacao.textMensagem.text);
+        Assert.False(Celula<ObjetoJogadorView>(escalacao.listaJogadores.targetScroller, v => v.id == 19).botaoSelecionado.gameObject.activeSelf);
+        Celula<ObjetoJogadorView>(escalacao.listaEscalados.targetScroller, v => v.id == 18)._ClickJogador();
+        Celula<ObjetoJogadorView>(escalacao.listaJogadores.targetScroller, v => v.id == 19)._ClickJogador();
+        escalacao._OK();
+        Esperar(() => !escalacao.gameObject.activeSelf, "a escalação salva");
+        Assert.Equal(new[] { 1, 4, 5, 8, 10, 12, 13, 14, 15, 17, 19 }, Loja.ApostaPorId(1003).Escalacao.OrderBy(i => i));
+
+        // Scorers: up to the club's 2 goals of the guess.
+        tela._EditarPalpiteGols();
+        PopupEditarGols gols = Popups.popupEditarGols;
+        Celula<ObjetoGoleadorView>(gols.listaController.targetScroller, v => v.id == 19)._MaisGols();
+        Assert.False(Celula<ObjetoGoleadorView>(gols.listaController.targetScroller, v => v.id == 13).botaoMais.interactable);
+        gols._OK();
+        Esperar(() => !gols.gameObject.activeSelf, "os gols salvos");
+        Assert.Equal(new[] { 17, 19 }, Loja.ApostaPorId(1003).Goleadores);
+        Assert.Equal(new[] { "R. GOMES", "J. FARIAS" }, Textos<ObjetoGoleadorEstatico>(tela.golsController.rootGoleadores, g => g.nome));
+
+        // A refused save shows the server's message and keeps the popup open.
+        Loja.PartidaPorId(11).Data = System.DateTime.Now.AddMinutes(-1);
+        tela._EditarPalpiteGols();
+        Celula<ObjetoGoleadorView>(gols.listaController.targetScroller, v => v.id == 19)._MenosGols();
+        gols._OK();
+        Esperar(() => Popups.popupAviso.gameObject.activeSelf, "o aviso do servidor");
+        Assert.Equal("Os palpites desta partida estão encerrados", Popups.popupAviso.textoAviso.text);
+        Assert.True(gols.gameObject.activeSelf);
+        Assert.False(Popups.popupAguarde.gameObject.activeSelf);
+
+        Telas._AbrirPalpiteProximaPartida(1);
+        Assert.Equal("0", tela.placarController.placarDesafiante.text);
+        Assert.True(tela.avisoFacaSeuPalpite.activeSelf);
         SemErros();
     }
 }
