@@ -82,6 +82,7 @@ public class TelasController : MonoBehaviour
         FecharTelas();
 
         _myPalpiteIndex = palpiteIndex;
+        _myEdicaoPalpiteEtapa = etapa;
 
         if (etapa == 1)
         {

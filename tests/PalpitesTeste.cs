@@ -38,7 +38,9 @@ public class PalpitesTeste : TesteApp {
         return null;
     }
 
+    // After a frame, so the objects destroyed by the last change are gone.
     static string[] Textos<T>(Component raiz, System.Func<T, Text> texto) where T : Component {
+        Host.RunFrame();
         return raiz.GetComponentsInChildren<T>().Select(c => texto(c).text).ToArray();
     }
 
@@ -167,6 +169,83 @@ public class PalpitesTeste : TesteApp {
         Telas._AbrirPalpiteProximaPartida(1);
         Assert.Equal("0", tela.placarController.placarDesafiante.text);
         Assert.True(tela.avisoFacaSeuPalpite.activeSelf);
+        SemErros();
+    }
+
+    static ObjetoTresJogadoresUnidade NaGrade(int id) {
+        return Celula<ObjetoTresJogadoresUnidade>(Telas.telaEdicaoPalpite2.listaJogadores.targetScroller, u => u.id == id && u.gameObject.activeSelf);
+    }
+
+    static int[] NaTabela() {
+        Host.RunFrame();
+        return Telas.telaEdicaoPalpite2.tabelaEscalados.rootObject.GetComponentsInChildren<EscaladoPrefab>().Select(e => e.jogador.id).ToArray();
+    }
+
+    [Fact]
+    public void PalpitePassoAPasso() {
+        Entrar();
+        Telas._AbrirPalpiteProximaPartida(0);
+        Telas._EditarPalpite();
+        TelaEdicaoPalpite1 passo1 = Telas.telaEdicaoPalpite1;
+        Assert.True(passo1.rootCanvas.activeSelf);
+        Assert.False(Telas.telaPalpiteEscalacao.rootCanvas.activeSelf);
+        Assert.Equal(new[] { "Alvinegro FC", "União EC", "1", "0" },
+            new[] { passo1.nomeMeuTime.text, passo1.nomeOponente.text, passo1.placarMeuTime.text, passo1.placarOponente.text });
+        Assert.False(passo1.menosGolsOponente.interactable);
+        passo1.placarMeuTime.text = "12";
+        Assert.Equal("9", passo1.placarMeuTime.text);
+        Assert.False(passo1.maisGolsMeuTime.interactable);
+        for (int i = 0; i < 7; i++) passo1._DiminuirGolsMeuTime();
+        passo1._DiminuirGolsOponente();
+        passo1._AumentarGolsOponente();
+        Assert.Equal((2, 1), (AppController.palpiteAtual.placarMeuTime, AppController.palpiteAtual.placarOponente));
+
+        // Step 2: the active players three a row, the guess's ones marked and in the table.
+        Telas._EditarPalpiteProximaEtapa(1);
+        Assert.False(passo1.rootCanvas.activeSelf);
+        Assert.True(Telas.telaEdicaoPalpite2.rootCanvas.activeSelf);
+        Assert.Equal(6, ListaTresJogadoresData.jogadores.Count);
+        Assert.DoesNotContain(ListaTresJogadoresData.jogadores.SelectMany(r => r.id), id => id == 3 || id == 7 || id == 16);
+        Assert.True(NaGrade(18).bordaSelecao.activeSelf);
+        Assert.Equal(11, NaTabela().Length);
+        NaGrade(18)._ClickJogador();
+        Assert.False(NaGrade(18).bordaSelecao.activeSelf);
+        NaGrade(19)._ClickJogador();
+        NaGrade(20)._ClickJogador();
+        Assert.False(NaGrade(20).bordaSelecao.activeSelf);
+        Telas.telaEdicaoPalpite2.tabelaEscalados.rootObject.GetComponentsInChildren<EscaladoPrefab>().First(e => e.jogador.id == 1)._SelecionarJogador();
+        Assert.False(NaGrade(1).bordaSelecao.activeSelf);
+        NaGrade(20)._ClickJogador();
+        Assert.True(NaGrade(20).bordaSelecao.activeSelf);
+        int[] escalados = { 4, 5, 8, 10, 12, 13, 14, 15, 17, 19, 20 };
+        Assert.Equal(escalados, NaTabela().OrderBy(i => i));
+        Assert.Equal(escalados, AppController.palpiteAtual.jogadores.Select(j => j.id).OrderBy(i => i));
+
+        // Step 3: the line-up's players, goals up to the club's 2.
+        Telas._EditarPalpiteProximaEtapa(1);
+        TelaEdicaoPalpite3 passo3 = Telas.telaEdicaoPalpite3;
+        Assert.True(passo3.rootCanvas.activeSelf);
+        Assert.Equal(new[] { "R. GOMES" }, Textos<ObjetoGoleadorEstatico>(passo3.golsController.rootGoleadores, g => g.nome));
+        EnhancedScroller lista = passo3.listaController.targetScroller;
+        Celula<ObjetoGoleadorView>(lista, v => v.id == 20)._MaisGols();
+        Assert.False(Celula<ObjetoGoleadorView>(lista, v => v.id == 13).botaoMais.interactable);
+        Assert.Equal("1", Celula<ObjetoGoleadorView>(lista, v => v.id == 20).gols.text);
+        Celula<ObjetoGoleadorView>(lista, v => v.id == 17)._MenosGols();
+        Celula<ObjetoGoleadorView>(lista, v => v.id == 20)._MaisGols();
+        Assert.Equal(new[] { "E. RAMOS" }, Textos<ObjetoGoleadorEstatico>(passo3.golsController.rootGoleadores, g => g.nome));
+        Assert.Equal(new[] { "2" }, Textos<ObjetoGoleadorEstatico>(passo3.golsController.rootGoleadores, g => g.gols));
+
+        Telas._EditarPalpiteProximaEtapa(1);
+        Esperar(() => Popups.popupNotificacao.textMensagem.text == "Seu palpite foi salvo com sucesso.", "a notificação");
+        Servidor.Loja.Aposta salvo = Loja.ApostaPorId(1003);
+        Assert.Equal((2, 1), (salvo.GolsFavor, salvo.GolsContra));
+        Assert.Equal(escalados, salvo.Escalacao.OrderBy(i => i));
+        Assert.Equal(new[] { 20, 20 }, salvo.Goleadores);
+
+        // The news link opens step 1 again, and its next step is step 2.
+        Tocar("editar_aposta1");
+        Telas._EditarPalpiteProximaEtapa(1);
+        Assert.True(Telas.telaEdicaoPalpite2.rootCanvas.activeSelf);
         SemErros();
     }
 }
