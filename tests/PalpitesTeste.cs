@@ -248,4 +248,93 @@ public class PalpitesTeste : TesteApp {
         Assert.True(Telas.telaEdicaoPalpite2.rootCanvas.activeSelf);
         SemErros();
     }
+
+    // Ids of the line-up's players marked as hits, and each scorer's "name goals hits".
+    static int[] Certos(PalpiteEstaticoController tela) {
+        Host.RunFrame();
+        return tela.escalacaoController.GetComponentsInChildren<ObjetoJogadorEstatico>().Where(j => j.marcadorCerto.activeSelf).Select(j => j.id).OrderBy(i => i).ToArray();
+    }
+
+    static string[] Goleadores(PalpiteEstaticoGols gols) {
+        Host.RunFrame();
+        return gols.rootGoleadores.GetComponentsInChildren<ObjetoGoleadorEstatico>()
+            .Select(g => g.nome.text + " " + g.gols.text + " " + g.certos.Count(c => c.activeSelf)).ToArray();
+    }
+
+    static int Marcado(GameObject[] marcadores) {
+        return System.Array.FindIndex(marcadores, m => m.activeSelf);
+    }
+
+    [Fact]
+    public void PartidaAnteriorComAcertosEPontos() {
+        Loja.ApostaPorId(1001).PontosEscalacao = 11;
+        Loja.ApostaPorId(1001).PontosGols = 22;
+        Entrar();
+        Telas._AbrirPartidaAnterior();
+        PalpiteEstaticoController tela = Telas.telaPalpiteEscalacao;
+        PalpiteEstaticoPlacar placar = tela.placarController;
+        Assert.Equal(new[] { "Rival FC", "1", "Alvinegro FC", "2" },
+            new[] { placar.timeMandante.text, placar.placarMandante.text, placar.timeDesafiante.text, placar.placarDesafiante.text });
+        Assert.Equal(new[] { 1, 4, 5, 8, 10, 12, 13, 14, 15, 17 }, Certos(tela));
+        Assert.Equal(new[] { "F. SANTOS 1 1", "R. GOMES 1 1" }, Goleadores(tela.golsController));
+        Assert.Equal(new[] { "10", "11", "22" }, new[] { tela.pontosPlacarPalpite.text, tela.pontosEscalacaoPalpite.text, tela.pontosGolsPalpite.text });
+        Assert.False(tela.palpitesController.botaoMostrarJogo.interactable);
+        Assert.True(tela.palpitesController.botoesPalpites[1].gameObject.activeSelf);
+
+        // Guess 2: its own hits and points; its points popup marks 5 for the score.
+        Telas._AbrirPalpitePartidaAnterior(1);
+        Assert.Equal(new[] { "0", "1" }, new[] { placar.placarMandante.text, placar.placarDesafiante.text });
+        Assert.Equal(new[] { 4, 12, 13, 15, 17 }, Certos(tela));
+        Assert.Equal(new[] { "R. GOMES 1 1" }, Goleadores(tela.golsController));
+        Assert.Equal(new[] { "5", "6", "2" }, new[] { tela.pontosPlacarPalpite.text, tela.pontosEscalacaoPalpite.text, tela.pontosGolsPalpite.text });
+        PopupRegras regras = Popups.popupRegras;
+        tela._MostrarPontos();
+        Assert.True(regras.gameObject.activeSelf);
+        Assert.Equal(4, Marcado(regras.marcadoresPlacar));
+
+        // The match view's popup: the best guess's rows in each tab.
+        Telas._AbrirPartidaAnterior();
+        tela._MostrarPontos();
+        Assert.True(regras.tabelaPlacar.activeSelf);
+        Assert.Equal(3, Marcado(regras.marcadoresPlacar));
+        regras._MostrarRegrasEscalacao();
+        Assert.True(regras.tabelaEscalacao.activeSelf && !regras.tabelaPlacar.activeSelf);
+        Assert.Equal(1, Marcado(regras.marcadoresEscalacao));
+        regras._MostrarRegrasGols();
+        Assert.Equal(1, Marcado(regras.marcadoresGols));
+
+        // The regulations: downloaded the first time, then read from PlayerPrefs.
+        regras._MostrarRegulamento();
+        Esperar(() => regras.textRegulamento.text.StartsWith("REGULAMENTO"), "o regulamento");
+        Assert.Equal(3, PlayerPrefs.GetInt(PlayerPrefsKeys.RegrasVersao));
+        Loja.Regras = "outro";
+        regras.textRegulamento.text = "";
+        regras._MostrarRegulamento();
+        Assert.StartsWith("REGULAMENTO", regras.textRegulamento.text);
+        regras._Fechar();
+        Assert.False(regras.gameObject.activeSelf);
+        SemErros();
+    }
+
+    [Fact]
+    public void InformacoesDaPartida() {
+        Entrar();
+        AppController.instance._MostrarInfoPartida();
+        PopupInfoPartida info = Popups.popupInfoPartida;
+        Assert.True(info.gameObject.activeSelf);
+        System.DateTime quando = Loja.PartidaPorId(11).Data;
+        string[] dias = { "Domingo", "Segunda-feira", "Terça-feira", "Quarta-feira", "Quinta-feira", "Sexta-feira", "Sábado" };
+        Assert.Equal(new[] { "Alvinegro FC", "União EC", "Campeonato Estadual", "Estádio Municipal", quando.ToString("dd/MM/yyyy HH:mm"),
+                dias[(int)quando.DayOfWeek], (quando - System.DateTime.Now).Days + " dias" },
+            new[] { info.mandante.text, info.desafiante.text, info.competicao.text, info.estadio.text, info.data.text, info.diaDaSemana.text, info.iniciaEm.text });
+        info._Fechar();
+        Assert.False(info.gameObject.activeSelf);
+
+        // The previous match, away: its home side first, and over.
+        Telas._AbrirPartidaAnterior();
+        Telas.telaPalpiteEscalacao._MostrarInfoPartida();
+        Assert.Equal(new[] { "Rival FC", "Alvinegro FC", "Copa Regional", "finalizada" },
+            new[] { info.mandante.text, info.desafiante.text, info.competicao.text, info.iniciaEm.text });
+        SemErros();
+    }
 }
