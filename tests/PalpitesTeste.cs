@@ -337,4 +337,71 @@ public class PalpitesTeste : TesteApp {
             new[] { info.mandante.text, info.desafiante.text, info.competicao.text, info.iniciaEm.text });
         SemErros();
     }
+
+    [Fact]
+    public void PalpiteExtraComVideo() {
+        Entrar();
+        VideoController video = Telas.telaVideo;
+        Esperar(() => video.video.isPrepared, "o vídeo pronto");
+        Assert.EndsWith("video2.mp4", video.video.url);
+        Assert.True(System.IO.File.Exists(video.video.url));
+        PalpiteEstaticoPalpites botoes = Telas.controladorPalpites;
+        Assert.False(botoes.botaoComprarPalpite.activeSelf);
+        // The button shows once the tutorial is over.
+        TutorialController.instance._EndTutorial();
+        Host.RunFrame();
+        Host.AdvanceTime(1.5f);
+        Esperar(() => botoes.botaoComprarPalpite.activeSelf, "o botão do palpite extra");
+
+        Telas._AbrirPalpiteProximaPartida(0);
+        Assert.True(botoes.botaoComprarPalpite.activeSelf);
+        botoes._ComprarPalpite();
+        Popups.popupConfirmarAcao._Sim();
+        Assert.True(video.background.activeSelf);
+        Esperar(() => StaticData.palpitesProximaPartida.Count == 2, "o segundo palpite");
+        Assert.False(video.background.activeSelf);
+        Assert.Equal(2, Loja.ApostasDe(1, 11).Count);
+        Assert.Equal(StaticData.palpitesProximaPartida[1].id, Loja.ApostasDe(1, 11)[1].Id);
+        Esperar(() => Loja.PorId(1).IdVideo == 2, "o vídeo visto");
+        Assert.True(Telas.telaPalpiteEscalacao.rootCanvas.activeSelf);
+        Assert.False(botoes.botoesPalpites[1].interactable);
+        Assert.True(botoes.botoesPalpites[0].interactable);
+        Assert.False(botoes.botaoComprarPalpite.activeSelf);
+        SemErros();
+    }
+
+    [Fact]
+    public void PalpiteExtraComPropaganda() {
+        Loja.Videos.Clear();
+        PlayerPrefs.SetInt("Tutorial Done", 1);
+        Entrar();
+        PalpiteEstaticoPalpites botoes = Telas.controladorPalpites;
+        Esperar(() => botoes.botaoComprarPalpite.activeSelf, "o botão do palpite extra");
+        Assert.False(botoes.botaoNaoTemVideo.activeSelf);
+        Telas._AbrirPalpiteProximaPartida(0);
+        botoes._ComprarPalpite();
+        Popups.popupConfirmarAcao._Sim();
+        Esperar(() => StaticData.palpitesProximaPartida.Count == 2, "o segundo palpite");
+        Assert.Equal(2, Loja.ApostasDe(1, 11).Count);
+        Assert.False(botoes.botoesPalpites[1].interactable);
+        SemErros();
+    }
+
+    [Fact]
+    public void SemVideoNemPropagandaOBotaoAvisa() {
+        Loja.Videos.Clear();
+        GoogleMobileAds.Api.GoogleMobileAdsStandIn.Fail = true;
+        PlayerPrefs.SetInt("Tutorial Done", 1);
+        Entrar();
+        PalpiteEstaticoPalpites botoes = Telas.controladorPalpites;
+        Esperar(() => Host.Logs.Count(l => l.Contains("failed to load")) == 3, "três tentativas de propaganda");
+        Host.AdvanceTime(1.5f);
+        Host.RunFrame();
+        Assert.True(botoes.botaoNaoTemVideo.activeSelf);
+        Assert.False(botoes.botaoComprarPalpite.activeSelf);
+        botoes._MostrarNaoTemVideo();
+        Assert.Equal("Não há vídeos disponíveis no momento", Popups.popupAviso.textoAviso.text);
+        Assert.Single(Loja.ApostasDe(1, 11));
+        SemErros();
+    }
 }
