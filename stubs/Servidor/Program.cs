@@ -329,14 +329,16 @@ public static class Respostas {
         if (a == null || a.IdUser != u.Id) return Erro("Palpite não encontrado");
         Partida m = l.PartidaPorId(a.IdPartida);
         if (m == null || m.Status >= 4 || m.Status < 2 || m.Data <= DateTime.Now) return Erro("Os palpites desta partida estão encerrados");
-        if (p.Tem("Escalacao") && m.Status != 3) return Erro("A escalação desta partida está fechada");
+        List<int> doTime = l.Jogadores.Where(j => j.IdTime == m.IdTime).Select(j => j.Id).ToList();
+        List<int> escalacao = p.Ids("Escalacao").Where(doTime.Contains).Distinct().Take(11).ToList();
+        // A closed line-up (status 2) may come back unchanged with the whole guess (AtualizarAposta), not changed.
+        if (p.Tem("Escalacao") && m.Status != 3 && !escalacao.Order().SequenceEqual(a.Escalacao.Order())) return Erro("A escalação desta partida está fechada");
         if (p.Tem("GolsFavor") || p.Tem("GolsContra")) {
             if (p.Int("GolsFavor") < 0 || p.Int("GolsContra") < 0) return Erro("Placar inválido");
             a.GolsFavor = p.Int("GolsFavor");
             a.GolsContra = p.Int("GolsContra");
         }
-        List<int> doTime = l.Jogadores.Where(j => j.IdTime == m.IdTime).Select(j => j.Id).ToList();
-        if (p.Tem("Escalacao")) a.Escalacao = p.Ids("Escalacao").Where(doTime.Contains).Distinct().Take(11).ToList();
+        if (p.Tem("Escalacao")) a.Escalacao = escalacao;
         if (p.Tem("Goleadores")) a.Goleadores = p.Ids("Goleadores").Where(doTime.Contains).ToList();
         return Ok();
     }
