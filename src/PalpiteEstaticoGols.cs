@@ -52,8 +52,9 @@ public class PalpiteEstaticoGols : MonoBehaviour
             }
         }
 
-        // Each matched entry is removed from the copy so it is counted only once; e.g. A scoring 2
-        // against goleadores [A] gives 1 hit.
+        // Each matched entry is removed from the copy so it is counted only once, and a player has
+        // no more hits than goals; e.g. A scoring 2 against goleadores [A] gives 1 hit, and A
+        // scoring 1 against [A, A] gives 1 too.
         if (goleadores != null)
         {
             List<AppData.DataTypes.Jogador> my_goleadoresTemp = new List<AppData.DataTypes.Jogador>();
@@ -64,7 +65,7 @@ public class PalpiteEstaticoGols : MonoBehaviour
                 if (my_jogadores[i] != null)
                 {
                     int j = 0;
-                    while (j < my_goleadoresTemp.Count)
+                    while (j < my_goleadoresTemp.Count && my_acertos[i] < my_gols[i])
                     {
                         if (my_goleadoresTemp[j] != null)
                         {

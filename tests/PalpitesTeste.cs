@@ -2,7 +2,6 @@ using System.Linq;
 using AppData;
 using EnhancedUI.EnhancedScroller;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -15,7 +14,7 @@ public class PalpitesTeste : TesteApp {
     static PopupController Popups => PopupController.instance;
 
     // Saved login of user 1, then the news screen with its list.
-    static void Entrar() {
+    internal static void Entrar() {
         SalvarLogin("torcedor@example.com", "senha123");
         Carregar("Login");
         Esperar(() => Telas != null && Telas.telaNoticiasPrincipalController.rootCanvas.activeSelf
@@ -38,26 +37,20 @@ public class PalpitesTeste : TesteApp {
         return null;
     }
 
-    // After a frame, so the objects destroyed by the last change are gone.
-    static string[] Textos<T>(Component raiz, System.Func<T, Text> texto) where T : Component {
+    // Each scorer shown as "name goals hits", after a frame (the objects destroyed by the last change gone).
+    static string[] Goleadores(PalpiteEstaticoGols gols) {
         Host.RunFrame();
-        return raiz.GetComponentsInChildren<T>().Select(c => texto(c).text).ToArray();
+        return gols.rootGoleadores.GetComponentsInChildren<ObjetoGoleadorEstatico>()
+            .Select(g => g.nome.text + " " + g.gols.text + " " + g.certos.Count(c => c.activeSelf)).ToArray();
     }
 
     // Back to the news screen, the item with that tela scrolled into view and tapped.
     static void Tocar(string tela) {
         Telas.AbrirNoticiasPrincipais();
         Esperar(() => !Telas.telaNoticiasPrincipalController.avisoAguarde.activeSelf, "as notícias");
-        Host.RunFrame();
         int i = StaticData.listaNoticias.FindIndex(n => n.tela == tela);
         Assert.True(i >= 0, "notícia " + tela);
-        EnhancedScroller lista = Telas.telaNoticiasPrincipalController.listaNoticiasPrincipalController.targetScroller;
-        ObjetoNoticiasView celula = null;
-        for (float y = 0; celula == null && y < 5000; y += 300) {
-            lista.ScrollPosition = y;
-            celula = lista.GetComponentsInChildren<ObjetoNoticiasView>().FirstOrDefault(v => v.dataIndex == i);
-        }
-        celula.irParaTela();
+        Celula<ObjetoNoticiasView>(Telas.telaNoticiasPrincipalController.listaNoticiasPrincipalController.targetScroller, v => v.dataIndex == i).irParaTela();
         Host.RunFrame();
     }
 
@@ -116,7 +109,7 @@ public class PalpitesTeste : TesteApp {
         Assert.Equal(new[] { "União EC", "0", "Alvinegro FC", "1" }, new[] { tela.placarController.timeMandante.text,
             tela.placarController.placarMandante.text, tela.placarController.timeDesafiante.text, tela.placarController.placarDesafiante.text });
         Assert.Equal(11, tela.escalacaoController.GetComponentsInChildren<ObjetoJogadorEstatico>().Length);
-        Assert.Equal(new[] { "R. GOMES" }, Textos<ObjetoGoleadorEstatico>(tela.golsController.rootGoleadores, g => g.nome));
+        Assert.Equal(new[] { "R. GOMES 1 0" }, Goleadores(tela.golsController));
         Assert.True(tela.palpitesController.botoesPalpites[1].gameObject.activeSelf);
         Assert.False(tela.palpitesController.botoesPalpites[0].interactable);
 
@@ -154,7 +147,7 @@ public class PalpitesTeste : TesteApp {
         gols._OK();
         Esperar(() => !gols.gameObject.activeSelf, "os gols salvos");
         Assert.Equal(new[] { 17, 19 }, Loja.ApostaPorId(1003).Goleadores);
-        Assert.Equal(new[] { "R. GOMES", "J. FARIAS" }, Textos<ObjetoGoleadorEstatico>(tela.golsController.rootGoleadores, g => g.nome));
+        Assert.Equal(new[] { "R. GOMES 1 0", "J. FARIAS 1 0" }, Goleadores(tela.golsController));
 
         // A refused save shows the server's message and keeps the popup open.
         Loja.PartidaPorId(11).Data = System.DateTime.Now.AddMinutes(-1);
@@ -225,15 +218,14 @@ public class PalpitesTeste : TesteApp {
         Telas._EditarPalpiteProximaEtapa(1);
         TelaEdicaoPalpite3 passo3 = Telas.telaEdicaoPalpite3;
         Assert.True(passo3.rootCanvas.activeSelf);
-        Assert.Equal(new[] { "R. GOMES" }, Textos<ObjetoGoleadorEstatico>(passo3.golsController.rootGoleadores, g => g.nome));
+        Assert.Equal(new[] { "R. GOMES 1 0" }, Goleadores(passo3.golsController));
         EnhancedScroller lista = passo3.listaController.targetScroller;
         Celula<ObjetoGoleadorView>(lista, v => v.id == 20)._MaisGols();
         Assert.False(Celula<ObjetoGoleadorView>(lista, v => v.id == 13).botaoMais.interactable);
         Assert.Equal("1", Celula<ObjetoGoleadorView>(lista, v => v.id == 20).gols.text);
         Celula<ObjetoGoleadorView>(lista, v => v.id == 17)._MenosGols();
         Celula<ObjetoGoleadorView>(lista, v => v.id == 20)._MaisGols();
-        Assert.Equal(new[] { "E. RAMOS" }, Textos<ObjetoGoleadorEstatico>(passo3.golsController.rootGoleadores, g => g.nome));
-        Assert.Equal(new[] { "2" }, Textos<ObjetoGoleadorEstatico>(passo3.golsController.rootGoleadores, g => g.gols));
+        Assert.Equal(new[] { "E. RAMOS 2 0" }, Goleadores(passo3.golsController));
 
         Telas._EditarPalpiteProximaEtapa(1);
         Esperar(() => Popups.popupNotificacao.textMensagem.text == "Seu palpite foi salvo com sucesso.", "a notificação");
@@ -249,16 +241,10 @@ public class PalpitesTeste : TesteApp {
         SemErros();
     }
 
-    // Ids of the line-up's players marked as hits, and each scorer's "name goals hits".
+    // Ids of the line-up's players marked as hits.
     static int[] Certos(PalpiteEstaticoController tela) {
         Host.RunFrame();
         return tela.escalacaoController.GetComponentsInChildren<ObjetoJogadorEstatico>().Where(j => j.marcadorCerto.activeSelf).Select(j => j.id).OrderBy(i => i).ToArray();
-    }
-
-    static string[] Goleadores(PalpiteEstaticoGols gols) {
-        Host.RunFrame();
-        return gols.rootGoleadores.GetComponentsInChildren<ObjetoGoleadorEstatico>()
-            .Select(g => g.nome.text + " " + g.gols.text + " " + g.certos.Count(c => c.activeSelf)).ToArray();
     }
 
     static int Marcado(GameObject[] marcadores) {
