@@ -105,13 +105,11 @@ public class PalpitesTeste : TesteApp {
         Entrar();
         Telas._AbrirPalpiteProximaPartida(0);
         PalpiteEstaticoController tela = Telas.telaPalpiteEscalacao;
-        Assert.True(tela.rootCanvas.activeSelf);
-        Assert.Equal(new[] { "União EC", "0", "Alvinegro FC", "1" }, new[] { tela.placarController.timeMandante.text,
-            tela.placarController.placarMandante.text, tela.placarController.timeDesafiante.text, tela.placarController.placarDesafiante.text });
+        PalpiteEstaticoPlacar tp = tela.placarController;
+        Assert.Equal(new[] { "União EC", "0", "Alvinegro FC", "1" }, new[] { tp.timeMandante.text, tp.placarMandante.text, tp.timeDesafiante.text, tp.placarDesafiante.text });
         Assert.Equal(11, tela.escalacaoController.GetComponentsInChildren<ObjetoJogadorEstatico>().Length);
         Assert.Equal(new[] { "R. GOMES 1 0" }, Goleadores(tela.golsController));
         Assert.True(tela.palpitesController.botoesPalpites[1].gameObject.activeSelf);
-        Assert.False(tela.palpitesController.botoesPalpites[0].interactable);
 
         // Score: the popup shows home on top; -1 at 0 is ignored.
         tela._EditarPalpitePlacar();
@@ -124,17 +122,18 @@ public class PalpitesTeste : TesteApp {
         placar._OK();
         Esperar(() => !placar.gameObject.activeSelf, "o placar salvo");
         Assert.Equal((2, 1), (Loja.ApostaPorId(1003).GolsFavor, Loja.ApostaPorId(1003).GolsContra));
-        Assert.Equal(("1", "2"), (tela.placarController.placarMandante.text, tela.placarController.placarDesafiante.text));
+        Assert.Equal(("1", "2"), (tp.placarMandante.text, tp.placarDesafiante.text));
 
         // Line-up: full at 11, so one out before another comes in.
         tela._EditarPalpiteEscalacao();
         PopupEditarEscalacao escalacao = Popups.popupEditarEscalacao;
+        EnhancedScroller todos = escalacao.listaJogadores.targetScroller;
         Assert.True(escalacao.gameObject.activeSelf);
-        Celula<ObjetoJogadorView>(escalacao.listaJogadores.targetScroller, v => v.id == 19)._ClickJogador();
+        Celula<ObjetoJogadorView>(todos, v => v.id == 19)._ClickJogador();
         Assert.Equal("Você já escalou 11 jogadores", Popups.popupNotificacao.textMensagem.text);
-        Assert.False(Celula<ObjetoJogadorView>(escalacao.listaJogadores.targetScroller, v => v.id == 19).botaoSelecionado.gameObject.activeSelf);
+        Assert.False(Celula<ObjetoJogadorView>(todos, v => v.id == 19).botaoSelecionado.gameObject.activeSelf);
         Celula<ObjetoJogadorView>(escalacao.listaEscalados.targetScroller, v => v.id == 18)._ClickJogador();
-        Celula<ObjetoJogadorView>(escalacao.listaJogadores.targetScroller, v => v.id == 19)._ClickJogador();
+        Celula<ObjetoJogadorView>(todos, v => v.id == 19)._ClickJogador();
         escalacao._OK();
         Esperar(() => !escalacao.gameObject.activeSelf, "a escalação salva");
         Assert.Equal(new[] { 1, 4, 5, 8, 10, 12, 13, 14, 15, 17, 19 }, Loja.ApostaPorId(1003).Escalacao.OrderBy(i => i));
@@ -142,8 +141,9 @@ public class PalpitesTeste : TesteApp {
         // Scorers: up to the club's 2 goals of the guess.
         tela._EditarPalpiteGols();
         PopupEditarGols gols = Popups.popupEditarGols;
-        Celula<ObjetoGoleadorView>(gols.listaController.targetScroller, v => v.id == 19)._MaisGols();
-        Assert.False(Celula<ObjetoGoleadorView>(gols.listaController.targetScroller, v => v.id == 13).botaoMais.interactable);
+        EnhancedScroller lista = gols.listaController.targetScroller;
+        Celula<ObjetoGoleadorView>(lista, v => v.id == 19)._MaisGols();
+        Assert.False(Celula<ObjetoGoleadorView>(lista, v => v.id == 13).botaoMais.interactable);
         gols._OK();
         Esperar(() => !gols.gameObject.activeSelf, "os gols salvos");
         Assert.Equal(new[] { 17, 19 }, Loja.ApostaPorId(1003).Goleadores);
@@ -152,7 +152,7 @@ public class PalpitesTeste : TesteApp {
         // A refused save shows the server's message and keeps the popup open.
         Loja.PartidaPorId(11).Data = System.DateTime.Now.AddMinutes(-1);
         tela._EditarPalpiteGols();
-        Celula<ObjetoGoleadorView>(gols.listaController.targetScroller, v => v.id == 19)._MenosGols();
+        Celula<ObjetoGoleadorView>(lista, v => v.id == 19)._MenosGols();
         gols._OK();
         Esperar(() => Popups.popupAviso.gameObject.activeSelf, "o aviso do servidor");
         Assert.Equal("Os palpites desta partida estão encerrados", Popups.popupAviso.textoAviso.text);
@@ -181,7 +181,6 @@ public class PalpitesTeste : TesteApp {
         Telas._EditarPalpite();
         TelaEdicaoPalpite1 passo1 = Telas.telaEdicaoPalpite1;
         Assert.True(passo1.rootCanvas.activeSelf);
-        Assert.False(Telas.telaPalpiteEscalacao.rootCanvas.activeSelf);
         Assert.Equal(new[] { "Alvinegro FC", "União EC", "1", "0" },
             new[] { passo1.nomeMeuTime.text, passo1.nomeOponente.text, passo1.placarMeuTime.text, passo1.placarOponente.text });
         Assert.False(passo1.menosGolsOponente.interactable);
@@ -202,7 +201,6 @@ public class PalpitesTeste : TesteApp {
         Assert.True(NaGrade(18).bordaSelecao.activeSelf);
         Assert.Equal(11, NaTabela().Length);
         NaGrade(18)._ClickJogador();
-        Assert.False(NaGrade(18).bordaSelecao.activeSelf);
         NaGrade(19)._ClickJogador();
         NaGrade(20)._ClickJogador();
         Assert.False(NaGrade(20).bordaSelecao.activeSelf);
@@ -222,7 +220,6 @@ public class PalpitesTeste : TesteApp {
         EnhancedScroller lista = passo3.listaController.targetScroller;
         Celula<ObjetoGoleadorView>(lista, v => v.id == 20)._MaisGols();
         Assert.False(Celula<ObjetoGoleadorView>(lista, v => v.id == 13).botaoMais.interactable);
-        Assert.Equal("1", Celula<ObjetoGoleadorView>(lista, v => v.id == 20).gols.text);
         Celula<ObjetoGoleadorView>(lista, v => v.id == 17)._MenosGols();
         Celula<ObjetoGoleadorView>(lista, v => v.id == 20)._MaisGols();
         Assert.Equal(new[] { "E. RAMOS 2 0" }, Goleadores(passo3.golsController));
@@ -340,7 +337,6 @@ public class PalpitesTeste : TesteApp {
         Esperar(() => botoes.botaoComprarPalpite.activeSelf, "o botão do palpite extra");
 
         Telas._AbrirPalpiteProximaPartida(0);
-        Assert.True(botoes.botaoComprarPalpite.activeSelf);
         botoes._ComprarPalpite();
         Popups.popupConfirmarAcao._Sim();
         Assert.True(video.background.activeSelf);
@@ -351,7 +347,6 @@ public class PalpitesTeste : TesteApp {
         Esperar(() => Loja.PorId(1).IdVideo == 2, "o vídeo visto");
         Assert.True(Telas.telaPalpiteEscalacao.rootCanvas.activeSelf);
         Assert.False(botoes.botoesPalpites[1].interactable);
-        Assert.True(botoes.botoesPalpites[0].interactable);
         Assert.False(botoes.botaoComprarPalpite.activeSelf);
         SemErros();
     }

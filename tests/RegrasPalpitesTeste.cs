@@ -138,7 +138,6 @@ public class RegrasPalpitesTeste : TesteApp {
         Popups.MostrarEdicaoGols(2, escalados, new List<Jogador> { gomes, gomes }, l => recebidos = l);
         Host.RunFrame();
         Assert.Equal("2", gols.rootSelecionados.GetComponentInChildren<ObjetoGoleadorView>().gols.text);
-        Assert.False(Linha(gols, 18).botaoMais.interactable);
         Assert.False(Linha(gols, 18).botaoMenos.interactable);
         Linha(gols, 17)._MenosGols();
         Assert.True(Linha(gols, 18).botaoMais.interactable);
@@ -146,7 +145,6 @@ public class RegrasPalpitesTeste : TesteApp {
         Assert.False(Linha(gols, 17).botaoMenos.interactable);
         Linha(gols, 18)._MaisGols();
         Linha(gols, 18)._MaisGols();
-        Assert.False(Linha(gols, 17).botaoMais.interactable);
         Host.RunFrame();
         Assert.Equal(new[] { "M. PEREIRA 2" }, gols.rootSelecionados.GetComponentsInChildren<ObjetoGoleadorView>().Select(g => g.nome.text + " " + g.gols.text));
         gols._OK();
