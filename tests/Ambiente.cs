@@ -47,7 +47,8 @@ public abstract class TesteApp : IDisposable {
         }
         // The app's statics as at a first start (collections copied, as the app fills them).
         foreach (KeyValuePair<FieldInfo, object> e in _estaticos) {
-            e.Key.SetValue(null, e.Value is ICloneable c && !(e.Value is string) ? c.Clone() : e.Value);
+            e.Key.SetValue(null, e.Value is ICloneable c && !(e.Value is string) ? c.Clone()
+                : e.Value is System.Collections.ICollection ? Activator.CreateInstance(e.Value.GetType(), e.Value) : e.Value);
         }
         FacebookStandIn.Reset();
         OneSignalStandIn.Reset();

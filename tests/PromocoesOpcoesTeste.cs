@@ -3,6 +3,7 @@ using System.Linq;
 using AppData;
 using UnityEngine;
 using UnityEngine.UI;
+using Servidor;
 using Xunit;
 
 /// <summary>
@@ -104,6 +105,43 @@ public class PromocoesOpcoesTeste : TesteApp {
         Assert.Equal("Bar do Zé", popup.titulo.text);
         Assert.True(popup.labelCodigo.activeSelf);
         Assert.False(popup.botaoCheckIn.activeSelf);
+        SemErros();
+    }
+
+    // Location on at the Bar do Zé (promotion 1): the check-in popup names the bar.
+    static PopupAvisoCheckIn NoBarDoZe() {
+        Host.SetLocation(true, -23.5505f, -46.6333f);
+        Entrar();
+        PopupAvisoCheckIn aviso = Popups.popupAvisoCheckIn;
+        Esperar(() => aviso.gameObject.activeSelf, "o popup de check-in");
+        Assert.Equal("Deseja fazer check in: Bar do Zé?", aviso.mensagemLabel.text);
+        Loja.Usuario u = Loja.PorId(1);
+        Assert.Equal((-23.5505, -46.6333), (Math.Round(u.Latitude.Value, 4), Math.Round(u.Longitude.Value, 4)));
+        return aviso;
+    }
+
+    [Fact]
+    public void Job20_CheckInPelaLocalizacao() {
+        NoBarDoZe()._CheckIn();
+        PopupPromocao popup = Popups.popupPromocao;
+        Esperar(() => popup.gameObject.activeSelf, "a promoção depois do check-in");
+        Assert.Equal(1, popup.idPromocao);
+        Assert.Equal(2, Loja.Status(1, 1));
+        Assert.True(TelasController.instance.telaBares.rootCanvas.activeSelf);
+        Assert.True(popup.requisito[0].pegou.activeSelf);
+        Assert.False(popup.botaoCheckIn.activeSelf);
+        Assert.False(Popups.popupAvisoCheckIn.gameObject.activeSelf);
+        SemErros();
+    }
+
+    [Fact]
+    public void Job20_CheckInRecusadoNaoVoltaAAparecer() {
+        NoBarDoZe()._Cancelar();
+        Assert.False(Popups.popupAvisoCheckIn.gameObject.activeSelf);
+        Assert.False(Popups.background.activeSelf);
+        for (int i = 0; i < 3; i++) { Host.AdvanceTime(11); Host.RunUntil(() => false, 0.3f); }
+        Assert.False(Popups.popupAvisoCheckIn.gameObject.activeSelf);
+        Assert.Equal(1, Loja.Status(1, 1));
         SemErros();
     }
 

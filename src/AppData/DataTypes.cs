@@ -230,7 +230,7 @@ namespace AppData
 		public static List<LigasBuscaData> usuariosBuscaLiga;
 
 		//Bares
-		public static List<ObjetoBaresData> listaBares;
+		public static List<ObjetoBaresData> listaBares = new List<ObjetoBaresData>();
 
 		//Social
 		public static List<ObjetoSocialData> listaSocial;
