@@ -146,14 +146,147 @@ public class PromocoesOpcoesTeste : TesteApp {
     }
 
     [Fact]
-    public void Explorar() {
+    public void Job21_Mensagens() {
         TelasController telas = Entrar();
-        telas.AbrirBares();
-        TelaBaresController bares = telas.telaBares;
-        Esperar(() => !bares.avisoAguardeMaisBares.activeSelf && Celulas<ObjetoBaresView>(bares.listaBaresController.targetScroller).Length > 0, "promoções");
-        foreach (var c in Celulas<ObjetoBaresView>(bares.listaBaresController.targetScroller))
-            Console.WriteLine(c.nome.text + " | " + c.descricao.text + " | " + c.dataHora.text + " | " + string.Join(",", c.status.Select(s => s.activeSelf)));
-        Console.WriteLine(StaticData.listaBares.Count + " " + StaticData.temMaisBares);
-        foreach (var l in Host.Logs.Where(l => l.StartsWith("ERROR") || l.StartsWith("WARN"))) Console.WriteLine(l);
+        telas.AbrirMensagens();
+        TelaMensagensController tela = telas.telaMensagens;
+        Esperar(() => !tela.labelCarregando.activeSelf, "as mensagens");
+        Assert.False(tela.labelNaoHaMensagens.activeSelf);
+        ObjetoMensagensView[] celulas = Celulas<ObjetoMensagensView>(tela.listaMensagensController.targetScroller);
+        Assert.Equal(new[] { "Assunto: Bem-vindo", "Assunto: Regulamento atualizado", "Assunto: Promoções perto de você" }, celulas.Select(c => c.assunto.text));
+        Assert.Equal("Data: " + Loja.Mensagens[0].Data.ToString("dd/MM/yyyy") + " 10:00", celulas[0].data.text);
+        Assert.Equal("Remetente: My Team", celulas[0].remetente.text);
+        Assert.Equal("Mensagem: Olá Carlos, boa sorte nos palpites!", celulas[0].mensagem.text);
+        SemErros();
+    }
+
+    [Fact]
+    public void Job21_SemMensagens() {
+        Loja.Mensagens.Clear();
+        TelasController telas = Entrar();
+        telas.AbrirMensagens();
+        Esperar(() => !telas.telaMensagens.labelCarregando.activeSelf, "a caixa vazia");
+        Assert.True(telas.telaMensagens.labelNaoHaMensagens.activeSelf);
+    }
+
+    [Fact]
+    public void Job22_FeedSocialComFotosEmCache() {
+        TelasController telas = Entrar();
+        telas.AbrirSocial();
+        TelaSocialController tela = telas.telaSocial;
+        Esperar(() => !tela.labelCarregando.activeSelf, "o feed");
+        Assert.All(StaticData.listaSocial, p => Assert.Null(p.image));   // the pictures still on their way
+        Esperar(() => StaticData.listaSocial.All(p => p.image != null), "as fotos do feed");
+        // Each post once (the cells are tall with their picture: two fill the view).
+        Assert.Equal(new[] { "Treino aberto amanhã às 10h!", "Vitória fora de casa! 2 x 1.", "Campeões do estadual!" }, StaticData.listaSocial.Select(p => p.mensagem));
+        ObjetoSocialView[] posts = Celulas<ObjetoSocialView>(tela.listaSocial.targetScroller);
+        Assert.Equal(StaticData.listaSocial.Take(posts.Length).Select(p => p.data), posts.Select(c => c.data.text));
+        Assert.All(posts, c => Assert.NotNull(c.image.sprite));
+        string[] meses = { "janeiro", "fevereiro", "março", "abril", "maio", "junho", "julho", "agosto", "setembro", "outubro", "novembro", "dezembro" };
+        for (int i = 0; i < 3; i++) {
+            DateTime d = Loja.Feed[i].Data.ToUniversalTime().AddHours(-3);
+            string esperado = d.ToString("dd") + " de " + meses[d.Month - 1] + (d.Year != DateTime.Now.Year ? " de " + d.Year : "")
+                + " - " + (d.Hour % 12 == 0 ? 12 : d.Hour % 12).ToString("00") + d.ToString(":mm") + (d.Hour < 12 ? " AM" : " PM");
+            Assert.Equal(esperado, StaticData.listaSocial[i].data);
+        }
+        foreach (string foto in new[] { "treino.jpg", "vitoria.jpg", "titulo.jpg" })
+            Assert.True(System.IO.File.Exists(StaticData.fotoSocialLocalPath + foto), foto);
+
+        // On the next start the pictures come from the cache, with the posts.
+        StaticData.listaSocial = null;
+        telas.AbrirSocial();
+        Esperar(() => !tela.labelCarregando.activeSelf, "o feed de novo");
+        Assert.Equal(3, StaticData.listaSocial.Count);
+        Assert.All(StaticData.listaSocial, p => Assert.NotNull(p.image));
+        SemErros();
+    }
+
+    [Fact]
+    public void Job23_CodigoDeConvite() {
+        TelasController telas = Entrar();
+        telas.AbrirConvites();
+        ConvitesController tela = telas.telaConvites;
+        Assert.Equal("CARLOS1", tela.textSeuCodigo.text);
+        Assert.True(tela.rootInserirConvite.activeSelf);
+
+        tela.inputInserirCodigo.text = "NAOEXISTE";
+        tela._InserirCodigoBotao();
+        Esperar(() => !tela.avisoAguarde.activeSelf, "a resposta do código errado");
+        Assert.Equal("Código inválido", tela.textErroConvite.text);
+        Assert.True(tela.rootInserirConvite.activeSelf);
+        Assert.False(tela.textConvidadoPor.gameObject.activeSelf);
+
+        tela.inputInserirCodigo.text = "MT005";
+        tela._InserirCodigoBotao();
+        Esperar(() => tela.textConvidadoPor.gameObject.activeSelf, "quem convidou");
+        Assert.Equal("Convidado por: Maria Liga", tela.textConvidadoPor.text);
+        Assert.False(tela.rootInserirConvite.activeSelf);
+        Assert.Equal("Maria Liga", Loja.PorId(1).ConvidadoPor);
+
+        tela._CompartilharCodigo();
+        Assert.Contains("Use meu código: CARLOS1,", NativeShare.LastBody);
+        SemErros();
+    }
+
+    [Fact]
+    public void Job24_Opcoes() {
+        Loja.PorId(1).PushLiga = false;
+        TelasController telas = Entrar();
+        telas.AbrirOpcoes();
+        OpcoesController op = telas.telaOpcoes;
+        Toggle[] categorias = { op.togglePartidas, op.togglePromocoes, op.toggleLiga };
+        Assert.Equal(new[] { true, true, true, false }, new[] { op.togglePush.isOn, op.togglePartidas.isOn, op.togglePromocoes.isOn, op.toggleLiga.isOn });
+        Assert.Equal("Versão: 2.1", op.versao.text);
+        Loja.Usuario u = Loja.PorId(1);
+
+        // The master switch: all off, the others follow and are locked, OneSignal told.
+        op.togglePush.isOn = false;
+        Esperar(() => !op.aguarde, "a resposta do servidor");
+        Assert.Equal("Todos os pushs foram desativados", Popups.popupNotificacao.textMensagem.text);
+        Assert.Equal((false, false, false), (u.PushPartida, u.PushPromocao, u.PushLiga));
+        Assert.All(categorias, t => Assert.False(t.isOn || t.interactable));
+        Assert.False(OneSignalStandIn.Subscription);
+        op.togglePush.isOn = true;
+        Esperar(() => !op.aguarde, "a resposta do servidor");
+        Assert.Equal((true, true, true), (u.PushPartida, u.PushPromocao, u.PushLiga));
+        Assert.All(categorias, t => Assert.True(t.isOn && t.interactable));
+
+        // A category switch saves that one, tags OneSignal and tells the user.
+        op.togglePartidas.isOn = false;
+        Esperar(() => !op.aguarde, "a resposta do servidor");
+        Assert.Equal("Você NÃO receberá push de partidas", Popups.popupNotificacao.textMensagem.text);
+        Assert.Equal((false, true), (u.PushPartida, u.PushPromocao));
+        Assert.Equal("false", OneSignalStandIn.Tags["partidas"]);
+        op.togglePartidas.isOn = true;
+        Esperar(() => !op.aguarde, "a resposta do servidor");
+        Assert.True(u.PushPartida);
+        Assert.Equal("true", OneSignalStandIn.Tags["partidas"]);
+
+        // Name, password and secondary e-mail.
+        op._MostrarPopupSenhaNome();
+        PopupSenhaNome senha = Popups.popupSenhaNome;
+        Assert.Equal("Carlos Torcedor", senha.nome.text);
+        senha.nome.text = "Carlos Novo";
+        senha.senhaNova.text = senha.reSenhaNova.text = "novasenha";
+        senha.email.text = "carlos@outro.example";
+        senha.trocarSenhaNome();
+        Esperar(() => Popups.popupAviso.gameObject.activeSelf, "o aviso de dados alterados");
+        Assert.Equal("Senha e dados alterados com sucesso", Popups.popupAviso.textoAviso.text);
+        Popups.popupAviso._Fechar();
+        Assert.False(senha.gameObject.activeSelf);
+        Assert.Equal(("Carlos Novo", "novasenha", "carlos@outro.example"), (u.Nome, u.Senha, u.EmailSecundario));
+        Assert.Equal("Carlos Novo", InterfaceMenuHamburguer.instance.nomeUsuario.text);
+        Assert.Equal("novasenha", PlayerPrefs.GetString(PlayerPrefsKeys.Senha));
+
+        // Terms, contact (club page over https with no Facebook app, support e-mail).
+        op._MostrarPopupEula();
+        Esperar(() => Popups.popupEula.textEula1.text == Loja.Termos, "os termos");
+        Popups.FecharPopups();
+        op._MostrarPopupContato();
+        Assert.True(Popups.popupContato.gameObject.activeSelf);
+        Popups.popupContato._AbrirPaginaFacebook();
+        Popups.popupContato._AbrirEmail();
+        Assert.Equal(new[] { "https://facebook.com/alvinegrofc", "mailto:suporte@support.example" }, Host.OpenedUrls.TakeLast(2));
+        SemErros();
     }
 }
