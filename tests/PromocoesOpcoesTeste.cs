@@ -57,11 +57,20 @@ public class PromocoesOpcoesTeste : TesteApp {
         Assert.Equal("De " + DiaMes(Loja.PromocaoPorId(12).DataInicio) + ", 15:00, até " + DiaMes(Loja.PromocaoPorId(12).DataFim) + ", 18:00", chopp.dataHora.text);
         Assert.True(chopp.status[2].activeSelf);
 
-        // The popup of "Porção grátis": the check-in reached but not done, one requirement done.
-        tela.listaBaresController.targetScroller.ScrollPosition = 0;
-        Esperar(() => Bares(telas).Any(c => c.id == 2), "a célula da promoção 2");
-        Bares(telas).First(c => c.id == 2).AbrirPromocao();
+        // A promotion still to come: its info popup tells when; closing reloads the list from page 1.
+        chopp.AbrirPromocao();
         PopupPromocao popup = Popups.popupPromocao;
+        popup._MostraInfoPopup();
+        Servidor.Loja.Promocao intervalo = Loja.PromocaoPorId(12);
+        Assert.Equal(("Chopp no intervalo", "Rua da Defesa, 1"), (popup.popupInfo.nome.text, popup.popupInfo.endereco.text));
+        Assert.Equal("Dia " + DiaMes(intervalo.DataInicio) + ", a partir de 15:00h\naté dia " + DiaMes(intervalo.DataFim) + ", 18:00h", popup.popupInfo.quando.text);
+        popup.popupInfo._Fechar();
+        popup._Fechar();
+        Assert.False(popup.gameObject.activeSelf);
+        Esperar(() => StaticData.listaBares.Count == 10 && Bares(telas).Any(c => c.id == 2), "a lista recarregada");
+
+        // The popup of "Porção grátis": the check-in reached but not done, one requirement done.
+        Bares(telas).First(c => c.id == 2).AbrirPromocao();
         Assert.True(popup.gameObject.activeSelf);
         Assert.Equal(("Alvinegro FC", "União EC"), (popup.timeMandante.text, popup.timeDesafiante.text));
         Assert.Equal("Dia " + DiaMes(Loja.PromocaoPorId(2).DataInicio) + ", de 12:00 às 23:59", popup.data.text);
@@ -87,9 +96,8 @@ public class PromocoesOpcoesTeste : TesteApp {
         Assert.True(popup.requisito[0].pegou.activeSelf);
         Popups.popupAviso._Fechar();
 
-        // Closing reloads the list; the 30 s refresh brings what changed on the server.
+        // The 30 s refresh brings what changed on the server.
         popup._Fechar();
-        Assert.False(popup.gameObject.activeSelf);
         Esperar(() => StaticData.listaBares.Count == 10 && Bares(telas).Length > 0, "a lista de novo");
         lock (Loja) balde.Titulo = "Balde em dobro";
         Host.AdvanceTime(31);
@@ -252,15 +260,19 @@ public class PromocoesOpcoesTeste : TesteApp {
         Assert.All(categorias, t => Assert.True(t.isOn && t.interactable));
 
         // A category switch saves that one, tags OneSignal and tells the user.
-        op.togglePartidas.isOn = false;
-        Esperar(() => !op.aguarde, "a resposta do servidor");
-        Assert.Equal("Você NÃO receberá push de partidas", Popups.popupNotificacao.textMensagem.text);
-        Assert.Equal((false, true), (u.PushPartida, u.PushPromocao));
-        Assert.Equal("false", OneSignalStandIn.Tags["partidas"]);
-        op.togglePartidas.isOn = true;
-        Esperar(() => !op.aguarde, "a resposta do servidor");
-        Assert.True(u.PushPartida);
-        Assert.Equal("true", OneSignalStandIn.Tags["partidas"]);
+        string[] tags = { "partidas", "promocoes", "ligas" }, avisos = { "partidas", "promo", "ligas" };
+        Func<bool>[] salvo = { () => u.PushPartida, () => u.PushPromocao, () => u.PushLiga };
+        for (int i = 0; i < 3; i++) {
+            foreach (bool ligado in new[] { false, true }) {
+                categorias[i].isOn = ligado;
+                Esperar(() => !op.aguarde, "a resposta do servidor");
+                Assert.Equal(ligado, salvo[i]());
+                Assert.Equal(ligado ? "true" : "false", OneSignalStandIn.Tags[tags[i]]);
+                Assert.Contains("receberá push de " + avisos[i], Popups.popupNotificacao.textMensagem.text);
+                Assert.Equal(!ligado, Popups.popupNotificacao.textMensagem.text.Contains("NÃO"));
+            }
+            Assert.All(salvo, s => Assert.True(s()));
+        }
 
         // Name, password and secondary e-mail.
         op._MostrarPopupSenhaNome();
