@@ -301,4 +301,156 @@ public class PromocoesOpcoesTeste : TesteApp {
         Assert.Equal(new[] { "https://facebook.com/alvinegrofc", "mailto:suporte@support.example" }, Host.OpenedUrls.TakeLast(2));
         SemErros();
     }
+
+    // ---------------------------------------------------------------- the rules these rest on
+
+    static string Sistema(DateTime d) => d.ToString("yyyy-MM-dd HH:mm:ss");
+
+    [Fact]
+    public void ObjetoBaresView_TextoDaDataEMarcaDeStatus() {
+        var cel = Host.Fill<ObjetoBaresView>(new GameObject("Bar"));
+        cel.status = new[] { new GameObject("Ganhou"), new GameObject("Ativo"), new GameObject("Nao") };
+        DateTime amanha = DateTime.Today.AddDays(1), agora = DateTime.Now;
+        var casos = new (DateTime ini, DateTime fim, AppData.DataTypes.StatusPromocao st, string texto, bool[] marcas)[] {
+            (agora.AddHours(-1), agora.AddHours(2), AppData.DataTypes.StatusPromocao.Ativo,
+                "Até " + agora.AddHours(2).ToString("HH:mm") + " do dia " + DiaMes(agora.AddHours(2)), new[] { false, true, false }),
+            (amanha.AddHours(20), amanha.AddHours(43).AddMinutes(59), AppData.DataTypes.StatusPromocao.NaoDisponivel,
+                "Dia " + DiaMes(amanha) + ", a partir de 20:00", new[] { false, false, true }),
+            (amanha.AddHours(10), amanha.AddHours(34), AppData.DataTypes.StatusPromocao.Ganhou,
+                "De " + DiaMes(amanha) + ", 10:00, até " + DiaMes(amanha.AddDays(1)) + ", 10:00", new[] { true, false, false }),
+            (agora.AddHours(-1), agora.AddDays(3), AppData.DataTypes.StatusPromocao.Nada,
+                "Até " + agora.AddDays(3).ToString("HH:mm") + " do dia " + DiaMes(agora.AddDays(3)), new[] { false, false, false }),
+        };
+        foreach (var c in casos) {
+            cel.SetData(new ObjetoBaresData { nome = "n", descricao = "d", dataInicio = Sistema(c.ini), dataFim = Sistema(c.fim), status = c.st });
+            Assert.Equal(c.texto, cel.dataHora.text);
+            Assert.Equal(c.marcas, cel.status.Select(g => g.activeSelf));
+        }
+    }
+
+    static AppData.DataTypes.RequisitoPromocao Req(int status, bool checkIn) =>
+        new AppData.DataTypes.RequisitoPromocao { descricao = "r", status = status, isCheckIn = checkIn };
+
+    [Fact]
+    public void PopupPromocao_HoraECodigoEBotaoDeCheckIn() {
+        Entrar();
+        StaticData.codigoUsuario = "CARLOS1";
+        PopupPromocao popup = Popups.popupPromocao;
+        Assert.Equal("Dia 05/03, de 18:30 às 01:15", popup.getHoraAtual(new ObjetoBaresData { dataInicio = "2026-03-05 18:30:00", dataFim = "2026-03-06 01:15:00" }));
+        // requirements → check-in button, code label, requirement rows shown
+        var casos = new (AppData.DataTypes.RequisitoPromocao[] reqs, bool botao, bool codigo)[] {
+            (new[] { Req(1, true), Req(0, false) }, true, false),
+            (new[] { Req(2, true), Req(1, false) }, false, true),
+            (new[] { Req(0, false), Req(1, true) }, false, false),
+            (new AppData.DataTypes.RequisitoPromocao[0], false, false),
+        };
+        foreach (var c in casos) {
+            popup.Initialize(new ObjetoBaresData { nome = "Bar", endereco = "Rua", descricao = "d", adversario = "União EC",
+                dataInicio = Sistema(DateTime.Now), dataFim = Sistema(DateTime.Now.AddHours(3)), requisitos = c.reqs });
+            popup.StopAllCoroutines();
+            Assert.Equal((c.botao, c.codigo), (popup.botaoCheckIn.activeSelf, popup.labelCodigo.activeSelf));
+            if (c.codigo) Assert.Equal("CARLOS1", popup.codigo.text);
+            for (int i = 0; i < 3; i++) {
+                Assert.Equal(i < c.reqs.Length, popup.requisito[i].objeto.activeSelf);
+                if (i < c.reqs.Length) Assert.Equal((c.reqs[i].status == 1, c.reqs[i].status == 2), (popup.requisito[i].ganhou.activeSelf, popup.requisito[i].pegou.activeSelf));
+            }
+        }
+        Assert.Equal(("União EC", "Alvinegro FC"), (popup.timeMandante.text, popup.timeDesafiante.text));   // away
+    }
+
+    [Fact]
+    public void FazerCheckIn_MarcaOPrimeiroRequisitoDeCheckIn() {
+        Entrar();
+        // Found in the loaded list: only its first check-in requirement is marked done.
+        var carregada = new ObjetoBaresData { id = 4, requisitos = new[] { Req(0, false), Req(1, true), Req(1, true) } };
+        StaticData.listaBares.Add(carregada);
+        ObjetoBaresData r = null;
+        bool fim = false;
+        WebserviceController.instance.FazerCheckIn(7, p => { r = p; fim = true; });
+        Esperar(() => fim, "o check-in da promoção 4");
+        Assert.Same(carregada, r);
+        Assert.Equal(new[] { 0, 2, 1 }, r.requisitos.Select(q => q.status));
+        // Not loaded: a new promotion from the server's answer.
+        fim = false;
+        WebserviceController.instance.FazerCheckIn(9, p => { r = p; fim = true; });
+        Esperar(() => fim, "o check-in da promoção 6");
+        Assert.Equal((6, "Chopperia Alvinegra", "Rua Alta, 900"), (r.id, r.nome, r.endereco));
+        Assert.Equal(new[] { (9, 2, true), (10, 0, false) }, r.requisitos.Select(q => (q.idRequisito, q.status, q.isCheckIn)));
+        Assert.Equal(2, Loja.Status(1, 9));
+        // Refused (already done): null.
+        fim = false;
+        WebserviceController.instance.FazerCheckIn(9, p => { r = p; fim = true; });
+        Esperar(() => fim, "a recusa");
+        Assert.Null(r);
+    }
+
+    [Fact]
+    public void PegarBares_SemPromocoesOuErro() {
+        TelasController telas = Entrar();
+        TelaBaresController tela = telas.telaBares;
+        // A page past the end: the "no promotions" answer, the user's code kept.
+        (bool, string) r = default;
+        bool fim = false;
+        WebserviceController.instance.PegarBares(3, 10, (ok, msg) => { r = (ok, msg); fim = true; });
+        Esperar(() => fim, "a página vazia");
+        Assert.Equal((false, "Não existem promoções"), r);
+        Assert.Equal("CARLOS1", StaticData.codigoUsuario);
+        Assert.False(StaticData.temMaisBares);
+        // An answer that is no JSON: the error notice.
+        string caminho = StaticData.webServicePath;
+        StaticData.webServicePath = caminho + "fora?";
+        telas.AbrirBares();
+        Esperar(() => !tela.avisoAguardeMaisBares.activeSelf, "o erro");
+        Assert.Equal((true, false), (tela.mensagemErroPegarBares.activeSelf, tela.mensagemNaoTemBares.activeSelf));
+        // A club with no promotions: its notice.
+        StaticData.webServicePath = caminho;
+        lock (Loja) Loja.Promocoes.RemoveAll(p => p.IdTime == 1);
+        telas.AbrirBares();
+        Esperar(() => !tela.avisoAguardeMaisBares.activeSelf, "a lista vazia");
+        Assert.Equal((false, true), (tela.mensagemErroPegarBares.activeSelf, tela.mensagemNaoTemBares.activeSelf));
+    }
+
+    [Theory]
+    [InlineData("AAAAAAAAAA", 100, 400, 240, 100)]   // 780 wide fits two lines of 400
+    [InlineData("AAAAAAAAAA", 100, 380, 240, 90)]
+    [InlineData("iiiiiiiiii", 100, 100, 240, 90)]    // narrow ones count 0.22
+    [InlineData("ffffffffff", 100, 100, 240, 70)]    // 0.326
+    [InlineData("mmmmmmmmmm", 100, 100, 240, 60)]    // 0.488
+    [InlineData("AAAAAAAAAAAAAAAAAAAA", 100, 100, 140, 50)]   // never below 50
+    [InlineData("AAAAAAAAAAAAAAAAAAAA", 45, 100, 140, 45)]    // 50 or less: unchanged
+    public void FontSizeCalculator_ReduzDeDezEmDez(string texto, int inicio, float largura, float altura, int esperado) {
+        Assert.Equal(esperado, FontSizeCalculator.Calculate(texto, inicio, largura, altura));
+    }
+
+    [Fact]
+    public void PopupSenhaNome_Verificacoes() {
+        Entrar();
+        PopupController.instance.MostrarSenhaNome();
+        PopupSenhaNome p = Popups.popupSenhaNome;
+        var locais = new (string senha, string re, string email, string msg)[] {
+            ("abcdef", "abcdeg", "", "Senhas devem ser iguais"),
+            ("abc", "abc", "", "Senha com mínimo de 6 caracteres"),
+            ("", "", "semarroba", "Email secundário incorreto"),
+        };
+        foreach (var c in locais) {
+            (p.senhaNova.text, p.reSenhaNova.text, p.email.text) = (c.senha, c.re, c.email);
+            p.trocarSenhaNome();
+            Assert.Equal(c.msg, p.msgFeedback.text);
+            Assert.False(Popups.popupAguarde.gameObject.activeSelf);
+        }
+        // The server's refusal shows in the popup; no notice.
+        (p.senhaNova.text, p.reSenhaNova.text, p.email.text, p.nome.text) = ("", "", "", "ab");
+        p.trocarSenhaNome();
+        Esperar(() => p.msgFeedback.text == "Nome muito curto", "a recusa do servidor");
+        Assert.False(Popups.popupAviso.gameObject.activeSelf || Popups.popupAguarde.gameObject.activeSelf);
+        // Name only: saved, the password kept.
+        p.nome.text = "Carlos T";
+        p.trocarSenhaNome();
+        Esperar(() => Popups.popupAviso.gameObject.activeSelf, "o aviso");
+        Assert.Equal("Dados alterados com sucesso", Popups.popupAviso.textoAviso.text);
+        Popups.popupAviso._Fechar();
+        Assert.Equal(("Carlos T", "senha123"), (Loja.PorId(1).Nome, Loja.PorId(1).Senha));
+        Assert.Equal("senha123", PlayerPrefs.GetString(PlayerPrefsKeys.Senha));
+        Assert.Equal("Carlos T", StaticData.nomeUsuario);
+    }
 }
