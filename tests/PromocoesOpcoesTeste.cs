@@ -30,7 +30,7 @@ public class PromocoesOpcoesTeste : TesteApp {
 
     static void SemErros() => Assert.DoesNotContain(Host.Logs, l => l.StartsWith("ERROR:"));
 
-    static string DiaMes(DateTime d) => d.ToString("dd/MM");
+    static string DiaMes(DateTime d) => d.ToString("dd'/'MM");
 
     static ObjetoBaresView[] Bares(TelasController telas) => Celulas<ObjetoBaresView>(telas.telaBares.listaBaresController.targetScroller);
 
@@ -147,6 +147,10 @@ public class PromocoesOpcoesTeste : TesteApp {
         NoBarDoZe()._Cancelar();
         Assert.False(Popups.popupAvisoCheckIn.gameObject.activeSelf);
         Assert.False(Popups.background.activeSelf);
+        lock (Loja) Loja.PorId(1).Latitude = null;
+        Host.Pause(true);
+        Host.Pause(false);   // back from the background: the position is sent again, the bar still near
+        Esperar(() => Loja.PorId(1).Latitude != null, "a posição de novo");
         for (int i = 0; i < 3; i++) { Host.AdvanceTime(11); Host.RunUntil(() => false, 0.3f); }
         Assert.False(Popups.popupAvisoCheckIn.gameObject.activeSelf);
         Assert.Equal(1, Loja.Status(1, 1));
@@ -162,7 +166,7 @@ public class PromocoesOpcoesTeste : TesteApp {
         Assert.False(tela.labelNaoHaMensagens.activeSelf);
         ObjetoMensagensView[] celulas = Celulas<ObjetoMensagensView>(tela.listaMensagensController.targetScroller);
         Assert.Equal(new[] { "Assunto: Bem-vindo", "Assunto: Regulamento atualizado", "Assunto: Promoções perto de você" }, celulas.Select(c => c.assunto.text));
-        Assert.Equal("Data: " + Loja.Mensagens[0].Data.ToString("dd/MM/yyyy") + " 10:00", celulas[0].data.text);
+        Assert.Equal("Data: " + Loja.Mensagens[0].Data.ToString("dd'/'MM'/'yyyy") + " 10:00", celulas[0].data.text);
         Assert.Equal("Remetente: My Team", celulas[0].remetente.text);
         Assert.Equal("Mensagem: Olá Carlos, boa sorte nos palpites!", celulas[0].mensagem.text);
         SemErros();
