@@ -41,7 +41,6 @@ public class RankingsLigasTeste : TesteApp {
         Assert.Equal(esperado[pos].pontos.ToString(), r.pontosUsuario.text);
         ObjetoRankingView[] linhas = Linhas<ObjetoRankingView>(r.listaRankingController.targetScroller);
         Assert.NotEmpty(linhas);
-        foreach (var l in linhas) Console.WriteLine("ROW " + l.posicao.text + " " + l.nome.text + " " + l.gameObject.activeInHierarchy);
         for (int i = 0; i < linhas.Length; i++) {
             Assert.Equal((i + 1).ToString(), linhas[i].posicao.text);
             Assert.Equal(esperado[i].nome, linhas[i].nome.text);
@@ -126,6 +125,7 @@ public class RankingsLigasTeste : TesteApp {
 
     [Fact]
     public void Job17_RankingDosAmigos() {
+        lock (Loja) foreach (Loja.Usuario u in Loja.Usuarios.Where(u => u.Id > 100)) u.IdFacebook = "30000000" + u.Id;   // friends past one page
         Entrar();
         TelaRankingController r = Telas.telaRanking;
         Telas.AbrirRankingsFacebook();
@@ -143,7 +143,9 @@ public class RankingsLigasTeste : TesteApp {
         lock (Loja) Assert.Equal("1000000077", Loja.PorId(1).IdFacebook);
         var amigos = RankingLoja(0, u => !string.IsNullOrEmpty(u.IdFacebook));
         ConferirRanking(r, amigos);
-        Assert.Equal(amigos.Count, StaticData.rankingFacebook.rankings[0].ranking.Count);
+        r.listaRankingController.targetScroller.ScrollPosition = 1e6f;
+        Esperar(() => StaticData.rankingFacebook.rankings[0].ranking.Count == amigos.Count, "segunda página dos amigos");
+        Assert.Equal(30, StaticData.rankings[0].rankings[0].ranking.Count);
         Assert.True(r.botaoMostarRankingGeral.interactable);
         Assert.False(r.botaoMostarRankingAmigos.interactable);
 
@@ -153,6 +155,163 @@ public class RankingsLigasTeste : TesteApp {
         Telas.AbrirRankingsFacebook();
         Assert.False(aviso.gameObject.activeSelf);
         ConferirRanking(r, amigos);
+        Assert.DoesNotContain(Host.Logs, l => l.StartsWith("ERROR:"));
+    }
+
+    static Loja.Liga LigaLoja(string nome) {
+        lock (Loja) return Loja.Ligas.Find(g => g.Nome == nome);
+    }
+
+    [Fact]
+    public void Job18_LigasDoDono() {
+        Entrar();
+        LigasController ligas = Telas.telaLigas;
+        TelaRankingController r = Telas.telaRanking;
+        BotoesLigaController botoes = ligas.botoesLiga;
+        Telas.AbrirLigas();
+        Esperar(() => Linhas<MinhasLigasView>(ligas.minhasLigas.lista.targetScroller).Length == 2, "minhas ligas");
+        MinhasLigasView[] minhas = Linhas<MinhasLigasView>(ligas.minhasLigas.lista.targetScroller);
+        Assert.Equal(new[] { "Liga dos Amigos", "Liga da Maria" }, minhas.Select(v => v.nomeLiga.text));
+        Assert.Equal(new[] { "Carlos Torcedor", "Maria Liga" }, minhas.Select(v => v.donoLiga.text));
+        Assert.Same(ConfiguracaoTime.instance.GetSprite(ConfiguracaoTime.SpriteList.AvatarUsuario), minhas[0].donoLigaFoto.sprite);
+
+        // Create: the name button stays off under 3 characters; the new league opens with its ranking.
+        ligas._CriarLiga(true);
+        PopupCriarLiga criar = Popups.popupCriarLiga;
+        Assert.True(criar.gameObject.activeSelf);
+        criar.nomeLiga.text = "Os";
+        Assert.False(criar.buttonOk.interactable);
+        criar.nomeLiga.text = "Os Bons";
+        Assert.True(criar.buttonOk.interactable);
+        criar._Ok();
+        Esperar(() => botoes.myRoot.activeSelf && botoes.tituloNomeLiga.text == "Os Bons", "liga criada aberta");
+        Loja.Liga nova = LigaLoja("Os Bons");
+        Assert.Equal(1, nova.IdDono);
+        Assert.True(botoes.botaoMenuLiga.activeSelf);
+        Assert.False(botoes.botaoSairLiga.activeSelf);
+        Assert.True(r.rootCanvas.activeSelf);
+        Esperar(() => r.posicaoUsuario.text == "1º", "ranking da liga");
+        Assert.Equal(new[] { "Carlos Torcedor" }, Linhas<ObjetoRankingView>(r.listaRankingController.targetScroller).Select(v => v.nome.text));
+
+        // Rename from the owner's menu.
+        botoes._AbrirMenuLiga();
+        Assert.True(Popups.popupMenuLiga.gameObject.activeSelf);
+        Popups.popupMenuLiga._RenomearLiga();
+        criar.nomeLiga.text = "Os Melhores";
+        criar._Ok();
+        Esperar(() => botoes.tituloNomeLiga.text == "Os Melhores", "liga renomeada");
+        Assert.Equal("Os Melhores", nova.Nome);
+
+        // Search (3 characters or more) and invite; the server's message when it refuses.
+        botoes._AbrirMenuLiga();
+        Popups.popupMenuLiga._BuscarUsuarios();
+        LigasBuscaController busca = ligas.buscaUsuario;
+        Assert.True(busca.myRoot.activeSelf);
+        busca.campoDeBusca.text = "Ma";
+        Assert.False(busca.botaoBuscar.interactable);
+        busca.campoDeBusca.text = "Maria";
+        Assert.True(busca.botaoBuscar.interactable);
+        busca._Buscar();
+        Esperar(() => Linhas<LigasBuscaView>(busca.lista.targetScroller).Length == 1, "usuário achado");
+        LigasBuscaView maria = Linhas<LigasBuscaView>(busca.lista.targetScroller)[0];
+        Assert.Equal("Maria Liga", maria.nome.text);
+        Assert.True(maria.botaoConvidar.gameObject.activeSelf);
+        maria._Convidar();
+        Esperar(() => maria.mensagemConvidado.activeSelf, "convidado");
+        Assert.Equal("Usuario convidado com sucesso", Popups.popupAviso.textoAviso.text);
+        Assert.Contains(5, nova.Convidados);
+        Popups.popupAviso._Fechar();
+        lock (Loja) Loja.MaxUsuariosLigas = 2;
+        busca.campoDeBusca.text = "Hugo";
+        busca._Buscar();
+        Esperar(() => Linhas<LigasBuscaView>(busca.lista.targetScroller).Length > 1 && !busca.mensagemAguarde.activeSelf, "usuários achados");
+        LigasBuscaView hugo = Linhas<LigasBuscaView>(busca.lista.targetScroller)[0];
+        hugo._Convidar();
+        Esperar(() => Popups.popupAviso.gameObject.activeSelf, "recusa do servidor");
+        Assert.Equal("A liga atingiu o máximo de usuários", Popups.popupAviso.textoAviso.text);
+        Assert.False(hugo.mensagemConvidado.activeSelf);
+        Assert.Equal(new[] { 5 }, nova.Convidados);
+        Popups.popupAviso._Fechar();
+
+        // Manage: the list, the count, remove after confirming.
+        botoes._Voltar();
+        Assert.True(r.rootCanvas.activeSelf);
+        botoes._AbrirMenuLiga();
+        Popups.popupMenuLiga._GerenciarLiga();
+        LigasGerenciadorController gerenciar = ligas.gerenciarUsuarios;
+        Esperar(() => gerenciar.contagemUsuarios.text != "", "membros");
+        Assert.Equal("Usuários: 1/50", gerenciar.contagemUsuarios.text);
+        LigasBuscaView membro = Linhas<LigasBuscaView>(gerenciar.lista.targetScroller).Single();
+        Assert.Equal("Maria Liga", membro.nome.text);
+        Assert.True(membro.mensagemConvidado.activeSelf);
+        membro._Remover();
+        Assert.Equal("Tem certeza?", Popups.popupConfirmarAcao.mensagemLabel.text);
+        Popups.popupConfirmarAcao._Sim();
+        Esperar(() => Popups.popupAviso.gameObject.activeSelf, "removido");
+        Assert.Equal("Retirado o convite com sucesso", Popups.popupAviso.textoAviso.text);
+        Assert.Empty(nova.Convidados);
+        Popups.popupAviso._Fechar();
+
+        // Close it: it leaves the list, the store and the stored positions.
+        botoes._Voltar();
+        PlayerPrefs.SetString("PosicoesLigaAnterior1", "1;2;30;" + nova.Id + ";1;10");
+        botoes._AbrirMenuLiga();
+        Popups.popupMenuLiga._FecharLiga();
+        Popups.popupConfirmarAcao._Sim();
+        Esperar(() => ligas.minhasLigas.myRoot.activeSelf, "minhas ligas");
+        Assert.False(r.rootCanvas.activeSelf);
+        Assert.Null(LigaLoja("Os Melhores"));
+        Assert.Equal("1;2;30", PlayerPrefs.GetString("PosicoesLigaAnterior1"));
+        Assert.False(StaticData.rankings.ContainsKey(nova.Id));
+        Esperar(() => Linhas<MinhasLigasView>(ligas.minhasLigas.lista.targetScroller).Length == 2, "minhas ligas sem a fechada");
+        Assert.DoesNotContain(Host.Logs, l => l.StartsWith("ERROR:"));
+    }
+
+    [Fact]
+    public void Job18_ConvitesRecebidosESairDaLiga() {
+        lock (Loja) Loja.Ligas.Add(new Loja.Liga { Id = 9, IdTime = 1, IdDono = 5, Nome = "Liga Nova da Maria", Membros = { 5 }, Convidados = { 1 } });
+        Entrar();
+        LigasController ligas = Telas.telaLigas;
+        BotoesLigaController botoes = ligas.botoesLiga;
+        Assert.True(StaticData.temConvite);
+        Telas.AbrirLigas();
+        Assert.True(ligas.temConviteBt.activeSelf);
+        ligas._MostrarConvites();
+        EnhancedScroller lista = ligas.ligasConvites.lista.targetScroller;
+        Esperar(() => Linhas<LigasConvitesView>(lista).Length == 2, "convites");
+        LigasConvitesView[] convites = Linhas<LigasConvitesView>(lista);
+        Assert.Equal(new[] { "Liga do João", "Liga Nova da Maria" }, convites.Select(v => v.nomeLiga.text));
+        Assert.Equal(new[] { "João Convite", "Maria Liga" }, convites.Select(v => v.donoLiga.text));
+        Esperar(() => !StaticData.temConvite, "aviso de convites apagado");
+        lock (Loja) Assert.Contains(3, Loja.PorId(1).ConvitesVistos);
+        Assert.False(InterfaceMenuHamburguer.instance.temConvite.activeSelf);
+
+        // Decline drops it; accept opens that league.
+        convites[1]._Recusar();
+        Esperar(() => Linhas<LigasConvitesView>(lista).Length == 1, "convite recusado");
+        Assert.DoesNotContain(1, LigaLoja("Liga Nova da Maria").Convidados);
+        Assert.DoesNotContain(1, LigaLoja("Liga Nova da Maria").Membros);
+        Linhas<LigasConvitesView>(lista)[0]._Aceitar();
+        Esperar(() => botoes.myRoot.activeSelf && botoes.tituloNomeLiga.text == "Liga do João", "liga aceita aberta");
+        Assert.True(botoes.botaoSairLiga.activeSelf);
+        Assert.False(botoes.botaoMenuLiga.activeSelf);
+        Loja.Liga joao = LigaLoja("Liga do João");
+        Assert.Contains(1, joao.Membros);
+        ConferirRanking(Telas.telaRanking, RankingLoja(0, u => joao.Membros.Contains(u.Id)));
+
+        // Back to my leagues, open it from there and leave it after confirming.
+        botoes._Voltar();
+        Esperar(() => Linhas<MinhasLigasView>(ligas.minhasLigas.lista.targetScroller).Length == 3, "minhas ligas com a aceita");
+        Linhas<MinhasLigasView>(ligas.minhasLigas.lista.targetScroller).Single(v => v.id == joao.Id)._AbrirLiga();
+        Assert.Equal("Liga do João", botoes.tituloNomeLiga.text);
+        PlayerPrefs.SetString("PosicoesLigaAnterior1", "3;2;40;2;1;10");
+        botoes._FecharOuSairLiga(false);
+        Popups.popupConfirmarAcao._Sim();
+        Esperar(() => ligas.minhasLigas.myRoot.activeSelf, "minhas ligas");
+        Assert.DoesNotContain(1, joao.Membros);
+        Assert.Equal("2;1;10", PlayerPrefs.GetString("PosicoesLigaAnterior1"));
+        Esperar(() => Linhas<MinhasLigasView>(ligas.minhasLigas.lista.targetScroller).Length == 2, "minhas ligas");
+        Assert.DoesNotContain("Liga do João", Linhas<MinhasLigasView>(ligas.minhasLigas.lista.targetScroller).Select(v => v.nomeLiga.text));
         Assert.DoesNotContain(Host.Logs, l => l.StartsWith("ERROR:"));
     }
 }
