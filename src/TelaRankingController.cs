@@ -514,9 +514,9 @@ public class TelaRankingController : MonoBehaviour
 				}
 				else if (j == 1) {
 					if (isLiga) {
-						listaPosicoes += posicao + ";";
+						listaPosicoes += ";" + posicao + ";";
 					} else {
-						listaPosicoes += item + ";";
+						listaPosicoes += ";" + item + ";";
 					}
 					j++;
 				}

@@ -314,4 +314,124 @@ public class RankingsLigasTeste : TesteApp {
         Assert.DoesNotContain("Liga do João", Linhas<MinhasLigasView>(ligas.minhasLigas.lista.targetScroller).Select(v => v.nomeLiga.text));
         Assert.DoesNotContain(Host.Logs, l => l.StartsWith("ERROR:"));
     }
+
+    // ---------------------------------------------------------------- rules these jobs rest on
+
+    // A request path the server does not know: its answers fail (404), as a download that fails.
+    static void ServidorFalhando() {
+        StaticData.webServicePath += "?";
+    }
+
+    [Fact]
+    public void PegarRanking_PosicoesPorPaginaERespostaIlegivel() {
+        Entrar();
+        StaticData.rankings[0].rankings = new List<AppData.DataTypes.RankingType> { new AppData.DataTypes.RankingType() };
+        bool? temMais = null, erro = null;
+        WebserviceController.instance.PegarRanking(0, 0, 3, 4, false, 0, (m, e) => { temMais = m; erro = e; });
+        Esperar(() => erro != null, "página 3");
+        var ano = RankingLoja(0);
+        List<ObjetoRankingData> pagina = StaticData.rankings[0].rankings[0].ranking;
+        Assert.Equal(new[] { 9, 10, 11, 12 }, pagina.Select(x => x.posicao));
+        Assert.Equal(ano.Skip(8).Take(4).Select(x => x.nome), pagina.Select(x => x.nome));
+        Assert.True(temMais);
+        Assert.False(erro);
+        Assert.Equal(ano.FindIndex(x => x.id == 1) + 1, StaticData.rankings[0].rankings[0].posicao);
+
+        // An answer that is not JSON: an error, nothing added; the screen shows its error and stops the period buttons.
+        ServidorFalhando();
+        erro = null;
+        WebserviceController.instance.PegarRanking(0, 0, 4, 4, false, 0, (m, e) => { temMais = m; erro = e; });
+        Esperar(() => erro != null, "resposta ilegível");
+        Assert.True(erro);
+        Assert.False(temMais);
+        Assert.Equal(4, pagina.Count);
+        TelaRankingController r = Telas.telaRanking;
+        Telas.AbrirRankingMes();
+        Esperar(() => r.mensagemErroPegarRanking.activeSelf, "mensagem de erro do ranking");
+        Assert.False(r.botaoPeriodoAnterior.interactable);
+        Assert.False(r.botaoProximoPeriodo.interactable);
+        Assert.Equal("-", r.posicaoUsuario.text);
+    }
+
+    [Fact]
+    public void PosicoesDasLigasGuardadas() {
+        Entrar();
+        // The server's list of the leagues' month positions becomes the stored one at the next match;
+        // a league's month ranking then updates its own entry.
+        Esperar(() => PlayerPrefs.GetString("PosicoesLigaDepois1") != "", "posições das ligas do servidor");
+        PlayerPrefs.SetString("PosicoesLigaAnterior1", PlayerPrefs.GetString("PosicoesLigaDepois1"));
+        Telas.AbrirLigas();
+        Esperar(() => StaticData.rankings.ContainsKey(2), "minhas ligas");
+        Telas.AbrirRankingMesLiga(2);
+        var mes = RankingLoja(1, u => LigaLoja("Liga da Maria").Membros.Contains(u.Id));
+        ConferirRanking(Telas.telaRanking, mes);
+        var amigos = RankingLoja(1, u => LigaLoja("Liga dos Amigos").Membros.Contains(u.Id));
+        int p1 = amigos.FindIndex(x => x.id == 1), p2 = mes.FindIndex(x => x.id == 1);
+        Assert.Equal("1;" + (p1 + 1) + ";" + amigos[p1].pontos + ";2;" + (p2 + 1) + ";" + mes[p2].pontos, PlayerPrefs.GetString("PosicoesLigaAnterior1"));
+
+        TelaRankingController r = Telas.telaRanking;
+        PlayerPrefs.DeleteKey("PosicoesLigaAnterior1");
+        Assert.Equal("5;3;20", r.setPrefsPosicoesLiga(5, "3", "20"));
+        PlayerPrefs.SetString("PosicoesLigaAnterior1", "");
+        Assert.Equal("5;3;20", r.setPrefsPosicoesLiga(5, "3", "20"));
+        PlayerPrefs.SetString("PosicoesLigaAnterior1", "1;2;30;5;1;10;15;4;8");
+        Assert.Equal("1;2;30;5;3;20;15;4;8", r.setPrefsPosicoesLiga(5, "3", "20"));
+
+        // Closing or leaving a league drops its entry, wherever it is.
+        var remover = typeof(BotoesLigaController).GetMethod("removeLigaPlayerPrefs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        foreach ((string antes, string depois) in new[] { ("5;1;10;15;4;8", "15;4;8"), ("1;2;30;5;1;10;15;4;8", "1;2;30;15;4;8"),
+                ("1;2;30;5;1;10", "1;2;30"), ("5;1;10", ""), ("15;4;8", "15;4;8") }) {
+            PlayerPrefs.SetString("PosicoesLigaAnterior1", antes);
+            remover.Invoke(Telas.telaLigas.botoesLiga, new object[] { 5 });
+            Assert.Equal(depois, PlayerPrefs.GetString("PosicoesLigaAnterior1"));
+        }
+    }
+
+    [Fact]
+    public void LinhasDaBuscaPorEstado() {
+        var linha = Host.Fill<LigasBuscaView>(new GameObject("Usuario Busca"));
+        foreach ((int estado, bool convidar, bool convidado, bool naLiga) in new[] { (2, false, false, true), (0, true, false, false), (1, false, true, false) }) {
+            linha.SetData(new LigasBuscaData { id = 7, nome = "Rita", estado = estado });
+            Assert.Equal(convidar, linha.botaoConvidar.gameObject.activeSelf);
+            Assert.Equal(!convidar, linha.botaoDesconvidar.gameObject.activeSelf);
+            Assert.Equal(convidado, linha.mensagemConvidado.activeSelf);
+            Assert.Equal(naLiga, linha.mensagemEstaNaLiga.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void ConvitesRecebidos_FalhaEAceitarCriaORankingDaLiga() {
+        Entrar();
+        LigasController ligas = Telas.telaLigas;
+        Telas.AbrirLigas();
+        string caminho = StaticData.webServicePath;
+        ServidorFalhando();
+        ligas._MostrarConvites();
+        Esperar(() => ligas.ligasConvites.mensagemNaoPegouLista.activeSelf, "aviso de lista não baixada");
+
+        StaticData.webServicePath = caminho;
+        ligas.ligasConvites._AtualizarLista();
+        Esperar(() => !ligas.ligasConvites.mensagemNaoPegouLista.activeSelf && StaticData.ligasConvites.Count == 1, "convites");
+        ligas.ligasConvites.AceitarConvite(3);
+        Esperar(() => StaticData.rankings.ContainsKey(3), "ranking da liga aceita");
+        AppData.DataTypes.LigaRanking liga = StaticData.rankings[3];
+        Assert.Equal(("Liga do João", 0, "João Convite", "1000000002"), (liga.nomeLiga, liga.idDono, liga.nomeDono, liga.idFacebookDono));
+        Assert.Empty(StaticData.ligasConvites);
+        Esperar(() => Telas.telaRanking.posicaoUsuario.text != "-", "ranking da liga");
+    }
+
+    [Fact]
+    public void CriarLiga_MensagemDoServidorQuandoRecusa() {
+        lock (Loja) Loja.MaxLigas = 1;
+        Entrar();
+        LigasController ligas = Telas.telaLigas;
+        Telas.AbrirLigas();
+        ligas._CriarLiga(true);
+        Popups.popupCriarLiga.nomeLiga.text = "Mais Uma";
+        Popups.popupCriarLiga._Ok();
+        Esperar(() => Popups.popupAviso.gameObject.activeSelf, "recusa");
+        Assert.Equal("Você atingiu o máximo de ligas", Popups.popupAviso.textoAviso.text);
+        Assert.Null(LigaLoja("Mais Uma"));
+        Assert.False(ligas.botoesLiga.myRoot.activeSelf);
+    }
 }

@@ -729,8 +729,12 @@ public static class Respostas {
                 ["tela"] = "liga_pontos", ["url"] = "", ["tipo"] = 0, ["imagem"] = "" });
         var ano = l.Ranking(idTime, 0);
         int pos = ano.FindIndex(x => x.u == u);
-        string ligas = string.Join(";", l.Ligas.Where(x => x.IdTime == idTime && x.Membros.Contains(u.Id))
-            .Select(x => x.Id + ":" + (l.Ranking(idTime, 1, y => x.Membros.Contains(y.Id)).FindIndex(y => y.u == u) + 1)));
+        // Each league of the user as "id;month position;month points", the form the app keeps (PosicoesLigaAnterior).
+        string ligas = string.Join(";", l.Ligas.Where(x => x.IdTime == idTime && x.Membros.Contains(u.Id)).Select(x => {
+            var mes = l.Ranking(idTime, 1, y => x.Membros.Contains(y.Id));
+            int i = mes.FindIndex(y => y.u == u);
+            return x.Id + ";" + (i + 1) + ";" + (i < 0 ? 0 : mes[i].pontos);
+        }));
         return new JsonObject {
             ["Sucesso"] = true, ["Noticias"] = Lista(itens), ["MesAtual"] = DateTime.Now.Month.ToString(),
             ["Posicao"] = (pos + 1).ToString(), ["Pontos"] = (pos < 0 ? 0 : ano[pos].pontos).ToString(), ["PosicoesLigas"] = ligas
