@@ -116,6 +116,11 @@ public class RankingsLigasTeste : TesteApp {
         Assert.Equal("Anual " + hoje.Year, r.periodoAtual.text);
         Assert.False(r.botaoProximoPeriodo.interactable);
         ConferirRanking(r, ano);
+
+        // The earliest period is January 2018.
+        for (int i = 0; i < 1000 && r.botaoPeriodoAnterior.interactable; i++) r._PeriodoAnterior();
+        Assert.Equal("Janeiro 2018", r.periodoAtual.text);
+        Assert.True(r.botaoProximoPeriodo.interactable);
         Assert.DoesNotContain(Host.Logs, l => l.StartsWith("ERROR:"));
     }
 
