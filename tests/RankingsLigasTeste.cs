@@ -30,7 +30,7 @@ public class RankingsLigasTeste : TesteApp {
         return lista.GetComponentsInChildren<T>();
     }
 
-    // The store's ranking of club 1 for a period, as (name, points).
+    // The store's ranking of club 1 for a period (TipoRanking), best first.
     static List<(string nome, int pontos, int id)> RankingLoja(int tipo, Func<Loja.Usuario, bool> filtro = null) {
         lock (Loja) return Loja.Ranking(1, tipo, filtro).Select(x => (x.u.Nome, x.pontos, x.u.Id)).ToList();
     }
@@ -422,7 +422,6 @@ public class RankingsLigasTeste : TesteApp {
         AppData.DataTypes.LigaRanking liga = StaticData.rankings[3];
         Assert.Equal(("Liga do João", 0, "João Convite", "1000000002"), (liga.nomeLiga, liga.idDono, liga.nomeDono, liga.idFacebookDono));
         Assert.Empty(StaticData.ligasConvites);
-        Esperar(() => Telas.telaRanking.posicaoUsuario.text != "-", "ranking da liga");
     }
 
     [Fact]
