@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Reflection;
@@ -69,7 +70,7 @@ public abstract class TesteApp : IDisposable {
     }
 
     protected static void Esperar(Func<bool> condicao, string oQue, float segundos = 20f) {
-        Assert.True(Host.RunUntil(condicao, segundos), "esperava: " + oQue);
+        Assert.True(Host.RunUntil(condicao, segundos), "esperava: " + oQue + "\n" + string.Join("\n", Host.Logs.TakeLast(20)));
     }
 
     public void Dispose() {

@@ -1,0 +1,80 @@
+using System.Linq;
+using AppData;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Jobs 1, 8 and 9: the app opens, the club's scene sets it up, the main scene loads the user's data.
+/// </summary>
+public class InicioTeste : TesteApp {
+
+    static InterfaceLoginController Interface => Object.FindObjectOfType<InterfaceLoginController>();
+
+    static bool Cena(string nome) => SceneManager.GetActiveScene().name == nome;
+
+    [Fact]
+    public void AbreOAppNaTelaDeLogin() {
+        Carregar("Login");
+        Esperar(() => Interface != null && Interface.telaLogin.activeSelf, "a tela de login");
+        Assert.Contains(Host.Logs, l => l.StartsWith("Facebook Init complete, success: True"));
+        Assert.Equal("2.1", Interface.textoVersao.text);
+        Assert.False(Interface.avisoPing.activeSelf);
+    }
+
+    [Fact]
+    public void PingRecusadoTresVezesMostraOAvisoQueTentaDeNovoOuAbreAUrl() {
+        Loja.Manutencao = true;
+        Carregar("Login");
+        Esperar(() => Interface != null && Interface.avisoPing.activeSelf && Interface.avisoPingTextButton.text == "TENTAR NOVAMENTE", "o aviso do ping");
+        Assert.Equal(2, Host.Logs.Count(l => l.Contains("Conexao falhou, tentativa")));
+
+        Loja.Manutencao = false;
+        ControladorLogin.instance.BotaoPing();
+        Esperar(() => Interface.telaLogin.activeSelf, "a tela de login depois de tentar de novo");
+
+        Loja.VersaoMinima = "9.0";
+        ControladorLogin.instance.TestarConexao();
+        Esperar(() => Interface.avisoPing.activeSelf && Interface.avisoPingTextButton.text == "ATUALIZAR", "o aviso de nova versão");
+        ControladorLogin.instance.BotaoPing();
+        Assert.Equal(Loja.UrlAtualizacao, Host.OpenedUrls.Last());
+    }
+
+    [Fact]
+    public void CenaDoClubeConfiguraOAppESegueParaACenaPrincipal() {
+        SalvarLogin("torcedor@example.com", "senha123");
+        Carregar("Login");
+        Esperar(() => Cena("Cena Principal") && Camera.main != null, "a cena principal");
+        ConfiguracaoTime config = ConfiguracaoTime.instance;
+        Assert.Equal(1, config.idTime);
+        Assert.Equal(config.GetColor(0), Camera.main.backgroundColor);
+        Transform noticias = TelasController.instance.telaNoticiasPrincipalController.transform;
+        Esperar(() => noticias.gameObject.activeInHierarchy, "a tela de notícias");
+        Assert.Equal(config.GetColor(0), noticias.Find("Fundo").GetComponent<Image>().color);
+        Esperar(() => Loja.PorToken("token-torcedor").IdOneSignal == OneSignalStandIn.PlayerId, "o id do OneSignal no servidor");
+
+        // The club's scene loaded again keeps the first settings and moves on.
+        SceneManager.LoadScene("Inicial Time 2");
+        Esperar(() => Cena("Cena Principal"), "a cena principal de novo");
+        Assert.Same(config, ConfiguracaoTime.instance);
+    }
+
+    [Fact]
+    public void LoginSalvoLevaAsNoticiasComOsDadosDoUsuario() {
+        SalvarLogin("torcedor@example.com", "senha123");
+        Carregar("Login");
+        TelaNoticiasPrincipalController noticias = null;
+        Esperar(() => (noticias = Object.FindObjectOfType<TelaNoticiasPrincipalController>()) != null
+            && noticias.rootCanvas.activeSelf && !noticias.avisoAguarde.activeSelf, "a tela de notícias");
+        Assert.Equal("token-torcedor", GameData.token);
+        Assert.Equal(11, StaticData.proximaPartida.id);
+        Assert.Equal(1003, StaticData.palpitesProximaPartida[0].id);
+        Assert.Equal(new[] { 1001, 1002 }, StaticData.palpitesPartidaAnterior.Select(p => p.id));
+        Assert.NotEmpty(StaticData.jogadores);
+        Assert.Equal(Loja.Noticias.Count(n => n.IdTime == 1 && n.Tipo != 6), StaticData.listaNoticias.Count);
+        Assert.True(noticias.bannerSuperior.gameObject.activeSelf);
+        Assert.Equal("Alvinegro x União EC", noticias.bannerSuperior.titulo.text);
+        Assert.DoesNotContain(Host.Logs, l => l.StartsWith("ERROR:"));
+    }
+}
