@@ -34,6 +34,9 @@ public static class Cenas {
         ui.popupEsqueciSenha = Trocar(ui.popupEsqueciSenha, popups.popupEsqueciSenha.gameObject);
         ui.popupTenhoCodigo = Trocar(ui.popupTenhoCodigo, popups.popupDigiteCodigo.gameObject);
         ui.popupCriarNovaSenha = Trocar(ui.popupCriarNovaSenha, popups.popupCriarNovaSenha.gameObject);
+        // Leaving a sign-up field checks the form.
+        foreach (InputField campo in new[] { ui.textoCadastroEmail, ui.textoCadastroNome, ui.textoCadastroSenha, ui.textoCadastroConfirmarSenha })
+            campo.onEndEdit.AddListener(login._VerificarDadosCadastro);
         Listas();
     }
 
