@@ -86,14 +86,15 @@ public class LoginTeste : TesteApp {
     }
 
     [Fact]
-    public void Job3_LoginSalvoComEmailOuFacebook() {
+    public void Job3_LoginSalvoComEmail() {
         SalvarLogin("rita@example.com", "senha123");
         Carregar("Login");
         EsperarCena("Inicial Time 2");
         Assert.Equal("token-rita", GameData.token);
+    }
 
-        // Next start with a saved Facebook login (user 3, club 1): nothing typed.
-        PlayerPrefs.DeleteKey(PlayerPrefsKeys.LoginNormal);
+    [Fact]
+    public void Job3_LoginSalvoComFacebook() {
         PlayerPrefs.SetInt(PlayerPrefsKeys.LoginFacebook, 1);
         Carregar("Login");
         EsperarCena("Inicial Time 1");
@@ -268,7 +269,6 @@ public class LoginTeste : TesteApp {
         var ui = Object.FindObjectOfType<InterfaceLoginController>();
         var aviso = ui.avisoPing.GetComponent<UnityEngine.UI.Text>();
         Esperar(() => ui.avisoPing.activeSelf && aviso.text != "", "o aviso do ping");
-        System.IO.File.WriteAllLines("/tmp/i4-ping.txt", Host.Logs);
         Assert.Equal(3, Host.Logs.Count(l => l.Contains("\"Mensagem\":\"Servidor em manutencao")));
         Assert.Equal("Servidor em manutencao, tente novamente mais tarde", aviso.text);
         Assert.False(ui.telaLogin.activeSelf);
