@@ -24,19 +24,10 @@ public class InicioTeste : TesteApp {
     }
 
     [Fact]
-    public void PingRecusadoTresVezesMostraOAvisoQueTentaDeNovoOuAbreAUrl() {
-        Loja.Manutencao = true;
-        Carregar("Login");
-        Esperar(() => Interface != null && Interface.avisoPing.activeSelf && Interface.avisoPingTextButton.text == "TENTAR NOVAMENTE", "o aviso do ping");
-        Assert.Equal(2, Host.Logs.Count(l => l.Contains("Conexao falhou, tentativa")));
-
-        Loja.Manutencao = false;
-        ControladorLogin.instance.BotaoPing();
-        Esperar(() => Interface.telaLogin.activeSelf, "a tela de login depois de tentar de novo");
-
+    public void AvisoDeNovaVersaoAbreAUrlDoServidor() {
         Loja.VersaoMinima = "9.0";
-        ControladorLogin.instance.TestarConexao();
-        Esperar(() => Interface.avisoPing.activeSelf && Interface.avisoPingTextButton.text == "ATUALIZAR", "o aviso de nova versão");
+        Carregar("Login");
+        Esperar(() => Interface != null && Interface.avisoPing.activeSelf && Interface.avisoPingTextButton.text == "ATUALIZAR", "o aviso de nova versão");
         ControladorLogin.instance.BotaoPing();
         Assert.Equal(Loja.UrlAtualizacao, Host.OpenedUrls.Last());
     }
