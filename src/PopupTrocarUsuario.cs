@@ -10,11 +10,11 @@ public class PopupTrocarUsuario : PopupBase
         PopupController.instance.FecharPopups();
     }
     /// <summary>
-    /// Switches user before closing the popups.
+    /// Closes the popups before switching user, whose confirmation would otherwise close at once.
     /// </summary>
     public void _Sim()
     {
-        AppController.instance.TrocarUsuario();
         PopupController.instance.FecharPopups();
+        AppController.instance.TrocarUsuario();
     }
 }

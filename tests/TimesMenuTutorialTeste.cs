@@ -104,7 +104,7 @@ public class TimesMenuTutorialTeste : TesteApp {
         Esperar(() => UnityEngine.Object.FindObjectOfType<InterfaceLoginController>()?.telaLogin.activeSelf == true, "a tela de login");
         Assert.False(PlayerPrefs.HasKey(PlayerPrefsKeys.LoginNormal));
         Assert.Equal(0, StaticData.idUsuario);
-        Assert.Null(ConfiguracaoTime.instance);
+        Assert.True(ConfiguracaoTime.instance == null);
 
         int consultas = Host.Logs.Count(l => l.StartsWith("avisos"));
         Host.AdvanceTime(10);
