@@ -35,12 +35,12 @@ public class ButtonSwapObjects : MonoBehaviour {
 
 		if(_myButton.interactable){
 			_myButton.interactable = false;
-			activeObject.SetActive(false);
-			inactiveObject.SetActive(true);
-		}else{
-			_myButton.interactable = true;
 			activeObject.SetActive(true);
 			inactiveObject.SetActive(false);
+		}else{
+			_myButton.interactable = true;
+			activeObject.SetActive(false);
+			inactiveObject.SetActive(true);
 		}
 	}
 }

@@ -49,6 +49,7 @@ public class TimesMenuTutorialTeste : TesteApp {
         Esperar(() => NaTelaDeNoticias(2), "a cena principal do clube 2");
         Assert.Equal(2, Loja.PorId(1).IdTime);
         Assert.Equal("TRI", TelasController.instance.botaoTrocaTime.text);
+        Assert.Single(Host.Logs, l => l.StartsWith("---> Login"));   // straight to the club, no new login
         Assert.True(SemErros());
     }
 
@@ -88,6 +89,7 @@ public class TimesMenuTutorialTeste : TesteApp {
         // Closing while the current club is no longer active moves to the first active one.
         editar.Fechar();
         Esperar(() => NaTelaDeNoticias(1), "a cena principal do clube 1");
+        Assert.Single(Host.Logs, l => l.StartsWith("---> Login"));
         Assert.True(SemErros());
     }
 
@@ -125,11 +127,13 @@ public class TimesMenuTutorialTeste : TesteApp {
         Assert.True(menu.temPromocao.activeSelf);
         Assert.True(menu.temNovidadeTime.activeSelf);
 
-        // Read on the server: the next poll, 10 s later, turns the marks off.
-        lock (Loja) {
-            Loja.PorId(1).MensagensLidas.AddRange(Loja.Mensagens.Select(m => m.Id));
-            Loja.PorId(1).ConvitesVistos.AddRange(Loja.Ligas.Select(l => l.Id));
-        }
+        // Invites seen: cleared on the server, then in the menu.
+        menu.modificaAvisoConvitesNoBanco();
+        Esperar(() => !menu.temConvite.activeSelf, "a marca de convites apagada");
+        Assert.Contains(3, Loja.PorId(1).ConvitesVistos);
+
+        // Messages read elsewhere: the next poll, 10 s later, turns their mark off.
+        lock (Loja) Loja.PorId(1).MensagensLidas.AddRange(Loja.Mensagens.Select(m => m.Id));
         Host.AdvanceTime(9);
         Host.RunFrame();
         Host.RunFrame();

@@ -491,7 +491,8 @@ namespace UnityEngine {
                         if (later[i].Key <= frame) { dueNow.Add(later[i].Value); later.RemoveAt(i); i--; }
                 }
                 foreach (Action a in dueNow) Safe(a);
-                if (SceneManager.pending != null) SceneManager.LoadPending();
+                // A load asked between frames: the destroys asked with it go first, as at a frame's end.
+                if (SceneManager.pending != null) { ProcessDestroys(); SceneManager.LoadPending(); }
 
                 foreach (MonoBehaviour b in behaviours.ToArray()) {
                     if (b.live && !b.started && !b.destroyed) { b.started = true; Call(b, "Start"); }
