@@ -92,7 +92,7 @@ public class PopupTrocarTimesController : PopupBase
         
 
         //se ja ativou todos, mostrar mensagem
-        if (StaticData.listaTodosTimes.Count < 1)
+        if (StaticData.listaTodosTimes.Count == StaticData.listaTimesAtivados.Count)
         {
             this.msgFeedback.text = "Você já ativou todos os times";
         }

@@ -192,13 +192,17 @@ public class ComponentesTeste : TesteApp {
     }
 
     [Fact]
-    public void EditarTimesNoModoTrocarVaiDiretoAoClubeAtivo() {
+    public void EditarTimesTodosAtivosEModoTrocarDireto() {
         Loja.PorId(1).Times.Add(2);
         Entrar();
         PopupTrocarTimesController editar = PopupController.instance.popupTrocarTimesController;
         PopupController.instance.MostrarTrocarTimes();
         Esperar(() => StaticData.listaTodosTimes.Count == 2, "os clubes");
+        editar.ativaNovoTime();
+        Assert.Equal("Você já ativou todos os times", editar.msgFeedback.text);
+        Assert.True(editar.buttonTrocarDeTime.gameObject.activeSelf);
         editar.trocaDeTime();
+        Assert.Equal("", editar.msgFeedback.text);
         Host.RunFrame();
         ObjetoTimeView[] times = editar.listaTimesController.GetComponentsInChildren<ObjetoTimeView>();
         Assert.Equal(new[] { true, false }, times.Select(t => t.statusTimeAtual.activeSelf));
