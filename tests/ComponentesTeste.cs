@@ -226,4 +226,16 @@ public class ComponentesTeste : TesteApp {
             "ERROR: Erro no TestePing id time 1, campo 'Sucesso' veio false",
             "ERROR: Erro no TestePing id time 2, campo 'Sucesso' veio false" }, erros);
     }
+    [Fact]
+    public void TextureCacheBaixaUmaVezEDepoisLeDoDisco() {
+        string pasta = Application.persistentDataPath + "/fotos/";
+        Texture2D baixada = null, lida = null;
+        CustomHelpers.TextureCache.GetTexture("http://server.example/public/img/post.png?v=2", pasta, t => baixada = t);
+        Assert.Null(baixada);
+        Esperar(() => baixada != null, "a imagem baixada");
+        Assert.True(System.IO.File.Exists(pasta + "post.png"));      // a folder takes the URL's file name
+        CustomHelpers.TextureCache.GetTexture("http://server.example/public/img/outra.png", pasta + "post.png", t => lida = t);
+        Assert.NotNull(lida);                                          // from the disk, at once
+        Assert.Equal((baixada.width, baixada.height), (lida.width, lida.height));
+    }
 }
