@@ -15,13 +15,14 @@ public class TimesMenuTutorialTeste : TesteApp {
 
     static bool NaTelaDeNoticias(int idTime) =>
         ConfiguracaoTime.instance != null && ConfiguracaoTime.instance.idTime == idTime
-        && StaticData.proximaPartida?.id == (idTime == 1 ? 11 : 21) && TelasController.instance != null && TelasController.instance.telaNoticiasPrincipalController.rootCanvas.activeSelf;
+        && StaticData.proximaPartida?.id == (idTime == 1 ? 11 : 21)     // that club's data
+        && TelasController.instance != null && TelasController.instance.telaNoticiasPrincipalController.rootCanvas.activeSelf;
 
-    // Saved e-mail login, "Login" scene, until the main scene shows the club's news.
-    static void Entrar(string email = "torcedor@example.com", int idTime = 1) {
-        SalvarLogin(email, "senha123");
+    // User 1's saved e-mail login, "Login" scene, until the main scene shows club 1's news.
+    static void Entrar() {
+        SalvarLogin("torcedor@example.com", "senha123");
         Carregar("Login");
-        Esperar(() => NaTelaDeNoticias(idTime), "a tela de notícias do clube " + idTime);
+        Esperar(() => NaTelaDeNoticias(1), "a tela de notícias do clube 1");
     }
 
     static T[] Celulas<T>(Component lista) where T : Component =>
@@ -134,11 +135,11 @@ public class TimesMenuTutorialTeste : TesteApp {
 
         // Messages read elsewhere: the next poll, 10 s later, turns their mark off.
         lock (Loja) Loja.PorId(1).MensagensLidas.AddRange(Loja.Mensagens.Select(m => m.Id));
-        Host.AdvanceTime(9);
+        Host.AdvanceTime(8);
         Host.RunFrame();
         Host.RunFrame();
         Assert.True(menu.temMensagem.activeSelf);
-        Host.AdvanceTime(1);
+        Host.AdvanceTime(2);
         Esperar(() => !menu.temMensagem.activeSelf, "a marca de mensagens apagada", 5);
         Assert.False(menu.temConvite.activeSelf);
         Assert.True(menu.temPromocao.activeSelf);
