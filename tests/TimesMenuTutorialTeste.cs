@@ -114,6 +114,14 @@ public class TimesMenuTutorialTeste : TesteApp {
         Host.RunFrame();
         Host.RunFrame();
         Assert.Equal(consultas, Host.Logs.Count(l => l.StartsWith("avisos")));
+
+        // Another user logs in, to that user's club.
+        InterfaceLoginController login = UnityEngine.Object.FindObjectOfType<InterfaceLoginController>();
+        login.textoLoginEmail.text = "rita@example.com";
+        login.textoLoginSenha.text = "senha123";
+        UnityEngine.Object.FindObjectOfType<ControladorLogin>()._FazerLoginBotao();
+        Esperar(() => NaTelaDeNoticias(2), "a tela de notícias da Rita");
+        Assert.Equal(7, StaticData.idUsuario);
         Assert.True(SemErros());
     }
 
