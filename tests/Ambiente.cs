@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Reflection;
@@ -47,7 +48,8 @@ public abstract class TesteApp : IDisposable {
         }
         // The app's statics as at a first start (collections copied, as the app fills them).
         foreach (KeyValuePair<FieldInfo, object> e in _estaticos) {
-            e.Key.SetValue(null, e.Value is ICloneable c && !(e.Value is string) ? c.Clone() : e.Value);
+            e.Key.SetValue(null, e.Value is ICloneable c && !(e.Value is string) ? c.Clone()
+                : e.Value is System.Collections.ICollection ? Activator.CreateInstance(e.Value.GetType(), e.Value) : e.Value);
         }
         FacebookStandIn.Reset();
         OneSignalStandIn.Reset();
@@ -69,7 +71,7 @@ public abstract class TesteApp : IDisposable {
     }
 
     protected static void Esperar(Func<bool> condicao, string oQue, float segundos = 20f) {
-        Assert.True(Host.RunUntil(condicao, segundos), "esperava: " + oQue);
+        Assert.True(Host.RunUntil(condicao, segundos), "esperava: " + oQue + "\n" + string.Join("\n", Host.Logs.TakeLast(20)));
     }
 
     public void Dispose() {
