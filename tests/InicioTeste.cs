@@ -63,7 +63,8 @@ public class InicioTeste : TesteApp {
         Assert.Equal(1003, StaticData.palpitesProximaPartida[0].id);
         Assert.Equal(new[] { 1001, 1002 }, StaticData.palpitesPartidaAnterior.Select(p => p.id));
         Assert.NotEmpty(StaticData.jogadores);
-        Assert.Equal(Loja.Noticias.Count(n => n.IdTime == 1 && n.Tipo != 6), StaticData.listaNoticias.Count);
+        // The club's items but the top banner and the links to a second guess, which user 1 has not.
+        Assert.Equal(Loja.Noticias.Count(n => n.IdTime == 1 && n.Tipo != 6 && !n.Tela.EndsWith("_aposta2")), StaticData.listaNoticias.Count);
         Assert.True(noticias.bannerSuperior.gameObject.activeSelf);
         Assert.Equal("Alvinegro x União EC", noticias.bannerSuperior.titulo.text);
         Assert.DoesNotContain(Host.Logs, l => l.StartsWith("ERROR:"));
