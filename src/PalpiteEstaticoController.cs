@@ -92,9 +92,9 @@ public class PalpiteEstaticoController : MonoBehaviour
                 my_quantPalpites++;
             }
         }
-        // The match button exists only after kickoff, and the extra-guess button only before it,
-        // while there is no second guess; either video source being ready counts as a video.
-        palpitesController.Initialize(!proximaPartida, my_quantPalpites, my_quantPalpites < 2 && (VideoController.temVideo || ControladorPropaganda.temVideo));
+        // The match button exists only after kickoff, and the extra-guess button only before it;
+        // either video source being ready counts as a video.
+        palpitesController.Initialize(!proximaPartida, my_quantPalpites, VideoController.temVideo || ControladorPropaganda.temVideo);
     }
 
     /// <summary>

@@ -347,7 +347,6 @@ public class PalpitesTeste : TesteApp {
         Esperar(() => Loja.PorId(1).IdVideo == 2, "o vídeo visto");
         Assert.True(Telas.telaPalpiteEscalacao.rootCanvas.activeSelf);
         Assert.False(botoes.botoesPalpites[1].interactable);
-        Assert.False(botoes.botaoComprarPalpite.activeSelf);
         SemErros();
     }
 
