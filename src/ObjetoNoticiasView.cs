@@ -101,7 +101,8 @@ public class ObjetoNoticiasView : EnhancedScrollerCellView
 		}
 		else if (tela == "liga_pontos")
 		{
-			TelasController.instance.AbrirRankingMesLiga (id);
+			// The leagues are loaded first, so StaticData.rankings holds this one.
+			WebserviceController.instance.PegarLigas (delegate { TelasController.instance.AbrirRankingMesLiga (id); });
 		}
 		else if (tela == "banner" || tela == "noticia")
 		{

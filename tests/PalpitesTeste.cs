@@ -78,12 +78,12 @@ public class PalpitesTeste : TesteApp {
         Tocar("partida_anterior");
         Assert.True(Telas.telaPalpiteEscalacao.rootCanvas.activeSelf);
         Assert.Equal("2", Telas.telaPalpiteEscalacao.placarController.placarDesafiante.text);
+        Tocar("liga_pontos");
+        Esperar(() => Loja.Logs.Exists(r => r.Tipo == "14" && r.Dado1 == "1"), "o ranking da liga 1");
+        Assert.True(Telas.telaRanking.rootCanvas.activeSelf);
         Tocar("convite_liga");
         Assert.True(Telas.telaLigas.rootCanvas.activeSelf);
         Esperar(() => Loja.PorId(1).ConvitesVistos.Contains(3), "o convite visto");
-        Tocar("liga_pontos");
-        Assert.True(Telas.telaRanking.rootCanvas.activeSelf);
-        Esperar(() => Loja.Logs.Exists(r => r.Tipo == "14" && r.Dado1 == "1"), "o ranking da liga 1");
         Tocar("noticia");
         Tocar("banner");
         Assert.Equal(new[] { "http://news.example/alvinegro/treino", "http://loja.example/alvinegro" }, Host.OpenedUrls);
