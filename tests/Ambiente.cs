@@ -65,6 +65,22 @@ public abstract class TesteApp : IDisposable {
         PlayerPrefs.SetString(AppData.PlayerPrefsKeys.Senha, senha);
     }
 
+    protected static TelasController Telas => TelasController.instance;
+
+    /// <summary>
+    /// User 1's saved e-mail login, from "Login" until the news screen shows its items.
+    /// </summary>
+    protected static void Entrar() {
+        SalvarLogin("torcedor@example.com", "senha123");
+        Carregar("Login");
+        Esperar(() => AppData.StaticData.proximaPartida != null && Telas != null && Telas.telaNoticiasPrincipalController.rootCanvas.activeSelf
+            && !Telas.telaNoticiasPrincipalController.avisoAguarde.activeSelf, "a tela de notícias");
+    }
+
+    protected static void SemErros() {
+        Assert.DoesNotContain(Host.Logs, l => l.StartsWith("ERROR:"));
+    }
+
     protected static void Carregar(string cena) {
         SceneManager.LoadScene(cena);
         Host.RunFrame();

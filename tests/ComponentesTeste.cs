@@ -10,13 +10,6 @@ using Xunit;
 /// </summary>
 public class ComponentesTeste : TesteApp {
 
-    static void Entrar() {
-        SalvarLogin("torcedor@example.com", "senha123");
-        Carregar("Login");
-        Esperar(() => StaticData.proximaPartida != null && TelasController.instance != null
-            && TelasController.instance.telaNoticiasPrincipalController.rootCanvas.activeSelf, "a tela de notícias");
-    }
-
     static T Achar<T>(Component tela) where T : Component => tela.GetComponentInChildren<T>(true);
 
     static int Ativos(params GameObject[] objetos) => objetos.Count(o => o.activeSelf);

@@ -10,22 +10,15 @@ using Xunit;
 /// </summary>
 public class PalpitesTeste : TesteApp {
 
-    static TelasController Telas => TelasController.instance;
     static PopupController Popups => PopupController.instance;
 
     // Saved login of user 1, then the news screen with its list.
-    internal static void Entrar() {
-        SalvarLogin("torcedor@example.com", "senha123");
-        Carregar("Login");
-        Esperar(() => Telas != null && Telas.telaNoticiasPrincipalController.rootCanvas.activeSelf
-            && !Telas.telaNoticiasPrincipalController.avisoAguarde.activeSelf, "a tela de notícias");
-    }
-
-    static void SemErros() {
+    // The list's cell that matches, the list scrolled until it shows it.
+    // Moving on before a screen's pictures arrive logs coroutine errors, as in Unity: exceptions only.
+    static new void SemErros() {
         Assert.DoesNotContain(Host.Logs, l => l.StartsWith("ERROR: ") && l.Contains("Exception"));
     }
 
-    // The list's cell that matches, the list scrolled until it shows it.
     static T Celula<T>(EnhancedScroller lista, System.Func<T, bool> qual) where T : Component {
         Host.RunFrame();
         for (float y = 0; y < 6000; y += 300) {
@@ -79,8 +72,8 @@ public class PalpitesTeste : TesteApp {
         Assert.True(Telas.telaPalpiteEscalacao.rootCanvas.activeSelf);
         Assert.Equal("2", Telas.telaPalpiteEscalacao.placarController.placarDesafiante.text);
         Tocar("liga_pontos");
-        Esperar(() => Loja.Logs.Exists(r => r.Tipo == "14" && r.Dado1 == "1"), "o ranking da liga 1");
-        Assert.True(Telas.telaRanking.rootCanvas.activeSelf);
+        Esperar(() => Telas.telaRanking.listaRankingController.GetComponentsInChildren<ObjetoRankingView>().Length > 0, "o ranking da liga 1");
+        Assert.True(Loja.Logs.Exists(r => r.Tipo == "14" && r.Dado1 == "1"));
         Tocar("convite_liga");
         Assert.True(Telas.telaLigas.rootCanvas.activeSelf);
         Esperar(() => Loja.PorId(1).ConvitesVistos.Contains(3), "o convite visto");

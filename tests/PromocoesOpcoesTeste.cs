@@ -12,15 +12,10 @@ using Xunit;
 public class PromocoesOpcoesTeste : TesteApp {
 
     // The saved login of user 1 (club 1), tutorial done: the news screen of "Cena Principal".
-    static TelasController Entrar() {
-        SalvarLogin("torcedor@example.com", "senha123");
+    static new TelasController Entrar() {
         PlayerPrefs.SetInt("Tutorial Done", 1);
-        Carregar("Login");
-        Esperar(() => {
-            var n = UnityEngine.Object.FindObjectOfType<TelaNoticiasPrincipalController>();
-            return n != null && !n.avisoAguarde.activeSelf;
-        }, "a tela de notícias");
-        return TelasController.instance;
+        TesteApp.Entrar();
+        return Telas;
     }
 
     static T[] Celulas<T>(Component lista) where T : Component =>
@@ -28,7 +23,6 @@ public class PromocoesOpcoesTeste : TesteApp {
 
     static PopupController Popups => PopupController.instance;
 
-    static void SemErros() => Assert.DoesNotContain(Host.Logs, l => l.StartsWith("ERROR:"));
 
     static string DiaMes(DateTime d) => d.ToString("dd'/'MM");
 

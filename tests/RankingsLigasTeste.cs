@@ -13,15 +13,12 @@ using Xunit;
 /// </summary>
 public class RankingsLigasTeste : TesteApp {
 
-    static TelasController Telas => TelasController.instance;
     static PopupController Popups => PopupController.instance;
 
     // User 1 logged in by e-mail, on the news screen of "Cena Principal".
-    static void Entrar() {
+    static new void Entrar() {
         PlayerPrefs.SetInt("Tutorial Done", 1);
-        SalvarLogin("torcedor@example.com", "senha123");
-        Carregar("Login");
-        Esperar(() => StaticData.idUsuario == 1 && Telas.telaNoticiasPrincipalController.rootCanvas.activeSelf, "tela de notícias");
+        TesteApp.Entrar();
     }
 
     // The rows a list shows, in order (after a frame, so cells cleared this frame are gone).

@@ -21,7 +21,7 @@ public class RegrasPalpitesTeste : TesteApp {
     [Fact]
     public void PassosPulamAEscalacaoComStatus2() {
         Loja.PartidaPorId(11).Status = 2;
-        PalpitesTeste.Entrar();
+        Entrar();
         Telas._AbrirPalpiteProximaPartida(0);
         Assert.True(Telas.telaPalpiteEscalacao.avisoEscalacaoFechada.activeSelf);
         Telas.telaPalpiteEscalacao._EditarPalpiteEscalacao();
@@ -130,7 +130,7 @@ public class RegrasPalpitesTeste : TesteApp {
 
     [Fact]
     public void PopupsDeEscalacaoEGolsNosLimites() {
-        PalpitesTeste.Entrar();
+        Entrar();
         List<Jogador> escalados = StaticData.palpitesProximaPartida[0].jogadores;
         Jogador gomes = Methods.PegarJogadorPorId(17, StaticData.jogadores);
         List<Jogador> recebidos = null;
@@ -163,7 +163,7 @@ public class RegrasPalpitesTeste : TesteApp {
 
     [Fact]
     public void SalvamentosSemConexaoAvisam() {
-        PalpitesTeste.Entrar();
+        Entrar();
         // The service's address answers 404: the request fails before any JSON.
         StaticData.webServicePath = "http://server.example/fora-do-ar?";
         var resultados = new List<bool>();

@@ -18,13 +18,6 @@ public class TimesMenuTutorialTeste : TesteApp {
         && StaticData.proximaPartida?.id == (idTime == 1 ? 11 : 21)     // that club's data
         && TelasController.instance != null && TelasController.instance.telaNoticiasPrincipalController.rootCanvas.activeSelf;
 
-    // User 1's saved e-mail login, "Login" scene, until the main scene shows club 1's news.
-    static void Entrar() {
-        SalvarLogin("torcedor@example.com", "senha123");
-        Carregar("Login");
-        Esperar(() => NaTelaDeNoticias(1), "a tela de notícias do clube 1");
-    }
-
     static T[] Celulas<T>(Component lista) where T : Component =>
         lista.GetComponentsInChildren<T>().Where(c => c.gameObject.activeSelf).ToArray();
 
