@@ -77,6 +77,13 @@ public abstract class TesteApp : IDisposable {
             && !Telas.telaNoticiasPrincipalController.avisoAguarde.activeSelf, "a tela de notícias");
     }
 
+    /// <summary>
+    /// The cells a list shows.
+    /// </summary>
+    protected static T[] Celulas<T>(Component lista) where T : Component {
+        return lista.GetComponentsInChildren<T>().Where(c => c.gameObject.activeSelf).ToArray();
+    }
+
     protected static void SemErros() {
         Assert.DoesNotContain(Host.Logs, l => l.StartsWith("ERROR:"));
     }

@@ -53,11 +53,8 @@ public class InicioTeste : TesteApp {
 
     [Fact]
     public void LoginSalvoLevaAsNoticiasComOsDadosDoUsuario() {
-        SalvarLogin("torcedor@example.com", "senha123");
-        Carregar("Login");
-        TelaNoticiasPrincipalController noticias = null;
-        Esperar(() => (noticias = Object.FindObjectOfType<TelaNoticiasPrincipalController>()) != null
-            && noticias.rootCanvas.activeSelf && !noticias.avisoAguarde.activeSelf, "a tela de notícias");
+        Entrar();
+        TelaNoticiasPrincipalController noticias = Telas.telaNoticiasPrincipalController;
         Assert.Equal("token-torcedor", GameData.token);
         Assert.Equal(11, StaticData.proximaPartida.id);
         Assert.Equal(1003, StaticData.palpitesProximaPartida[0].id);
@@ -67,6 +64,6 @@ public class InicioTeste : TesteApp {
         Assert.Equal(Loja.Noticias.Count(n => n.IdTime == 1 && n.Tipo != 6 && !n.Tela.EndsWith("_aposta2")), StaticData.listaNoticias.Count);
         Assert.True(noticias.bannerSuperior.gameObject.activeSelf);
         Assert.Equal("Alvinegro x União EC", noticias.bannerSuperior.titulo.text);
-        Assert.DoesNotContain(Host.Logs, l => l.StartsWith("ERROR:"));
+        SemErros();
     }
 }

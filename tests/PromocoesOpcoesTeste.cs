@@ -18,9 +18,6 @@ public class PromocoesOpcoesTeste : TesteApp {
         return Telas;
     }
 
-    static T[] Celulas<T>(Component lista) where T : Component =>
-        lista.GetComponentsInChildren<T>().Where(c => c.gameObject.activeSelf).ToArray();
-
     static PopupController Popups => PopupController.instance;
 
 

@@ -18,9 +18,6 @@ public class TimesMenuTutorialTeste : TesteApp {
         && StaticData.proximaPartida?.id == (idTime == 1 ? 11 : 21)     // that club's data
         && TelasController.instance != null && TelasController.instance.telaNoticiasPrincipalController.rootCanvas.activeSelf;
 
-    static T[] Celulas<T>(Component lista) where T : Component =>
-        lista.GetComponentsInChildren<T>().Where(c => c.gameObject.activeSelf).ToArray();
-
     static bool SemErros() => !Host.Logs.Any(l => l.StartsWith("ERROR:"));
 
     [Fact]
