@@ -15,9 +15,6 @@ namespace EnhancedUI.EnhancedScroller {
     }
 
     public class EnhancedScroller : MonoBehaviour {
-        public enum ScrollDirectionEnum { Vertical, Horizontal }
-        public ScrollDirectionEnum scrollDirection = ScrollDirectionEnum.Vertical;
-
         IEnhancedScrollerDelegate _delegate;
         bool _reloadPending;
         bool _cleared;
@@ -35,12 +32,12 @@ namespace EnhancedUI.EnhancedScroller {
             set { _delegate = value; _reloadPending = true; }
         }
 
-        // Height (or width) of the scroller's rect.
+        // Height of the scroller's rect.
         public float ViewSize {
             get {
                 RectTransform rt = GetComponent<RectTransform>();
                 if (rt == null) return 0;
-                return scrollDirection == ScrollDirectionEnum.Vertical ? rt.rect.height : rt.rect.width;
+                return rt.rect.height;
             }
         }
 
@@ -150,16 +147,15 @@ namespace EnhancedUI.EnhancedScroller {
                 cell.cellIndex = i;
                 _active.Add(cell);
             }
-            // In data order, each cell sits at its offset less the scroll position, with its size, along the scroll axis.
+            // In data order, each cell sits at its offset less the scroll position, with its size.
             _active.Sort((a, b) => a.dataIndex.CompareTo(b.dataIndex));
-            bool vertical = scrollDirection == ScrollDirectionEnum.Vertical;
             foreach (EnhancedScrollerCellView c in _active) {
                 c.transform.SetAsLastSibling();
                 RectTransform rt = c.GetComponent<RectTransform>();
                 if (rt == null) continue;
                 float at = _offsets[c.dataIndex] - _scrollPosition;
-                rt.anchoredPosition = vertical ? new Vector2(rt.anchoredPosition.x, -at) : new Vector2(at, rt.anchoredPosition.y);
-                rt.SetSizeWithCurrentAnchors(vertical ? RectTransform.Axis.Vertical : RectTransform.Axis.Horizontal, _sizes[c.dataIndex]);
+                rt.anchoredPosition = new Vector2(rt.anchoredPosition.x, -at);
+                rt.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, _sizes[c.dataIndex]);
             }
         }
 
