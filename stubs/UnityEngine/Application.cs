@@ -46,21 +46,15 @@ namespace UnityEngine {
         static string Text(object message) { return message == null ? "Null" : message.ToString(); }
 
         public static void Log(object message) { Write(Text(message)); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Write("WARNING: " + Text(message)); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Write("ERROR: " + Text(message)); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void LogException(Exception exception) { Engine.LogException(exception); }
     }
 
     public static class Time {
         public static float time { get { return (float)Engine.frameTime; } }
         public static float deltaTime { get { return (float)Engine.deltaTime; } }
-        public static float unscaledTime { get { return (float)Engine.frameTime; } }
         public static float realtimeSinceStartup { get { return (float)Engine.Now; } }
-        public static int frameCount { get { return Engine.frame; } }
     }
 
     public static class Screen {
@@ -88,8 +82,5 @@ namespace UnityEngine {
         public static AsyncOperation UnloadUnusedAssets() { GC.Collect(); return new AsyncOperation(); }
     }
 
-    public class AsyncOperation : YieldInstruction {
-        public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
-    }
+    public class AsyncOperation : YieldInstruction { }
 }

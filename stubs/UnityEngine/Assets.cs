@@ -7,8 +7,8 @@ namespace UnityEngine {
 
     public class Texture : Object {
         [SerializeField] internal int m_Width, m_Height;
-        public virtual int width { get { return m_Width; } set { m_Width = value; } }
-        public virtual int height { get { return m_Height; } set { m_Height = value; } }
+        public virtual int width { get { return m_Width; } }
+        public virtual int height { get { return m_Height; } }
     }
 
     public sealed class Texture2D : Texture {
@@ -20,19 +20,16 @@ namespace UnityEngine {
             m_Width = 8; m_Height = 8;
             return false;
         }
-        public byte[] EncodeToPNG() { return Png.Blank(m_Width, m_Height); }
     }
 
     public sealed class Sprite : Object {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) {
             if ((object)texture == null) throw new ArgumentNullException(nameof(texture));
-            return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture.name };
+            return new Sprite { texture = texture, rect = rect, name = texture.name };
         }
     }
 
@@ -57,18 +54,7 @@ namespace UnityEngine {
         }
     }
 
-    public sealed class AudioSource : Behaviour {
-        public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
-        public bool mute { get; set; }
-        public bool loop { get; set; }
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
-    }
-
-    public sealed class AudioClip : Object { }
+    public sealed class AudioSource : Behaviour { }
 
     [Serializable]
     public struct Keyframe {

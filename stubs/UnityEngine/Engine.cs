@@ -79,13 +79,6 @@ namespace UnityEngine {
         }
         internal static List<GameObject> Tree(GameObject g) { var l = new List<GameObject>(); Tree(g, l); return l; }
 
-        internal static SceneManagement.Scene SceneOf(GameObject g) {
-            GameObject r = g.transform.root.gameObject;
-            if (r.keep) return new SceneManagement.Scene("DontDestroyOnLoad", -1);
-            if (r.prefab) return new SceneManagement.Scene("", -1);
-            return SceneManager.GetActiveScene();
-        }
-
         // ---------- components and lifecycle ----------
         internal static Component AddComponent(GameObject g, Type type, bool holdAwake) {
             if (type == typeof(Transform) || type == typeof(RectTransform)) return g.transform;
@@ -464,10 +457,6 @@ namespace UnityEngine {
         }
         internal static void CancelInvokes(MonoBehaviour owner, string method) {
             foreach (InvokeEntry e in invokes) if (e.owner == (object)owner && (method == null || e.method == method)) e.cancelled = true;
-        }
-        internal static bool IsInvoking(MonoBehaviour owner, string method) {
-            foreach (InvokeEntry e in invokes) if (!e.cancelled && e.owner == (object)owner && (method == null || e.method == method)) return true;
-            return false;
         }
 
         // ---------- frames ----------

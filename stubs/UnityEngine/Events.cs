@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Events {
 
-    public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
@@ -12,8 +11,6 @@ namespace UnityEngine.Events {
     public abstract class UnityEventBase {
         internal readonly List<Delegate> listeners = new List<Delegate>();
 
-        public void RemoveAllListeners() { listeners.Clear(); }
-        public int GetPersistentEventCount() { return 0; }
         // A copy made by Instantiate keeps the listeners, and those aimed at an object inside the copied
         // hierarchy are aimed at its copy (as the editor's persistent listeners are).
         internal UnityEventBase CopyFor(Dictionary<object, object> map) {
@@ -28,16 +25,8 @@ namespace UnityEngine.Events {
     }
 
     [Serializable]
-    public class UnityEvent : UnityEventBase {
-        public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void Invoke() { foreach (Delegate d in listeners.ToArray()) ((UnityAction)d)(); }
-    }
-
-    [Serializable]
     public class UnityEvent<T0> : UnityEventBase {
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
         public void Invoke(T0 arg0) { foreach (Delegate d in listeners.ToArray()) ((UnityAction<T0>)d)(arg0); }
     }
 }

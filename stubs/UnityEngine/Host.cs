@@ -47,10 +47,6 @@ namespace UnityEngine {
             }
         }
 
-        public static void RunUntilQuit(float timeoutSeconds = float.PositiveInfinity) {
-            RunUntil(() => Engine.quitRequested && Engine.quitDone, timeoutSeconds);
-        }
-
         public static void AdvanceTime(float seconds) {
             Engine.offset += seconds;
             Engine.frameTime += seconds;
@@ -113,7 +109,7 @@ namespace UnityEngine {
                 // A selectable comes with its Image as target graphic, as the editor makes it.
                 var image = child.AddComponent<UI.Image>();
                 var sel = (UI.Selectable)child.AddComponent(t);
-                sel.targetGraphic = image;
+                sel.image = image;
                 return sel;
             }
             if (Engine.IsPlainSerializableClass(t) && depth < 10) {

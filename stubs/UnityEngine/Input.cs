@@ -12,7 +12,6 @@ namespace UnityEngine {
         public float longitude { get; internal set; }
         public float altitude { get; internal set; }
         public float horizontalAccuracy { get; internal set; }
-        public float verticalAccuracy { get; internal set; }
         public double timestamp { get; internal set; }
     }
 
@@ -26,7 +25,7 @@ namespace UnityEngine {
         public LocationInfo lastData {
             get {
                 if (status != LocationServiceStatus.Running) return new LocationInfo();
-                return new LocationInfo { latitude = latitude, longitude = longitude, horizontalAccuracy = 10f, verticalAccuracy = 10f, timestamp = fixTime };
+                return new LocationInfo { latitude = latitude, longitude = longitude, horizontalAccuracy = 10f, timestamp = fixTime };
             }
         }
         public void Start() { Start(10f, 10f); }

@@ -6,27 +6,22 @@ namespace UnityEngine.UI {
 
     public abstract class Graphic : MonoBehaviour {
         [SerializeField] Color m_Color = Color.white;
-        public bool raycastTarget = true;
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
     }
 
-    public abstract class MaskableGraphic : Graphic { }
 
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 
-    public class Text : MaskableGraphic {
+    public class Text : Graphic {
         [SerializeField] string m_Text = "";
         [SerializeField] int m_FontSize = 14;
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
         public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
-        public FontStyle fontStyle = FontStyle.Normal;
     }
 
-    public class Image : MaskableGraphic {
+    public class Image : Graphic {
         [SerializeField] Sprite m_Sprite;
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-        public bool preserveAspect;
         // Sizes the rectangle to the sprite's pixels.
         public void SetNativeSize() {
             if (m_Sprite != null) rectTransform.sizeDelta = m_Sprite.rect.size;
@@ -35,9 +30,7 @@ namespace UnityEngine.UI {
 
     [Serializable]
     public struct SpriteState {
-        public Sprite highlightedSprite;
         public Sprite pressedSprite;
-        public Sprite selectedSprite;
         public Sprite disabledSprite;
     }
 
@@ -46,7 +39,6 @@ namespace UnityEngine.UI {
         [SerializeField] Graphic m_TargetGraphic;
         [SerializeField] SpriteState m_SpriteState;
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-        public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
         public SpriteState spriteState { get { return m_SpriteState; } set { m_SpriteState = value; } }
         // The target graphic as an Image; with none set, the Image on the same object (as the editor sets it).
         public Image image {
@@ -59,15 +51,11 @@ namespace UnityEngine.UI {
     }
 
     public class Button : Selectable {
-        [Serializable] public class ButtonClickedEvent : UnityEvent { }
-        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-        public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
     }
 
     public class Toggle : Selectable {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         [SerializeField] bool m_IsOn = true;
-        public Graphic graphic;
         public ToggleEvent onValueChanged = new ToggleEvent();
         public bool isOn {
             get { return m_IsOn; }
@@ -84,7 +72,6 @@ namespace UnityEngine.UI {
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
         [SerializeField] string m_Text = "";
         public Text textComponent;
-        public Graphic placeholder;
         public Color caretColor = new Color(0.2f, 0.2f, 0.2f, 1f);
         public int characterLimit;
         public OnChangeEvent onValueChanged = new OnChangeEvent();
@@ -107,9 +94,6 @@ namespace UnityEngine.UI {
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
         public RectTransform content;
         public RectTransform viewport;
-        public bool horizontal = true;
-        public bool vertical = true;
-        public Vector2 velocity;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
 
         RectTransform View { get { return viewport != null ? viewport : (RectTransform)transform; } }
@@ -135,37 +119,20 @@ namespace UnityEngine.UI {
                 if (h <= 0f) return content != null && content.anchoredPosition.x < 0f ? 1f : 0f;
                 return -content.anchoredPosition.x / h;
             }
-            set {
-                if (content == null) return;
-                float h = Mathf.Max(0f, Hidden(0));
-                content.anchoredPosition = new Vector2(-Mathf.Clamp01(value) * h, content.anchoredPosition.y);
-                onValueChanged.Invoke(normalizedPosition);
-            }
         }
         public Vector2 normalizedPosition {
             get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
-            set { horizontalNormalizedPosition = value.x; verticalNormalizedPosition = value.y; }
         }
-        public void StopMovement() { velocity = Vector2.zero; }
     }
 
-    public class LayoutElement : MonoBehaviour {
-        public bool ignoreLayout;
-        public float minWidth = -1, minHeight = -1, preferredWidth = -1, preferredHeight = -1, flexibleWidth = -1, flexibleHeight = -1;
-    }
 
     public class ContentSizeFitter : MonoBehaviour {
-        public enum FitMode { Unconstrained, MinSize, PreferredSize }
-        public FitMode horizontalFit, verticalFit;
         public void SetLayoutHorizontal() { }
-        public void SetLayoutVertical() { }
     }
 
     public class Shadow : MonoBehaviour {
         [SerializeField] Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
-        [SerializeField] Vector2 m_EffectDistance = new Vector2(1f, -1f);
         public Color effectColor { get { return m_EffectColor; } set { m_EffectColor = value; } }
-        public Vector2 effectDistance { get { return m_EffectDistance; } set { m_EffectDistance = value; } }
     }
 
     public class Outline : Shadow { }
