@@ -11,7 +11,6 @@ namespace EnhancedUI.EnhancedScroller {
 
     public class EnhancedScrollerCellView : MonoBehaviour {
         public int dataIndex;
-        public int cellIndex;
     }
 
     public class EnhancedScroller : MonoBehaviour {
@@ -144,7 +143,6 @@ namespace EnhancedUI.EnhancedScroller {
                 EnhancedScrollerCellView cell = _delegate.GetCellView(this, i, i);
                 if (cell == null) continue;
                 cell.dataIndex = i;
-                cell.cellIndex = i;
                 _active.Add(cell);
             }
             // In data order, each cell sits at its offset less the scroll position, with its size.

@@ -21,10 +21,7 @@ public static class OneSignalStandIn {
 public class OSNotificationOpenedResult { }
 
 public class OSSubscriptionState {
-    public bool subscribed;
-    public bool userSubscriptionSetting;
     public string userId;
-    public string pushToken;
 }
 
 public class OSPermissionSubscriptionState {
@@ -44,10 +41,8 @@ public class OneSignal {
 
     public class UnityBuilder {
         internal string appID;
-        internal NotificationOpened opened;
 
         public UnityBuilder HandleNotificationOpened(NotificationOpened handler) {
-            opened = handler;
             return this;
         }
 
@@ -86,13 +81,9 @@ public class OneSignal {
 
     // Ids are known once EndInit has run.
     public static OSPermissionSubscriptionState GetPermissionSubscriptionState() {
-        string token = _initialized ? OneSignalStandIn.PushToken : null;
         return new OSPermissionSubscriptionState {
             subscriptionStatus = new OSSubscriptionState {
-                userId = _initialized ? OneSignalStandIn.PlayerId : null,
-                pushToken = token,
-                userSubscriptionSetting = OneSignalStandIn.Subscription,
-                subscribed = OneSignalStandIn.Subscription && !string.IsNullOrEmpty(token)
+                userId = _initialized ? OneSignalStandIn.PlayerId : null
             }
         };
     }

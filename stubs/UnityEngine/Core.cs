@@ -86,11 +86,6 @@ namespace UnityEngine {
             foreach (Component c in components) if (c is T t) return t;
             return default(T);
         }
-        public T[] GetComponents<T>() {
-            var list = new List<T>();
-            foreach (Component c in components) if (c is T t) list.Add(t);
-            return list.ToArray();
-        }
 
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) {
@@ -99,14 +94,6 @@ namespace UnityEngine {
         }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return new List<T>(Engine.InChildren<T>(this, includeInactive)).ToArray(); }
-        public T GetComponentInParent<T>(bool includeInactive) {
-            for (Transform t = transformValue; t != null; t = t.parentValue) {
-                if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) {
@@ -144,7 +131,7 @@ namespace UnityEngine {
     }
 
     public class MonoBehaviour : Behaviour {
-        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
         public Coroutine StartCoroutine(string methodName, object value) {
             var m = Engine.FindMethod(GetType(), methodName, value);
@@ -153,7 +140,7 @@ namespace UnityEngine {
                 return null;
             }
             var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-            return Engine.StartCoroutine(this, routine, methodName);
+            return Engine.StartCoroutine(this, routine);
         }
         public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 
@@ -167,7 +154,6 @@ namespace UnityEngine {
     public sealed class Coroutine : YieldInstruction {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal string methodName;
         internal bool done;
         internal int waitKind;          // see Engine.Wait*
         internal int resumeFrame;
@@ -204,8 +190,8 @@ namespace UnityEngine {
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
+    public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : Attribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
+    public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 }

@@ -162,7 +162,7 @@ namespace UnityEngine {
             if (m == null) return null;
             try {
                 object r = m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg });
-                if (r is IEnumerator e && (name == "Start" || name == "Awake" || name == "OnEnable")) StartCoroutine((MonoBehaviour)c, e, null);
+                if (r is IEnumerator e && (name == "Start" || name == "Awake" || name == "OnEnable")) StartCoroutine((MonoBehaviour)c, e);
                 return r;
             } catch (TargetInvocationException e) {
                 LogException(e.InnerException ?? e);
@@ -383,13 +383,13 @@ namespace UnityEngine {
         // ---------- coroutines ----------
         const int WaitFrame = 0, WaitTime = 1, WaitEnd = 2, WaitWww = 3, WaitChild = 4, WaitCustom = 5;
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name) {
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine) {
             if (routine == null) return null;
             if (owner.destroyed || !owner.gameObject.activeInHierarchy) {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, routine = routine, methodName = name };
+            var co = new Coroutine { owner = owner, routine = routine };
             coroutines.Add(co);
             Step(co);
             return co;
@@ -427,7 +427,7 @@ namespace UnityEngine {
                     if (c.done) return false;
                     co.waitKind = WaitChild; co.child = c; return true;
                 case IEnumerator e:
-                    Coroutine child = StartCoroutine(co.owner, e, null);
+                    Coroutine child = StartCoroutine(co.owner, e);
                     if (child == null || child.done) return false;
                     co.waitKind = WaitChild; co.child = child; return true;
                 default:

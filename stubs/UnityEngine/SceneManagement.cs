@@ -13,8 +13,6 @@ namespace UnityEngine.SceneManagement {
         internal Scene(string name, int index) { sceneName = name; this.index = index; }
         public string name { get { return sceneName; } }
         public int buildIndex { get { return index; } }
-        public bool IsValid() { return sceneName != null; }
-        public bool isLoaded { get { return sceneName != null; } }
     }
 
     public static class SceneManager {
@@ -25,12 +23,9 @@ namespace UnityEngine.SceneManagement {
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
         public static Scene GetActiveScene() { return active; }
-        public static int sceneCountInBuildSettings { get { return scenes.Count; } }
 
         public static void LoadScene(string sceneName) { pending = sceneName; }
         public static void LoadScene(int sceneBuildIndex) { pending = sceneBuildIndex; }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { pending = sceneName; }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { pending = sceneBuildIndex; }
 
         internal static void Reset() { scenes.Clear(); pending = null; active = default(Scene); sceneLoaded = null; }
 

@@ -1,39 +1,25 @@
 // Stand-in for Unity's Transform and RectTransform: the hierarchy, local placement and UI rectangles (no rendering).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine {
 
-    public class Transform : Component, IEnumerable {
+    public class Transform : Component {
         internal Transform parentValue;
         internal readonly List<Transform> children = new List<Transform>();
         [SerializeField] Vector3 m_LocalPosition;
-        [SerializeField] Quaternion m_LocalRotation = Quaternion.identity;
         [SerializeField] Vector3 m_LocalScale = Vector3.one;
 
         internal Transform() { }
 
         public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
-        public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
-        public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
         // World placement ignores rotation and scale: positions add up along the parents.
         public Vector3 position {
             get { return parentValue == null ? m_LocalPosition : parentValue.position + m_LocalPosition; }
-            set { m_LocalPosition = parentValue == null ? value : value - parentValue.position; }
-        }
-        public Quaternion rotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 lossyScale {
-            get {
-                Vector3 s = m_LocalScale;
-                for (Transform p = parentValue; p != null; p = p.parentValue) s = Vector3.Scale(s, p.m_LocalScale);
-                return s;
-            }
         }
 
-        public Transform parent { get { return parentValue; } set { SetParent(value); } }
+        public Transform parent { get { return parentValue; } }
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays) {
             if (p == this || (p != null && p.IsChildOf(this))) return;
@@ -44,7 +30,6 @@ namespace UnityEngine {
         }
         public Transform root { get { Transform t = this; while (t.parentValue != null) t = t.parentValue; return t; } }
         public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
         public bool IsChildOf(Transform p) {
             for (Transform t = this; t != null; t = t.parentValue) if (t == p) return true;
             return false;
@@ -68,8 +53,6 @@ namespace UnityEngine {
         }
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
-        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
     }
 
     public sealed class RectTransform : Transform {
@@ -80,10 +63,7 @@ namespace UnityEngine {
         [SerializeField] Vector2 m_SizeDelta = new Vector2(100f, 100f);
         [SerializeField] Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
 
-        public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
-        public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
         public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
-        public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
         // Kept as the local position's x and y (no layout pass places anchors).
         public Vector2 anchoredPosition {
             get { return new Vector2(localPosition.x, localPosition.y); }
@@ -101,22 +81,6 @@ namespace UnityEngine {
                 float w = ps.x * (m_AnchorMax.x - m_AnchorMin.x) + m_SizeDelta.x;
                 float h = ps.y * (m_AnchorMax.y - m_AnchorMin.y) + m_SizeDelta.y;
                 return new Rect(-m_Pivot.x * w, -m_Pivot.y * h, w, h);
-            }
-        }
-        public Vector2 offsetMin {
-            get { return anchoredPosition - Vector2.Scale(m_SizeDelta, m_Pivot); }
-            set {
-                Vector2 d = value - offsetMin;
-                m_SizeDelta -= d;
-                anchoredPosition += Vector2.Scale(d, Vector2.one - m_Pivot);
-            }
-        }
-        public Vector2 offsetMax {
-            get { return anchoredPosition + Vector2.Scale(m_SizeDelta, Vector2.one - m_Pivot); }
-            set {
-                Vector2 d = value - offsetMax;
-                m_SizeDelta += d;
-                anchoredPosition += Vector2.Scale(d, m_Pivot);
             }
         }
         public void SetSizeWithCurrentAnchors(Axis axis, float size) {
