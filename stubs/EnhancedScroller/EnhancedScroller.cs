@@ -27,7 +27,6 @@ namespace EnhancedUI.EnhancedScroller {
 
         // Setting it makes the scroller reload on its next Update, keeping the scroll position.
         public IEnhancedScrollerDelegate Delegate {
-            get { return _delegate; }
             set { _delegate = value; _reloadPending = true; }
         }
 

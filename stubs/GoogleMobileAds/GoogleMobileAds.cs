@@ -1,40 +1,24 @@
 // Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api): ads that load and show on later frames, or fail when GoogleMobileAdsStandIn.Fail is set.
 using System;
-using System.Collections.Generic;
 
 namespace GoogleMobileAds.Api {
     public static class GoogleMobileAdsStandIn {
         public static bool Fail = false;
-        public static string FailMessage = "No fill";
-        public static string RewardType = "coins";
-        public static double RewardAmount = 1;
     }
 
     public class AdRequest {
-        public List<string> TestDevices { get; private set; }
-
-        AdRequest(List<string> testDevices) { TestDevices = testDevices; }
+        AdRequest() { }
 
         public class Builder {
-            readonly List<string> _devices = new List<string>();
+            public Builder AddTestDevice(string deviceId) { return this; }
 
-            public Builder AddTestDevice(string deviceId) {
-                _devices.Add(deviceId);
-                return this;
-            }
-
-            public AdRequest Build() { return new AdRequest(new List<string>(_devices)); }
+            public AdRequest Build() { return new AdRequest(); }
         }
     }
 
-    public class AdFailedToLoadEventArgs : EventArgs {
-        public string Message { get; set; }
-    }
+    public class AdFailedToLoadEventArgs : EventArgs { }
 
-    public class Reward : EventArgs {
-        public string Type { get; set; }
-        public double Amount { get; set; }
-    }
+    public class Reward : EventArgs { }
 
     public class CustomNativeEventArgs : EventArgs { }
 
@@ -53,11 +37,10 @@ namespace GoogleMobileAds.Api {
         protected void Load(AdRequest request) {
             if (request == null) throw new ArgumentNullException("request");
             bool fail = GoogleMobileAdsStandIn.Fail;
-            string message = GoogleMobileAdsStandIn.FailMessage;
             UnityEngine.Host.PostAfterFrames(1, () => {
                 if (fail) {
                     _loaded = false;
-                    OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = message });
+                    OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs());
                 } else {
                     _loaded = true;
                     OnAdLoaded?.Invoke(this, EventArgs.Empty);
@@ -105,7 +88,7 @@ namespace GoogleMobileAds.Api {
 
         protected override void Watched() {
             OnAdStarted?.Invoke(this, EventArgs.Empty);
-            OnAdRewarded?.Invoke(this, new Reward { Type = GoogleMobileAdsStandIn.RewardType, Amount = GoogleMobileAdsStandIn.RewardAmount });
+            OnAdRewarded?.Invoke(this, new Reward());
         }
     }
 }

@@ -99,7 +99,6 @@ namespace UnityEngine {
         public void SendMessage(string methodName, object value, SendMessageOptions options) {
             Engine.SendMessage(this, methodName, value, options);
         }
-
     }
 
     public class Component : Object {

@@ -11,7 +11,6 @@ namespace UnityEngine.UI {
     }
 
 
-
     public class Text : Graphic {
         [SerializeField] string m_Text = "";
         [SerializeField] int m_FontSize = 14;
@@ -124,7 +123,6 @@ namespace UnityEngine.UI {
             get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
         }
     }
-
 
     public class ContentSizeFitter : MonoBehaviour {
         public void SetLayoutHorizontal() { }

@@ -47,7 +47,6 @@ namespace UnityEngine.Video {
                 loopPointReached?.Invoke(this);
             });
         }
-        public void Pause() { isPlaying = false; }
         public void Stop() { isPlaying = false; isPrepared = false; }
     }
 }
