@@ -41,8 +41,6 @@ namespace UnityEngine {
     }
 #pragma warning restore CS0660, CS0661
 
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
     public sealed class GameObject : Object {
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfValue = true;
@@ -60,8 +58,6 @@ namespace UnityEngine {
 
         public GameObject gameObject { get { return this; } }
         public Transform transform { get { return transformValue; } }
-        public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
         public bool activeSelf { get { return activeSelfValue; } }
         public bool activeInHierarchy {
             get {
@@ -95,10 +91,7 @@ namespace UnityEngine {
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return new List<T>(Engine.InChildren<T>(this, includeInactive)).ToArray(); }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) {
-            Engine.SendMessage(this, methodName, value, options);
-        }
+        public void SendMessage(string methodName) { Engine.SendMessage(this, methodName, null); }
     }
 
     public class Component : Object {

@@ -174,7 +174,7 @@ namespace UnityEngine {
             Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
         }
 
-        internal static void SendMessage(GameObject g, string name, object value, SendMessageOptions options) {
+        internal static void SendMessage(GameObject g, string name, object value) {
             bool received = false;
             foreach (Component c in g.components.ToArray()) {
                 if (!(c is MonoBehaviour) || c.destroyed) continue;
@@ -187,7 +187,7 @@ namespace UnityEngine {
                     LogException(e.InnerException ?? e);
                 }
             }
-            if (!received && options == SendMessageOptions.RequireReceiver)
+            if (!received)
                 Debug.LogError("SendMessage " + name + " has no receiver!");
         }
 
@@ -288,7 +288,6 @@ namespace UnityEngine {
         static GameObject CopyObject(GameObject src, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> made) {
             var g = new GameObject(src.name);
             g.activeSelfValue = src.activeSelfValue;
-            g.tag = src.tag; g.layer = src.layer;
             map[src] = g;
             map[src.transform] = g.transform;
             made.Add(new KeyValuePair<Component, Component>(src.transform, g.transform));

@@ -70,20 +70,16 @@ namespace UnityEngine.UI {
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
         [SerializeField] string m_Text = "";
-        public Text textComponent;
         public Color caretColor = new Color(0.2f, 0.2f, 0.2f, 1f);
-        public int characterLimit;
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         public SubmitEvent onEndEdit = new SubmitEvent();
-        // Setting the text clips it to characterLimit, shows it in textComponent and fires onValueChanged.
+        // Setting the text fires onValueChanged.
         public string text {
             get { return m_Text; }
             set {
                 string v = value ?? "";
-                if (characterLimit > 0 && v.Length > characterLimit) v = v.Substring(0, characterLimit);
                 if (m_Text == v) return;
                 m_Text = v;
-                if (textComponent != null) textComponent.text = v;
                 onValueChanged.Invoke(v);
             }
         }
@@ -92,10 +88,9 @@ namespace UnityEngine.UI {
     public class ScrollRect : MonoBehaviour {
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
         public RectTransform content;
-        public RectTransform viewport;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
 
-        RectTransform View { get { return viewport != null ? viewport : (RectTransform)transform; } }
+        RectTransform View { get { return (RectTransform)transform; } }
         float Hidden(int axis) { return content == null ? 0f : content.rect.size[axis] - View.rect.size[axis]; }
 
         // 0 is the bottom (or left) end, 1 the top (or right) end, as in Unity.

@@ -15,7 +15,7 @@ namespace UnityEngine.Video {
         public string url { get { return m_Url; } set { m_Url = value ?? ""; isPrepared = false; } }
         public ushort controlledAudioTrackCount { get; set; }
         public bool isPrepared { get; private set; }
-        public bool isPlaying { get; private set; }
+        bool isPlaying;
         int playId;
 
         public void EnableAudioTrack(ushort trackIndex, bool enabled) { }
