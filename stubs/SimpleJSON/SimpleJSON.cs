@@ -1,6 +1,5 @@
 // Stand-in for the SimpleJSON library: JSON reading on System.Text.Json with the semantics the app relies on.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
@@ -181,7 +180,7 @@ namespace SimpleJSON {
         public override int GetHashCode() { return base.GetHashCode(); }
     }
 
-    public class JSONArray : JSONNode, IEnumerable<JSONNode> {
+    public class JSONArray : JSONNode {
         internal JSONArray(JsonElement? element) : base(element) { }
 
         internal override bool Missing { get { return false; } }
@@ -191,7 +190,5 @@ namespace SimpleJSON {
                 foreach (JsonElement item in el.Value.EnumerateArray()) yield return Wrap(item);
             }
         }
-
-        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
     }
 }

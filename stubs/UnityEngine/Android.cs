@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 
-    public class AndroidJavaObject : IDisposable {
+    public class AndroidJavaObject {
         internal readonly string className;
         internal readonly Dictionary<string, object> fields = new Dictionary<string, object>();
         internal readonly List<AndroidJavaObject> items = new List<AndroidJavaObject>();
@@ -30,7 +30,6 @@ namespace UnityEngine {
                     var self = new AndroidJavaObject("android.content.pm.PackageInfo");
                     self.fields["packageName"] = Application.identifier;
                     self.fields["versionCode"] = 1;
-                    self.fields["versionName"] = Application.version;
                     list.items.Add(self);
                     return list;
                 }
@@ -39,8 +38,6 @@ namespace UnityEngine {
             }
             throw new AndroidJavaException("java.lang.NoSuchMethodError: " + className + "." + method);
         }
-
-        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject {

@@ -24,7 +24,7 @@ namespace UnityEngine {
         }
     }
 
-    public class WWW : IDisposable {
+    public class WWW {
         static HttpClient client;
         static readonly object gate = new object();
 
@@ -95,7 +95,5 @@ namespace UnityEngine {
             result = request.Result;
             isDone = true;
         }
-
-        public void Dispose() { }
     }
 }
