@@ -22,11 +22,11 @@ namespace UnityEngine {
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-        public static void Destroy(Object obj) { Engine.Destroy(obj, 0f); }
+        public static void Destroy(Object obj) { Engine.Destroy(obj); }
         public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target) { Engine.Keep(target); }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original); }
 
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static Object FindObjectOfType(Type type) {
@@ -134,11 +134,11 @@ namespace UnityEngine {
             var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
             return Engine.StartCoroutine(this, routine);
         }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
+        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Engine.CancelInvokes(this, null); }
+        public void CancelInvoke() { Engine.CancelInvokes(this); }
     }
 
     public class YieldInstruction { }

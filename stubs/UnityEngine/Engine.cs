@@ -15,7 +15,6 @@ namespace UnityEngine {
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         internal static readonly List<Object> destroyQueue = new List<Object>();
-        internal static readonly List<KeyValuePair<double, Object>> destroyTimers = new List<KeyValuePair<double, Object>>();
         internal static readonly List<Component> deferred = new List<Component>();
         internal static readonly ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();
         internal static readonly List<KeyValuePair<int, Action>> later = new List<KeyValuePair<int, Action>>();
@@ -42,7 +41,7 @@ namespace UnityEngine {
                 foreach (Component c in g.components) { c.destroyed = true; c.live = false; }
             }
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear();
-            destroyQueue.Clear(); destroyTimers.Clear(); deferred.Clear(); later.Clear();
+            destroyQueue.Clear(); deferred.Clear(); later.Clear();
             while (posted.TryDequeue(out _)) { }
             lock (pendingWww) pendingWww.Clear();
             building = 0; frame = 0; inFrame = inEndPhase = false; quitRequested = quitDone = false;
@@ -100,7 +99,7 @@ namespace UnityEngine {
             foreach (GameObject o in Tree(g)) {
                 foreach (Component c in o.components.ToArray()) Refresh(c);
                 if (!o.activeInHierarchy)
-                    foreach (Component c in o.components) if (c is MonoBehaviour mb) StopCoroutines(mb, co => true);
+                    foreach (Component c in o.components) if (c is MonoBehaviour mb) StopCoroutines(mb);
             }
         }
 
@@ -192,9 +191,8 @@ namespace UnityEngine {
         }
 
         // ---------- destroy ----------
-        internal static void Destroy(Object o, float t) {
+        internal static void Destroy(Object o) {
             if ((object)o == null || o.destroyed) return;
-            if (t > 0f) { destroyTimers.Add(new KeyValuePair<double, Object>(frameTime + t, o)); return; }
             if (o.destroyQueued) return;
             o.destroyQueued = true;
             destroyQueue.Add(o);
@@ -228,18 +226,12 @@ namespace UnityEngine {
                 if (c.destroyed) continue;
                 c.destroyed = true;
                 if (c.awakened) Call(c, "OnDestroy");
-                if (c is MonoBehaviour mb) { StopCoroutines(mb, co => true); CancelInvokes(mb, null); }
+                if (c is MonoBehaviour mb) { StopCoroutines(mb); CancelInvokes(mb); }
                 if (!(c is Transform)) c.owner.components.Remove(c);
             }
         }
 
         static void ProcessDestroys() {
-            for (int i = destroyTimers.Count - 1; i >= 0; i--) {
-                if (destroyTimers[i].Key > frameTime) continue;
-                Object o = destroyTimers[i].Value;
-                destroyTimers.RemoveAt(i);
-                Destroy(o, 0f);
-            }
             while (destroyQueue.Count > 0) {
                 var list = destroyQueue.ToArray();
                 destroyQueue.Clear();
@@ -258,7 +250,7 @@ namespace UnityEngine {
         }
 
         // ---------- Instantiate ----------
-        internal static Object Clone(Object original, Transform parent) {
+        internal static Object Clone(Object original) {
             if (IsNullRef(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
             if (src == null) return CloneAsset(original);
@@ -273,7 +265,6 @@ namespace UnityEngine {
                 foreach (var p in pairs) CopyFields(p.Value, p.Key, map);
             } finally { building--; }
             foreach (var p in pairs) deferred.Remove(p.Value);
-            if (parent != null) { copy.transform.parentValue = parent; parent.children.Add(copy.transform); }
             if (building > 0) {
                 foreach (var p in pairs) { p.Value.deferred = true; deferred.Add(p.Value); }
             } else {
@@ -445,17 +436,17 @@ namespace UnityEngine {
             }
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Predicate<Coroutine> which) {
+        internal static void StopCoroutines(MonoBehaviour owner) {
             foreach (Coroutine co in coroutines.ToArray())
-                if (co.owner == (object)owner && !co.done && which(co)) co.done = true;
+                if (co.owner == (object)owner && !co.done) co.done = true;
         }
 
         // ---------- invokes ----------
         internal static void AddInvoke(MonoBehaviour owner, string method, float time, float rate) {
             invokes.Add(new InvokeEntry { owner = owner, method = method, due = frameTime + time, rate = rate });
         }
-        internal static void CancelInvokes(MonoBehaviour owner, string method) {
-            foreach (InvokeEntry e in invokes) if (e.owner == (object)owner && (method == null || e.method == method)) e.cancelled = true;
+        internal static void CancelInvokes(MonoBehaviour owner) {
+            foreach (InvokeEntry e in invokes) if (e.owner == (object)owner) e.cancelled = true;
         }
 
         // ---------- frames ----------
