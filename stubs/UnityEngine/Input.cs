@@ -10,7 +10,7 @@ namespace UnityEngine {
     public struct LocationInfo {
         public float latitude { get; internal set; }
         public float longitude { get; internal set; }
-        public float altitude { get; internal set; }
+        public float altitude { get; }
         public float horizontalAccuracy { get; internal set; }
         public double timestamp { get; internal set; }
     }
