@@ -47,7 +47,7 @@ public static class Cenas {
         c.nomeDoTime = nome;
         c.nomeClube = nomeClube;
         c.nomeClubeShort = nomeCurto;
-        c.nomeApp = "My Team " + nomeCurto;
+        c.nomeApp = "Torcida " + nomeCurto;
         c.siglaClube = sigla;
         c.coresDoTime = cores;
         c.corDaCamera = 0;

@@ -144,6 +144,9 @@ public class AppController : MonoBehaviour
         StaticData.rankingFacebook = new LigaRanking();
         // Ranking key 0 must exist before any ranking data is parsed into it.
         StaticData.rankings.Add(0, new LigaRanking());
+        // Messages and feed are fetched again for this user and club.
+        StaticData.listaMensagens = null;
+        StaticData.listaSocial = null;
 
 		var myStatus = OneSignal.GetPermissionSubscriptionState();
 
@@ -351,8 +354,8 @@ public class AppController : MonoBehaviour
             //Mostrar a propaganda
             Debug.Log("mostrar propaganda");
 
-            ControladorPropaganda.instance.MostrarPropaganda();
             PopupController.instance.FecharPopups();
+            ControladorPropaganda.instance.MostrarPropaganda();
         }
     }
 
@@ -514,6 +517,7 @@ public class AppController : MonoBehaviour
             StaticData.idUsuario = 0;
             StaticData.nomeUsuario = string.Empty;
             StaticData.idFacebook = string.Empty;
+            ControladorFacebook.id = string.Empty;
             ControladorFacebook.instance.Logout();
             // Destroying the team configuration forces it to be rebuilt from scene 0 when this
             // controller starts again.

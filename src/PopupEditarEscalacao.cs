@@ -17,8 +17,8 @@ public class PopupEditarEscalacao : PopupBase
     private int _myIdTime;
 
     /// <summary>
-    /// The squad list is static, so it outlives the popup and keeps its selection flags; it is
-    /// rebuilt only when the team changes.
+    /// The squad list is static, so it outlives the popup; it is rebuilt only when the team
+    /// changes, and its selection flags are cleared on each opening.
     /// </summary>
     private static List<ObjetoJogadorData> _myListaJogadores;
     private List<ObjetoJogadorData> _myListaJogadoresEscalados;
@@ -30,13 +30,12 @@ public class PopupEditarEscalacao : PopupBase
         _myModificado = false;
         _myOnOk = onOk;
 
-        // Flags already set on the cached squad are not cleared here, so marks from an earlier
-        // session can remain.
         if (_myListaJogadores == null || _myIdTime != ConfiguracaoTime.instance.idTime) //Se a lista de jogadores estiver mto desatualizada, recrie-a
         {
             _myIdTime = ConfiguracaoTime.instance.idTime;
             _MyCriarListaDeJogadores();
         }
+        _myListaJogadores.ForEach(j => j.selecionado = false);
 
         _MyCriarListaDeEscalados(jogadoresEscalados);
 

@@ -13,7 +13,7 @@ public static class PushController
     public static void Initialize()
     {
         // Initialize OneSignal
-        OneSignal.UnityBuilder builder = OneSignal.StartInit("YOUR_ONESIGNAL_APP_ID");
+        OneSignal.UnityBuilder builder = OneSignal.StartInit(ConfiguracaoTime.instance.oneSignalId, ConfiguracaoTime.instance.oneSignalGoogleProj);
         if (_mygnoOpened == null)  
         	_mygnoOpened = new OneSignal.NotificationOpened(HandleNotificationOpened);
         builder.HandleNotificationOpened(_mygnoOpened).EndInit();

@@ -55,11 +55,12 @@ public class TelaBaresController : MonoBehaviour
     }
 
     /// <summary>
-    /// Clears all loaded pages and fetches page 1 again; if a request is still running, the clear
-    /// happens but no new fetch starts.
+    /// Clears all loaded pages (and the scroller's cells) and fetches page 1 again; if a request is
+    /// still running, the clear happens but no new fetch starts.
     /// </summary>
     public void AtualizaPromocoes(){
         AppData.StaticData.listaBares.Clear();
+        listaBaresController.targetScroller.ReloadData();
         AppData.StaticData.temMaisBares = true;
         _MyPegarBares();
     }
@@ -107,9 +108,7 @@ public class TelaBaresController : MonoBehaviour
                     }
                     else
                     {
-                        // The scroller is reloaded directly here, so the previous scroll position
-                        // is not restored.
-                        listaBaresController.targetScroller.ReloadData();
+                        listaBaresController.AtualizarLista();
                         mensagemNaoTemBares.SetActive(false);
                     }
                     avisoAguardeMaisBares.SetActive(false);

@@ -5,8 +5,8 @@ using AppData;
 using AppData.DataTypes;
 
 /// <summary>
-/// Third step of the prediction: the line-up's players with goals up and down, no more goals than
-/// the guess gives the club.
+/// Third step of the prediction: the squad, line-up marked, with goals up and down, no more goals
+/// than the guess gives the club.
 /// </summary>
 public class TelaEdicaoPalpite3 : MonoBehaviour
 {
@@ -22,9 +22,10 @@ public class TelaEdicaoPalpite3 : MonoBehaviour
 
     public void Initialize(){
         _myListaJogadores = new List<ObjetoGoleadorData>();
-        foreach (Jogador jogador in AppController.palpiteAtual.jogadores) {
+        foreach (Jogador jogador in StaticData.jogadores) {
             if (jogador != null) {
-                _myListaJogadores.Add(new ObjetoGoleadorData() { id = jogador.id, nome = jogador.nome, posicao = jogador.posicaoString, estaNaSelecao = true });
+                bool naSelecao = AppController.palpiteAtual.jogadores.Exists(j => j != null && j.id == jogador.id);
+                _myListaJogadores.Add(new ObjetoGoleadorData() { id = jogador.id, nome = jogador.nome, posicao = jogador.posicaoString, estaNaSelecao = naSelecao });
             }
         }
         AtualizarGoleador(0);

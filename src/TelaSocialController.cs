@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Social feed screen; the feed is fetched once, and later openings reuse the cached list.
+/// Social feed screen; the feed is fetched once per user and club, and later openings reuse the
+/// cached list.
 /// </summary>
 public class TelaSocialController : MonoBehaviour {
     #region Variaveis

@@ -44,6 +44,7 @@ public class InicioTeste : TesteApp {
         Esperar(() => noticias.gameObject.activeInHierarchy, "a tela de notícias");
         Assert.Equal(config.GetColor(0), noticias.Find("Fundo").GetComponent<Image>().color);
         Esperar(() => Loja.PorToken("token-torcedor").IdOneSignal == OneSignalStandIn.PlayerId, "o id do OneSignal no servidor");
+        Assert.Contains("OneSignal: initialised with app id " + config.oneSignalId + ", Google project " + config.oneSignalGoogleProj, Host.Logs);
 
         // The club's scene loaded again keeps the first settings and moves on.
         SceneManager.LoadScene("Inicial Time 2");

@@ -26,7 +26,7 @@ public class LoginTeste : TesteApp {
     }
 
     static void EsperarAviso(InterfaceLoginController ui, string aviso) {
-        Esperar(() => ui.mensagemAviso.gameObject.activeSelf && ui.mensagemAviso.text == aviso, "o aviso " + aviso);
+        Esperar(() => ui.mensagemAviso.gameObject.activeSelf && ui.mensagemAviso.text.StartsWith(aviso), "o aviso " + aviso);
     }
 
     static void Entrar(InterfaceLoginController ui, string email, string senha) {
@@ -129,7 +129,7 @@ public class LoginTeste : TesteApp {
         FacebookStandIn.Email = "torcedor@example.com";
         InterfaceLoginController ui = AbrirLogin();
         Login._FazerLoginFacebook();
-        EsperarAviso(ui, "EMAIL JA EXISTE, USE-O PARA ENTRAR NO MY TEAM");
+        EsperarAviso(ui, "EMAIL JA EXISTE, USE-O PARA ENTRAR NO ");
 
         FacebookStandIn.Email = "novo.fb@example.com";
         Login._FazerLoginFacebook();

@@ -155,6 +155,9 @@ public class PalpitesTeste : TesteApp {
         Telas._AbrirPalpiteProximaPartida(1);
         Assert.Equal("0", tela.placarController.placarDesafiante.text);
         Assert.True(tela.avisoFacaSeuPalpite.activeSelf);
+        // Guess 2's empty line-up shows none of guess 1's players chosen.
+        tela._EditarPalpiteEscalacao();
+        Assert.False(Celula<ObjetoJogadorView>(todos, v => v.id == 19).botaoSelecionado.gameObject.activeSelf);
         SemErros();
     }
 
@@ -197,15 +200,15 @@ public class PalpitesTeste : TesteApp {
         NaGrade(19)._ClickJogador();
         NaGrade(20)._ClickJogador();
         Assert.False(NaGrade(20).bordaSelecao.activeSelf);
-        Telas.telaEdicaoPalpite2.tabelaEscalados.rootObject.GetComponentsInChildren<EscaladoPrefab>().First(e => e.jogador.id == 1)._SelecionarJogador();
-        Assert.False(NaGrade(1).bordaSelecao.activeSelf);
+        Telas.telaEdicaoPalpite2.tabelaEscalados.rootObject.GetComponentsInChildren<EscaladoPrefab>().First(e => e.jogador.id == 17)._SelecionarJogador();
+        Assert.False(NaGrade(17).bordaSelecao.activeSelf);
         NaGrade(20)._ClickJogador();
         Assert.True(NaGrade(20).bordaSelecao.activeSelf);
-        int[] escalados = { 4, 5, 8, 10, 12, 13, 14, 15, 17, 19, 20 };
+        int[] escalados = { 1, 4, 5, 8, 10, 12, 13, 14, 15, 19, 20 };
         Assert.Equal(escalados, NaTabela().OrderBy(i => i));
         Assert.Equal(escalados, AppController.palpiteAtual.jogadores.Select(j => j.id).OrderBy(i => i));
 
-        // Step 3: the line-up's players, goals up to the club's 2.
+        // Step 3: the squad, the line-up marked; the scorer left out of it can still lose his goal.
         Telas._EditarPalpiteProximaEtapa(1);
         TelaEdicaoPalpite3 passo3 = Telas.telaEdicaoPalpite3;
         Assert.True(passo3.rootCanvas.activeSelf);
@@ -213,6 +216,7 @@ public class PalpitesTeste : TesteApp {
         EnhancedScroller lista = passo3.listaController.targetScroller;
         Celula<ObjetoGoleadorView>(lista, v => v.id == 20)._MaisGols();
         Assert.False(Celula<ObjetoGoleadorView>(lista, v => v.id == 13).botaoMais.interactable);
+        Assert.True(Celula<ObjetoGoleadorView>(lista, v => v.id == 17).bordaNormal.activeSelf);
         Celula<ObjetoGoleadorView>(lista, v => v.id == 17)._MenosGols();
         Celula<ObjetoGoleadorView>(lista, v => v.id == 20)._MaisGols();
         Assert.Equal(new[] { "E. RAMOS 2 0" }, Goleadores(passo3.golsController));
@@ -340,6 +344,9 @@ public class PalpitesTeste : TesteApp {
         Esperar(() => Loja.PorId(1).IdVideo == 2, "o vídeo visto");
         Assert.True(Telas.telaPalpiteEscalacao.rootCanvas.activeSelf);
         Assert.False(botoes.botoesPalpites[1].interactable);
+        // Two guesses: no third one offered.
+        Telas._AbrirPalpiteProximaPartida(0);
+        Assert.False(botoes.botaoComprarPalpite.activeSelf);
         SemErros();
     }
 
@@ -374,6 +381,9 @@ public class PalpitesTeste : TesteApp {
         Assert.False(botoes.botaoComprarPalpite.activeSelf);
         botoes._MostrarNaoTemVideo();
         Assert.Equal("Não há vídeos disponíveis no momento", Popups.popupAviso.textoAviso.text);
+        AppController.instance.ComprarPalpiteComPropaganda();
+        Assert.True(Popups.popupAviso.gameObject.activeSelf);
+        Assert.Equal("Não há vídeos no momento. Tente mais tarde.", Popups.popupAviso.textoAviso.text);
         Assert.Single(Loja.ApostasDe(1, 11));
         SemErros();
     }

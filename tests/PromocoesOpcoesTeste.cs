@@ -39,8 +39,10 @@ public class PromocoesOpcoesTeste : TesteApp {
 
         // The list's end brings page 2: the two promotions still to come.
         tela.listaBaresController.targetScroller.ScrollPosition = 1e6f;
+        float fim = tela.listaBaresController.targetScroller.ScrollPosition;
         Esperar(() => StaticData.listaBares.Count == 12 && !StaticData.temMaisBares, "a segunda página");
-        // The reload puts the list back at its top (as written): scroll down again to see them.
+        // The list keeps its place; scroll on to see them.
+        Assert.Equal(fim, tela.listaBaresController.targetScroller.ScrollPosition);
         tela.listaBaresController.targetScroller.ScrollPosition = 1e6f;
         Host.RunFrame();
         ObjetoBaresView camisa = Bares(telas).First(c => c.id == 3), chopp = Bares(telas).First(c => c.id == 12);
@@ -92,6 +94,10 @@ public class PromocoesOpcoesTeste : TesteApp {
         Esperar(() => StaticData.listaBares.Count == 10 && Bares(telas).Length > 0, "a lista de novo");
         lock (Loja) balde.Titulo = "Balde em dobro";
         Host.AdvanceTime(31);
+        // A scroll before the answer finds the emptied list.
+        Host.RunFrame();
+        Assert.Empty(StaticData.listaBares);
+        tela.listaBaresController.targetScroller.ScrollPosition = 1e6f;
         Esperar(() => Bares(telas).Length > 0 && Bares(telas)[0].nome.text == "Balde em dobro", "a lista atualizada");
 
         // A news item of tela "promocao" opens its promotion.
@@ -158,7 +164,7 @@ public class PromocoesOpcoesTeste : TesteApp {
         ObjetoMensagensView[] celulas = Celulas<ObjetoMensagensView>(tela.listaMensagensController.targetScroller);
         Assert.Equal(new[] { "Assunto: Bem-vindo", "Assunto: Regulamento atualizado", "Assunto: Promoções perto de você" }, celulas.Select(c => c.assunto.text));
         Assert.Equal("Data: " + Loja.Mensagens[0].Data.ToString("dd'/'MM'/'yyyy") + " 10:00", celulas[0].data.text);
-        Assert.Equal("Remetente: My Team", celulas[0].remetente.text);
+        Assert.Equal("Remetente: Torcida", celulas[0].remetente.text);
         Assert.Equal("Mensagem: Olá Carlos, boa sorte nos palpites!", celulas[0].mensagem.text);
         SemErros();
     }

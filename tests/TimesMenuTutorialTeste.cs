@@ -20,10 +20,18 @@ public class TimesMenuTutorialTeste : TesteApp {
 
     static bool SemErros() => !Host.Logs.Any(l => l.StartsWith("ERROR:"));
 
+    // The messages screen opened: the subjects it lists.
+    static string[] Mensagens() {
+        TelasController.instance.AbrirMensagens();
+        Esperar(() => !TelasController.instance.telaMensagens.labelCarregando.activeSelf, "as mensagens");
+        return StaticData.listaMensagens.Select(m => m.assunto.Replace("Assunto: ", "")).ToArray();
+    }
+
     [Fact]
     public void MeusTimesTrocaParaOutroClubeAtivo() {
         Loja.PorId(1).Times.Add(2);
         Entrar();
+        Assert.Contains("Bem-vindo", Mensagens());
         PopupController popups = PopupController.instance;
         popups.MostrarMeusTimes();
         ListaTimesMiniController lista = popups.popupTimesMiniController.listaTimesMiniController;
@@ -41,6 +49,7 @@ public class TimesMenuTutorialTeste : TesteApp {
         Assert.Equal(2, Loja.PorId(1).IdTime);
         Assert.Equal("TRI", TelasController.instance.botaoTrocaTime.text);
         Assert.Single(Host.Logs, l => l.StartsWith("---> Login"));   // straight to the club, no new login
+        Assert.Equal(new[] { "Jogo fora de casa", "Promoções perto de você" }, Mensagens().OrderBy(m => m));
         Assert.True(SemErros());
     }
 
@@ -86,7 +95,11 @@ public class TimesMenuTutorialTeste : TesteApp {
 
     [Fact]
     public void TrocarUsuarioVoltaAoLoginSemLoginSalvo() {
-        Entrar();
+        // Paulo, saved Facebook login.
+        PlayerPrefs.SetInt(PlayerPrefsKeys.LoginFacebook, 1);
+        Carregar("Login");
+        Esperar(() => NaTelaDeNoticias(1), "a tela de notícias do Paulo");
+        Assert.Equal(new[] { "Regulamento atualizado" }, Mensagens());
         var popup = PopupController.instance.transform.Find("popupTrocarUsuario").GetComponent<PopupTrocarUsuario>();
         popup.Mostrar();
         popup._Sim();
@@ -95,7 +108,7 @@ public class TimesMenuTutorialTeste : TesteApp {
         Assert.Equal("Quer trocar o usuário?", confirmar.mensagemLabel.text);
         confirmar._Sim();
         Esperar(() => UnityEngine.Object.FindObjectOfType<InterfaceLoginController>()?.telaLogin.activeSelf == true, "a tela de login");
-        Assert.False(PlayerPrefs.HasKey(PlayerPrefsKeys.LoginNormal));
+        Assert.False(PlayerPrefs.HasKey(PlayerPrefsKeys.LoginFacebook));
         Assert.Equal(0, StaticData.idUsuario);
         Assert.True(ConfiguracaoTime.instance == null);
 
@@ -112,6 +125,9 @@ public class TimesMenuTutorialTeste : TesteApp {
         UnityEngine.Object.FindObjectOfType<ControladorLogin>()._FazerLoginBotao();
         Esperar(() => NaTelaDeNoticias(2), "a tela de notícias da Rita");
         Assert.Equal(7, StaticData.idUsuario);
+        // Nothing of Paulo's: neither his Facebook account nor his messages.
+        Assert.Empty(StaticData.idFacebook);
+        Assert.Equal(new[] { "Jogo fora de casa" }, Mensagens());
         Assert.True(SemErros());
     }
 
@@ -188,12 +204,12 @@ public class TimesMenuTutorialTeste : TesteApp {
     public void CompartilharScreenshotGravaPngEEntregaOTexto() {
         Entrar();
         int antes = NativeShare.ShareCount;
-        UnityEngine.Object.FindObjectOfType<CompartilharScreenshot>()._Compartilhar("Meu palpite no My Team");
+        UnityEngine.Object.FindObjectOfType<CompartilharScreenshot>()._Compartilhar("Meu palpite na Torcida");
         string png = Path.Combine(Application.persistentDataPath, "screenshots", "screenshot.png");
         Assert.True(File.Exists(png));
         Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(png).Take(4));
         Assert.Equal(antes + 1, NativeShare.ShareCount);
-        Assert.Equal("Meu palpite no My Team", NativeShare.LastBody);
+        Assert.Equal("Meu palpite na Torcida", NativeShare.LastBody);
         Assert.Equal(png, Path.GetFullPath(NativeShare.LastFilePath));
     }
 

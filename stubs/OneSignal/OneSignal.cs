@@ -40,7 +40,7 @@ public class OneSignal {
     static List<IdsAvailableCallback> _waiting = new List<IdsAvailableCallback>();
 
     public class UnityBuilder {
-        internal string appID;
+        internal string appID, googleProjectNumber;
 
         public UnityBuilder HandleNotificationOpened(NotificationOpened handler) {
             return this;
@@ -49,14 +49,14 @@ public class OneSignal {
         // Registers the device; ids asked for before this are answered now.
         public void EndInit() {
             _initialized = true;
-            UnityEngine.Debug.Log("OneSignal: initialised with app id " + appID);
+            UnityEngine.Debug.Log("OneSignal: initialised with app id " + appID + ", Google project " + googleProjectNumber);
             foreach (IdsAvailableCallback cb in _waiting) Answer(cb);
             _waiting.Clear();
         }
     }
 
     public static UnityBuilder StartInit(string appID, string googleProjectNumber = null) {
-        return new UnityBuilder { appID = appID };
+        return new UnityBuilder { appID = appID, googleProjectNumber = googleProjectNumber };
     }
 
     public static void IdsAvailable(IdsAvailableCallback callback) {
