@@ -19,8 +19,8 @@ public class TelaMensagensController : MonoBehaviour
 	public ListaMensagensController listaMensagensController;
 
 	/// <summary>
-	/// The messages are downloaded the first time for each user and club; later calls reuse the cached list, and an
-	/// empty result shows the no-messages label.
+	/// The messages are downloaded once for each user and club; later calls reuse the cached list,
+	/// and an empty result shows the no-messages label.
 	/// </summary>
 	public void Initialize ()
 	{
