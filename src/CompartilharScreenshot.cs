@@ -9,6 +9,6 @@ public class CompartilharScreenshot : MonoBehaviour {
 	public void _Compartilhar(string texto){
 		string path = Application.persistentDataPath+"/screenshots/screenshot.png";
 		ScreenCapture.CaptureScreenshot(path);
-		NativeShare.Share(texto, path, null, string.Empty, "text/html", false, "Select sharing app");
+		NativeShare.Share(texto, path, null, string.Empty, "image/png", false, "Select sharing app");
 	}
 }

@@ -30,8 +30,8 @@ public class MidiaController: MonoBehaviour
     }
 
     /// <summary>
-    /// Setting this calls Initialize, but the remote paths were already built on the first
-    /// Initialize and are not rebuilt. The call only replaces the queue with an empty one.
+    /// Setting this builds the remote paths again from the new base through Initialize; requests
+    /// already queued keep their paths.
     /// </summary>
     public string urlBase
     {
@@ -42,6 +42,7 @@ public class MidiaController: MonoBehaviour
         set
         {
             _myUrlBase = value;
+            isInitialized = false;
             Initialize();
         }
     }
@@ -96,7 +97,7 @@ public class MidiaController: MonoBehaviour
             {
                 // With neither delegate set, the paths are never filled. A request like this
                 // cannot be served or downloaded.
-                Debug.LogError("Tentando baixar arquivo sem delegate (textura ou video)\n" + filename);
+                Debug.LogError("Tentando baixar arquivo sem delegate (textura ou video)\n" + nameOfFile);
                 return;
             }
 
@@ -173,9 +174,9 @@ public class MidiaController: MonoBehaviour
             pathTexturaLocal = Application.temporaryCachePath + '/' + folderTexturaLocal;
             pathVideoLocal = Application.temporaryCachePath + '/' + folderVideoLocal;
         }
-        // The queue is replaced on every call, including the call from the urlBase setter. Any
-        // pending requests are dropped.
-        filaDeDownloads = new List<DadosDownload>();
+        // The queue is created once; the call from the urlBase setter keeps the pending requests.
+        if (filaDeDownloads == null)
+            filaDeDownloads = new List<DadosDownload>();
     }
 
     private void PegarMidia(string filename, TextureDelegate onDownloadTextura, StringDelegate onDownloadVideo)

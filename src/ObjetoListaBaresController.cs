@@ -37,7 +37,7 @@ public class ObjetoBaresData
     /// </summary>
     public override string ToString()
     {
-        return string.Format("[ObjetoBaresData] - " +
+        return "[ObjetoBaresData] - " +
                             "id: " + id +
                             " - id_bar: " + id_bar +
                             " - nome" + nome +
@@ -50,7 +50,7 @@ public class ObjetoBaresData
                             " - dataFim: " + dataFim +
                             " - codigo: " + codigo +
                             " - resultado: " + resultado +
-                            " - requisitos.length: " + requisitos.Length);
+                            " - requisitos.length: " + requisitos.Length;
     }
 }
 /// <summary>

@@ -18,6 +18,10 @@ public class PopupPromocaoInfo : MonoBehaviour
             quando.text = "Dia " + inicio.ToString("dd/MM") + ", a partir de " + inicio.ToString("HH:mm") + "h\n" +
                 "até dia " + termino.ToString("dd/MM") + ", " + termino.ToString("HH:mm") + "h";
         }
+        else
+        {
+            quando.text = "Até dia " + termino.ToString("dd/MM") + ", " + termino.ToString("HH:mm") + "h";
+        }
         
     }
 

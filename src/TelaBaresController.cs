@@ -110,6 +110,7 @@ public class TelaBaresController : MonoBehaviour
                     {
                         listaBaresController.AtualizarLista();
                         mensagemNaoTemBares.SetActive(false);
+                        mensagemErroPegarBares.SetActive(false);
                     }
                     avisoAguardeMaisBares.SetActive(false);
                     _myIsPegandoBares = false;

@@ -35,6 +35,7 @@ public class TelaMensagensController : MonoBehaviour
 			                                               {
 				listaMensagensController .Initialize ();
 				labelCarregando.SetActive (false);
+				labelNaoHaMensagens.SetActive (false);
 				if (AppData.StaticData.listaMensagens.Count <= 0)
 				{
 					labelNaoHaMensagens.SetActive (true);

@@ -95,20 +95,20 @@ public class UnitTest_Servidor : MonoBehaviour {
                 JSONNode json = _GetJson("TestePing", retorno);
 
                 if (json != null && _TestaCamposJson("TestePing", json, new List<string>() { "Sucesso", "Mensagem", "ButtonText", "Url" })) {
-					// Steps 0, 2, 8 and 12 expect "Sucesso" false and no "ok" in the reply value.
+					// Steps 0, 2, 8 and 12 expect "Sucesso" false and no "ok" in the reply's message.
 					// Steps 3–7 and 9–11 expect it true. Step 1 has no check.
 					switch(_myStep) {
 						case 0:                            
                             if (json["Sucesso"].AsBool) {
 								Debug.LogError("Erro no TestePing sem parametros, campo 'Sucesso' veio true\nvalor: "+ retorno);
-							} else if(json.Value.ToLower().Contains("ok")) {
+							} else if(json["Mensagem"].Value.ToLower().Contains("ok")) {
 								Debug.LogError("Erro no TestePing sem parametros, retorno contem 'ok' e permitira apps antigos rodarem\nvalor: " + retorno);
 							}
 							break;
 						case 2:
 							if(json["Sucesso"].AsBool) {
 								Debug.LogError("Erro no TestePing apenas com id time, campo 'Sucesso' veio true\nvalor: " + retorno);
-							} else if(json.Value.ToLower().Contains("ok")) {
+							} else if(json["Mensagem"].Value.ToLower().Contains("ok")) {
 								Debug.LogError("Erro no TestePing apenas com id time, retorno contem 'ok' e permitira apps antigos rodarem\nvalor: " + retorno);
 							}
 							break;
@@ -140,7 +140,7 @@ public class UnitTest_Servidor : MonoBehaviour {
 						case 8:
 							if(json["Sucesso"].AsBool) {
 								Debug.LogError("Erro no TestePing versao 2.0.86, campo 'Sucesso' veio false\nvalor: " + retorno);
-							} else if(json.Value.ToLower().Contains("ok")) {
+							} else if(json["Mensagem"].Value.ToLower().Contains("ok")) {
 								Debug.LogError("Erro no TestePing versao 2.0.86, retorno contem 'ok' e permitira apps antigos rodarem\nvalor: " + retorno);
 							}
 							break;
@@ -162,7 +162,7 @@ public class UnitTest_Servidor : MonoBehaviour {
 						case 12:
 							if(json["Sucesso"].AsBool) {
 								Debug.LogError("Erro no TestePing id time 3, campo 'Sucesso' veio true\nvalor: " + retorno);
-							} else if(json.Value.ToLower().Contains("ok")) {
+							} else if(json["Mensagem"].Value.ToLower().Contains("ok")) {
 								Debug.LogError("Erro no TestePing apenas com id time, retorno contem 'ok' e permitira apps antigos rodarem\nvalor: " + retorno);
 							}
 							break;
@@ -222,7 +222,7 @@ public class UnitTest_Servidor : MonoBehaviour {
 				_stringBuilder.Append(entry.Key);
 				_stringBuilder.Append('=');
 				_stringBuilder.Append(entry.Value.ToString());
-				if(index < form.Count) {
+				if(index < form.Count - 1) {
 					_stringBuilder.Append('&');
 				}
 				index++;
@@ -249,12 +249,12 @@ public class UnitTest_Servidor : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Returns false at the first field whose value reads as a nonzero int, logging the full
-	/// required list. Otherwise it returns true, including for an empty list.
+	/// Returns false at the first field missing from the reply, logging the full required list.
+	/// Otherwise it returns true, including for an empty list.
 	/// </summary>
 	private bool _TestaCamposJson(string nomeAction, JSONNode json, List<string> campos) {
 		foreach(string campo in campos) {
-			if(json[campo].AsInt != 0) {
+			if(json[campo] == null) {
 				StringBuilder _sb = new StringBuilder("Erro no retorno de ");
 				_sb.Append(nomeAction);
 				_sb.Append(", um campo inexistente\nCampos necessarios: '");
@@ -265,7 +265,7 @@ public class UnitTest_Servidor : MonoBehaviour {
 						_sb.Append(", '");
 					}
 				}
-				_sb.Append("\nvalor: " + json.Value);
+				_sb.Append("\nvalor: " + json.ToString());
 				Debug.LogError(_sb.ToString());
 				return false;
 			}

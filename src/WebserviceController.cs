@@ -1741,7 +1741,7 @@ public class WebserviceController : MonoBehaviour {
             _form.AddField("PosicoesLiga", PlayerPrefs.GetString("PosicoesLigaAnterior" + ConfiguracaoTime.instance.idTime));
         }
         if (PlayerPrefs.HasKey("MesAtual" + ConfiguracaoTime.instance.idTime)) {
-            _form.AddField("MesAtual", PlayerPrefs.GetString("MesAtual" + ConfiguracaoTime.instance.idTime));
+            _form.AddField("MesAtual", PlayerPrefs.GetInt("MesAtual" + ConfiguracaoTime.instance.idTime));
         }
         Debug.Log(AppData.StaticData.webServicePath + "pegarNoticiasPrincipais?Token=" + GameData.token);
         WebserviceRequest _req = gameObject.AddComponent<WebserviceRequest>();
@@ -1765,7 +1765,7 @@ public class WebserviceController : MonoBehaviour {
                             _noticia.urlImage = noticia["imagem"];
                         }
 
-                        MidiaController.instance.PegarTextura((string)noticia["imagem"], delegate (UnityEngine.Texture tex2D) {
+                        MidiaController.instance.PegarTextura(_noticia.urlImage, delegate (UnityEngine.Texture tex2D) {
                             _noticia.image = Sprite.Create(
                             (Texture2D)tex2D,
                             new Rect(0f, 0f, tex2D.width, tex2D.height),

@@ -219,6 +219,14 @@ public class ComponentesTeste : TesteApp {
             "ERROR: Erro no TestePing id time 1, campo 'Sucesso' veio false",
             "ERROR: Erro no TestePing id time 2, campo 'Sucesso' veio false" }, erros);
     }
+
+    [Fact]
+    public void AutoVerificacaoApontaCampoQueFalta() {
+        UnitTest_Servidor.url = "http://webservice.example/public/Login?Acao=";   // Login's refusal: no "ButtonText", no "Url"
+        UnitTest_Servidor.TestarWebserviceTestes();
+        Esperar(() => Host.Logs.Contains("TestePing concluído, próximo teste"), "os 13 pings");
+        Assert.Equal(13, Host.Logs.Count(l => l.StartsWith("ERROR: Erro no retorno de TestePing, um campo inexistente")));
+    }
     [Fact]
     public void TextureCacheBaixaUmaVezEDepoisLeDoDisco() {
         string pasta = Application.persistentDataPath + "/fotos/";
@@ -230,5 +238,13 @@ public class ComponentesTeste : TesteApp {
         CustomHelpers.TextureCache.GetTexture("http://server.example/public/img/outra.png", pasta + "post.png", t => lida = t);
         Assert.NotNull(lida);                                          // from the disk, at once
         Assert.Equal((baixada.width, baixada.height), (lida.width, lida.height));
+    }
+
+    [Fact]
+    public void MidiaControllerBaixaDaNovaUrlBase() {
+        MidiaController.instance.urlBase = "http://server.example/public/fora?";   // a base that answers an error naming the path
+        MidiaController.instance.PegarTextura("foto.png", t => { });
+        Esperar(() => Host.Logs.Any(l => l.Contains("Erro ao baixar arquivo") || l.Contains("Arquivo salvo")), "o download");
+        Assert.EndsWith("Arquivo: http://server.example/public/fora?imagens/foto.png", Host.Logs.Single(l => l.Contains("Erro ao baixar arquivo")));
     }
 }

@@ -92,6 +92,17 @@ public class PalpitesTeste : TesteApp {
     }
 
     [Fact]
+    public void NoticiasBaixamAsImagensPelaUrlCompleta() {
+        // A media base where a bare file name is not found: each picture comes from its full URL.
+        Object.DontDestroyOnLoad(MidiaController.instance.gameObject);
+        MidiaController.instance.urlBase = "http://server.example/public/fora?";
+        Entrar();
+        System.Func<string, bool> erro = l => l.Contains("Erro ao baixar arquivo") && l.Contains("imagens/");
+        Esperar(() => Host.Logs.Any(erro) || StaticData.bannerSuperior.image != null && StaticData.listaNoticias.All(n => n.urlImage == "nada" || n.image != null), "as imagens das notícias");
+        Assert.DoesNotContain(Host.Logs, l => erro(l));
+    }
+
+    [Fact]
     public void ProximaPartidaEditadaPelosPopups() {
         Loja.PartidaPorId(11).Mandante = false;
         Loja.NovaAposta(1, 11);

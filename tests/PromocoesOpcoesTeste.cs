@@ -67,6 +67,9 @@ public class PromocoesOpcoesTeste : TesteApp {
         Assert.True(popup.gameObject.activeSelf);
         Assert.Equal(("Alvinegro FC", "União EC"), (popup.timeMandante.text, popup.timeDesafiante.text));
         Assert.Equal("Dia " + DiaMes(Loja.PromocaoPorId(2).DataInicio) + ", de 12:00 às 23:59", popup.data.text);
+        popup._MostraInfoPopup();   // already started: when it ends
+        Assert.Equal("Até dia " + DiaMes(Loja.PromocaoPorId(2).DataFim) + ", 23:59h", popup.popupInfo.quando.text);
+        popup.popupInfo._Fechar();
         Assert.Equal(new[] { "Fazer check-in no bar", "Torcer com a camisa do time", "Trazer um amigo" }, popup.requisito.Select(r => r.descricao.text));
         Assert.Equal(new[] { true, false, false }, popup.requisito.Select(r => r.ganhou.activeSelf));
         Assert.Equal(new[] { false, true, false }, popup.requisito.Select(r => r.pegou.activeSelf));
@@ -403,8 +406,12 @@ public class PromocoesOpcoesTeste : TesteApp {
         telas.AbrirBares();
         Esperar(() => !tela.avisoAguardeMaisBares.activeSelf, "o erro");
         Assert.Equal((true, false), (tela.mensagemErroPegarBares.activeSelf, tela.mensagemNaoTemBares.activeSelf));
-        // A club with no promotions: its notice.
+        // The 30 s refresh answered: the list, and the error gone.
         StaticData.webServicePath = caminho;
+        Host.AdvanceTime(31);
+        Esperar(() => StaticData.listaBares.Count == 10 && !tela.avisoAguardeMaisBares.activeSelf, "a lista na atualização");
+        Assert.False(tela.mensagemErroPegarBares.activeSelf);
+        // A club with no promotions: its notice.
         lock (Loja) Loja.Promocoes.RemoveAll(p => p.IdTime == 1);
         telas.AbrirBares();
         Esperar(() => !tela.avisoAguardeMaisBares.activeSelf, "a lista vazia");
