@@ -8,6 +8,7 @@ public class CompartilharScreenshot : MonoBehaviour {
 	/// </summary>
 	public void _Compartilhar(string texto){
 		string path = Application.persistentDataPath+"/screenshots/screenshot.png";
+		System.IO.Directory.CreateDirectory(Application.persistentDataPath+"/screenshots");
 		ScreenCapture.CaptureScreenshot(path);
 		NativeShare.Share(texto, path, null, string.Empty, "image/png", false, "Select sharing app");
 	}

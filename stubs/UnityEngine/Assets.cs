@@ -34,10 +34,9 @@ namespace UnityEngine {
     }
 
     public static class ScreenCapture {
-        // Writes a blank PNG of the screen's size.
+        // Writes a blank PNG of the screen's size; as the engine, it makes no folder: into a missing one nothing is written.
         public static void CaptureScreenshot(string filename) {
-            string dir = Path.GetDirectoryName(Path.GetFullPath(filename));
-            Directory.CreateDirectory(dir);
+            if (!Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(filename)))) return;
             File.WriteAllBytes(filename, Png.Blank(Screen.width, Screen.height));
         }
     }
