@@ -21,11 +21,15 @@ public class AvisosController : MonoBehaviour {
 	public AvisoData avisoPequeno;
 	public AvisoData avisoGrande;
 
+	Delegates.EmptyDelegate _myOnBotaoEsquerdo;
+	Delegates.EmptyDelegate _myOnBotaoDireito;
+
 	public enum TipoAviso {
 		Pequeno,
 		Grande
 	}
 
+	[System.Serializable]
 	public class AvisoData {
 		public GameObject aviso;
 
@@ -50,7 +54,7 @@ public class AvisosController : MonoBehaviour {
 	/// <summary>
 	/// The large popup is used for any type other than Pequeno. With doisBotoes, textoBotao labels
 	/// the left button and textoBotaoDireito labels the right one. Otherwise only textoBotao is
-	/// used, on the single button.
+	/// used, on the single button, which runs onBotaoEsquerdo as the left one does.
 	/// </summary>
 	public void MostrarAviso(TipoAviso tipo, string texto, string textoBotao = "OK", string textoBotaoDireito = "Cancelar", bool doisBotoes = false, Delegates.EmptyDelegate onBotaoEsquerdo = null, Delegates.EmptyDelegate onBotaoDireito = null) {
 		AvisoData avisoAtivo = null;
@@ -63,7 +67,10 @@ public class AvisosController : MonoBehaviour {
 				break;
 		}
 
+		avisoAtivo.aviso.SetActive(true);
 		avisoAtivo.texto.text = texto;
+		_myOnBotaoEsquerdo = onBotaoEsquerdo;
+		_myOnBotaoDireito = onBotaoDireito;
 
 		if (doisBotoes) {
 			avisoAtivo.botaoEsquerdoTexto.text = textoBotao;
@@ -84,7 +91,25 @@ public class AvisosController : MonoBehaviour {
 	}
 
 	public void OcultarAvisos() {
-		
+		avisoPequeno.aviso.SetActive(false);
+		avisoGrande.aviso.SetActive(false);
+	}
+
+	/// <summary>
+	/// The buttons hide the notice before their callback runs, so a callback can show another one.
+	/// </summary>
+	public void _BotaoEsquerdo() {
+		OcultarAvisos();
+		if (_myOnBotaoEsquerdo != null) {
+			_myOnBotaoEsquerdo();
+		}
+	}
+
+	public void _BotaoDireito() {
+		OcultarAvisos();
+		if (_myOnBotaoDireito != null) {
+			_myOnBotaoDireito();
+		}
 	}
 
 }

@@ -233,9 +233,8 @@ public class ConfiguracaoTime : MonoBehaviour
 
 			case SpriteList.InputField:
 				return spriteInputField[0];
-			// ToggleField is read from spriteInputField, not spriteToggleField.
 			case SpriteList.ToggleField:
-				return spriteInputField[0];
+				return spriteToggleField[0];
 
 			case SpriteList.FundoNoticia:
 				return spriteFundoNoticia;

@@ -144,11 +144,17 @@ public class ControladorFacebook : MonoBehaviour
                 Debug.Log("Atualizando token: " + AccessToken.CurrentAccessToken.ExpirationTime.ToString());
 
 #pragma warning disable CS0618 // Type or member is obsolete
-                // Refreshes an expired session. The result is used without checking its error, so
-                // AccessToken may be null here.
+                // Refreshes an expired session; a failed refresh carries no AccessToken and reports
+                // its error as a failed login does.
                 FB.Mobile.RefreshCurrentAccessToken(result => {
 #pragma warning restore CS0618 // Type or member is obsolete
                         Debug.Log("Token do Facebook atualizado:\n" + result.RawResult);
+
+                    if (!string.IsNullOrEmpty(result.Error))
+                    {
+                        onLogin(result.Error);
+                        return;
+                    }
 
                     token = result.AccessToken.TokenString;
                     id = result.AccessToken.UserId;
@@ -258,9 +264,11 @@ public class ControladorFacebook : MonoBehaviour
 
             // redirect=false makes the API return JSON with data.url instead of the image bytes.
             FB.API("/" + facebookId + "/picture?redirect=false", HttpMethod.GET, (result) => {
-                IDictionary data = result.ResultDictionary["data"] as IDictionary;
+                // An error reply has no data entry; the caller gets a null url.
+                object data = null;
+                if (result.ResultDictionary != null) result.ResultDictionary.TryGetValue("data", out data);
 
-                string url = data["url"] as String;
+                string url = data is IDictionary ? (data as IDictionary)["url"] as String : null;
 
                 onGetPicture(url);
             }, parameters);

@@ -61,6 +61,7 @@ public class ControladorLogin : MonoBehaviour
 			if (_myTentativas >= 3)
 			{
 				_myTentativas = 0;
+				interfaceLogin = FindObjectOfType<InterfaceLoginController>();
 				interfaceLogin.MostrarAviso("ERRO AO INICIAR FACEBOOK");
 				Debug.LogError("Erro ao iniciar Facebook");
 			}

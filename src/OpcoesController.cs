@@ -64,6 +64,7 @@ public class OpcoesController : MonoBehaviour
  			OneSignal.SetSubscription(togglePush.isOn);
 
 			AppData.StaticData.pushHabilitado = togglePush.isOn;
+			AppData.StaticData.pushPartida = AppData.StaticData.pushPromocao = AppData.StaticData.pushLiga = togglePush.isOn;
 			togglePartidas.isOn = togglePush.isOn;
 			toggleLiga.isOn = togglePush.isOn;
 			togglePromocoes.isOn = togglePush.isOn;

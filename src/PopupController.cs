@@ -317,7 +317,7 @@ public class PopupController : MonoBehaviour
     public void MostrarPopupDigiteCodigoAtual()
     {
         background.SetActive(true);
-        popupEsqueciSenha.gameObject.SetActive(false);
+        popupCriarNovaSenha.gameObject.SetActive(false);
         popupDigiteCodigo.gameObject.SetActive(true);
 
         popupDigiteCodigo.Initialize(popupDigiteCodigo.email);

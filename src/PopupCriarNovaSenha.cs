@@ -30,7 +30,7 @@ public class PopupCriarNovaSenha : PopupBase
         {
             feedbackMsg.text = "Senhas não conferem";
         }
-        else if (senhaNova.text.Length < 6 && reSenhaNova.text.Length < 6 && senhaNova.text.Length > 0 && reSenhaNova.text.Length > 0)
+        else if (senhaNova.text.Length < 6 && reSenhaNova.text.Length < 6)
         {
             feedbackMsg.text = "Senha com minimo de 6 caracteres";
         }

@@ -28,6 +28,7 @@ public class PopupTrocarTimesController : PopupBase
         StaticData.listaTodosTimes = new List<ObjetoTimeData>();
         this.buttonTrocarDeTime.gameObject.SetActive(false);
         this.buttonAtivarNovoTime.gameObject.SetActive(false);
+        this.buttonFechar.interactable = false;
 
         this.msgFeedback.text = "Aguarde...";
 

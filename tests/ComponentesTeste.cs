@@ -34,17 +34,22 @@ public class ComponentesTeste : TesteApp {
         Assert.Same(cfg.spriteToggleField[0], TelasController.instance.telaOpcoes.togglePush.image.sprite);
         Assert.Empty(Object.FindObjectsOfType<TrocaCorText>().Concat<Component>(Object.FindObjectsOfType<TrocaSpriteButton>()));
 
-        // Notices: one button, or two; a notice shown again keeps only its own buttons.
+        // Notices: one button, or two; a button hides the notice and runs its action; a notice shown
+        // again keeps only its own buttons.
         AvisosController avisos = AvisosController.instance;
-        avisos.MostrarAviso(AvisosController.TipoAviso.Grande, "Sair?", "Sim", "Não", true);
+        int nao = 0;
+        avisos.MostrarAviso(AvisosController.TipoAviso.Grande, "Sair?", "Sim", "Não", true, null, () => nao++);
         AvisosController.AvisoData grande = avisos.avisoGrande;
         Assert.Equal(("Sair?", "Sim", "Não"), (grande.texto.text, grande.botaoEsquerdoTexto.text, grande.botaoDireitoTexto.text));
         Assert.Equal(2, Ativos(grande.botaoEsquerdo, grande.botaoDireito, grande.botaoUnico));
+        avisos._BotaoDireito();
+        Assert.Equal((1, false), (nao, grande.aviso.activeSelf));
         avisos.MostrarAviso(AvisosController.TipoAviso.Grande, "Pronto");
         Assert.Equal("OK", grande.botaoUnicoTexto.text);
-        Assert.True(grande.botaoUnico.activeSelf);
+        Assert.True(grande.botaoUnico.activeSelf && grande.aviso.activeSelf);
         Assert.Equal(1, Ativos(grande.botaoEsquerdo, grande.botaoDireito, grande.botaoUnico));
         Assert.Equal("", avisos.avisoPequeno.texto.text);
+        Host.Fill<AvisosController>(new GameObject("Avisos do editor")).MostrarAviso(AvisosController.TipoAviso.Pequeno, "Oi");
 
         // Button bars and titles: exactly one shown (none for Desativado / Nenhum).
         BotoesController botoes = Achar<BotoesController>(TelasController.instance.telaPalpiteEscalacao);

@@ -24,6 +24,14 @@ public class InicioTeste : TesteApp {
     }
 
     [Fact]
+    public void FacebookQueNaoIniciaDaOAviso() {
+        Facebook.Unity.FacebookStandIn.Error = "sem rede";
+        Carregar("Login");
+        Esperar(() => Interface != null && Interface.mensagemAviso.text == "ERRO AO INICIAR FACEBOOK", "o aviso do Facebook");
+        Assert.True(Interface.mensagemAviso.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void AvisoDeNovaVersaoAbreAUrlDoServidor() {
         Loja.VersaoMinima = "9.0";
         Carregar("Login");

@@ -127,9 +127,14 @@ public class LoginTeste : TesteApp {
     public void Job4_CadastroComFacebook() {
         FacebookStandIn.UserId = "1000000099";
         FacebookStandIn.Email = "torcedor@example.com";
+        FacebookStandIn.Validity = System.TimeSpan.Zero;     // each later login refreshes the session
         InterfaceLoginController ui = AbrirLogin();
         Login._FazerLoginFacebook();
         EsperarAviso(ui, "EMAIL JA EXISTE, USE-O PARA ENTRAR NO ");
+        FacebookStandIn.Error = "sem rede";                    // a refresh that fails: three tries, the notice
+        Login._FazerLoginFacebook();
+        EsperarAviso(ui, "ERRO COM FACEBOOK");
+        FacebookStandIn.Error = null;
 
         FacebookStandIn.Email = "novo.fb@example.com";
         Login._FazerLoginFacebook();
@@ -191,6 +196,13 @@ public class LoginTeste : TesteApp {
 
         PopupCriarNovaSenha nova = Popups.popupCriarNovaSenha;
         Esperar(() => nova.gameObject.activeSelf && !codigo.gameObject.activeSelf, "o popup da nova senha");
+        Popups.MostrarPopupDigiteCodigoAtual();        // back to the code step, and on again
+        Assert.Equal((true, false), (codigo.gameObject.activeSelf, nova.gameObject.activeSelf));
+        codigo.codigo.text = Loja.PorId(1).CodigoRecuperacao;
+        codigo.AtivaMudarSenha();
+        Esperar(() => nova.gameObject.activeSelf && !codigo.gameObject.activeSelf, "o popup da nova senha de novo");
+        nova.MudarSenha();
+        Assert.Equal("Senha com minimo de 6 caracteres", nova.feedbackMsg.text);
         nova.senhaNova.text = "nova123";
         nova.reSenhaNova.text = "nova124";
         nova.MudarSenha();

@@ -6,7 +6,8 @@ using System.Text.Encodings.Web;
 using System.Text.Json;
 
 namespace Facebook.Unity {
-    // The user the stand-in signs in; tests set these (Cancel or Error make the next logins fail).
+    // The user the stand-in signs in; tests set these (Cancel makes the next logins fail, Error the next
+    // inits, logins and refreshes; Validity is how long a session lasts).
     public static class FacebookStandIn {
         public static string UserId = "1000000001";
         public static string Token = "token-fb";
@@ -14,6 +15,7 @@ namespace Facebook.Unity {
         public static string Email = "torcedor.fb@example.com";
         public static string Error = null;
         public static bool Cancel = false;
+        public static TimeSpan Validity = TimeSpan.FromDays(60);
 
         // Back to the defaults, SDK not initialised and nobody logged in.
         public static void Reset() {
@@ -23,6 +25,7 @@ namespace Facebook.Unity {
             Email = "torcedor.fb@example.com";
             Error = null;
             Cancel = false;
+            Validity = TimeSpan.FromDays(60);
             FB.initialized = false;
             AccessToken.CurrentAccessToken = null;
         }
@@ -88,7 +91,7 @@ namespace Facebook.Unity {
 
         public static void Init(InitDelegate onInitComplete) {
             UnityEngine.Host.PostAfterFrames(1, () => {
-                initialized = true;
+                initialized = string.IsNullOrEmpty(FacebookStandIn.Error);
                 if (onInitComplete != null) onInitComplete();
             });
         }
@@ -103,7 +106,7 @@ namespace Facebook.Unity {
             } else if (!string.IsNullOrEmpty(FacebookStandIn.Error)) {
                 r = Result.Fail(FacebookStandIn.Error);
             } else {
-                AccessToken t = new AccessToken(FacebookStandIn.Token, FacebookStandIn.UserId, DateTime.Now.AddDays(60), perms);
+                AccessToken t = new AccessToken(FacebookStandIn.Token, FacebookStandIn.UserId, DateTime.Now + FacebookStandIn.Validity, perms);
                 AccessToken.CurrentAccessToken = t;
                 r = Result.Ok(TokenDictionary(t));
                 r.AccessToken = t;
@@ -164,14 +167,16 @@ namespace Facebook.Unity {
         }
 
         public static class Mobile {
-            // Renews the current user's token for another 60 days.
+            // Renews the current user's token for another Validity.
             public static void RefreshCurrentAccessToken(FacebookDelegate<IAccessTokenRefreshResult> callback) {
                 AccessToken old = AccessToken.CurrentAccessToken;
                 Result r;
                 if (old == null) {
                     r = Result.Fail("No active access token to refresh");
+                } else if (!string.IsNullOrEmpty(FacebookStandIn.Error)) {
+                    r = Result.Fail(FacebookStandIn.Error);
                 } else {
-                    AccessToken t = new AccessToken(FacebookStandIn.Token, old.UserId, DateTime.Now.AddDays(60), old.Permissions);
+                    AccessToken t = new AccessToken(FacebookStandIn.Token, old.UserId, DateTime.Now + FacebookStandIn.Validity, old.Permissions);
                     AccessToken.CurrentAccessToken = t;
                     r = Result.Ok(TokenDictionary(t));
                     r.AccessToken = t;
