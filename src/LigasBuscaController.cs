@@ -103,11 +103,12 @@ public class LigasBuscaController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Removes the invite locally whatever the server answered; the break makes removing during
+	/// Removes the invite locally once the server declined it; the break makes removing during
 	/// foreach allowed.
 	/// </summary>
 	public void RecusarConvite(int id){
 		WebserviceController.instance.AceitarConviteLigas(id, false, (sucesso)=>{
+			if(!sucesso) return;
 			foreach (LigasConvitesData data in StaticData.ligasConvites)
 			{
 				if(data.id == id){

@@ -67,11 +67,11 @@ public class LigasBuscaView : EnhancedScrollerCellView
 	    PopupController.instance.MostrarConfirmarAcao("Tem certeza?", ()=>{
 			if(_myTipoBusca){
 				LigasBuscaController.instance.RemoverUsuario(id, (bool sucesso)=>{
-					SetConvidado(false);
+					if(sucesso) SetConvidado(false);
 				});
 			}else{
 				LigasGerenciadorController.instance.RemoverUsuario(id, (bool sucesso)=>{
-					SetConvidado(false);
+					if(sucesso) SetConvidado(false);
 				});
 			}
 		});

@@ -117,6 +117,10 @@ public class LigasController : MonoBehaviour
 
                                 _MostrarLiga(idLiga.valor);
                             }
+                            else
+                            {
+                                PopupController.instance.MostrarAviso("Erro de conexão, verifique sua internet ou tente mais tarde");
+                            }
                         }
                     );
                 }

@@ -33,9 +33,9 @@ public class LigasConvitesController : MonoBehaviour
     public void Initialize(){
         mensagemNaoPegouLista.SetActive(false);
         myRoot.SetActive(true);
-		// The invite list is fetched only the first time; later visits show the cached list until
-		// _AtualizarLista is called.
-		if(StaticData.ligasConvites == null){
+		// The invite list is fetched while it holds no invite (first visit, a failed fetch, or none);
+		// later visits show the cached list until _AtualizarLista is called.
+		if(StaticData.ligasConvites == null || StaticData.ligasConvites.Count == 0){
 			_AtualizarLista();
 		}else{
 			lista.Initialize();
@@ -59,6 +59,7 @@ public class LigasConvitesController : MonoBehaviour
 		// Adds a placeholder ranking so the league can be opened at once; the owner id of 0 means
 		// the user is not treated as owner there.
 		WebserviceController.instance.AceitarConviteLigas(id, true, (bool sucesso)=>{
+			if(!sucesso) return;
 			foreach (LigasConvitesData data in StaticData.ligasConvites)
 			{
 				if(data.id == id){
@@ -78,13 +79,13 @@ public class LigasConvitesController : MonoBehaviour
 					break;
 				}
 			}
-			// Opens the league even when the server did not confirm the accept.
 			LigasController.instance._MostrarLiga(id);
 		});
 	}
 
 	public void RecusarConvite(int id){
 		WebserviceController.instance.AceitarConviteLigas(id, false, (bool sucesso)=>{
+			if(!sucesso) return;
 			foreach (LigasConvitesData data in StaticData.ligasConvites)
 			{
 				if(data.id == id){

@@ -88,6 +88,7 @@ public class LigasGerenciadorController : MonoBehaviour
 
 	public void RecusarConvite(int id){
 		WebserviceController.instance.AceitarConviteLigas(id, false, (sucesso)=>{
+			if(!sucesso) return;
 			foreach (LigasConvitesData data in StaticData.ligasConvites)
 			{
 				if(data.id == id){

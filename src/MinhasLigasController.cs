@@ -60,6 +60,7 @@ public class MinhasLigasController : MonoBehaviour
 	/// </summary>
 	public void RecusarConvite(int id){
 		WebserviceController.instance.AceitarConviteLigas(id, false, (sucesso)=>{
+			if(!sucesso) return;
 			foreach (LigasConvitesData data in StaticData.ligasConvites)
 			{
 				if(data.id == id){

@@ -345,7 +345,7 @@ public class TelaRankingController : MonoBehaviour
 	private void _MyPegarRanking(int pagina, int quant, bool resetRanking, int diminuiMes, bool facebook = false)
 	{
 		// Only one request at a time. A request made while another is in flight is dropped, not
-		// queued.
+		// queued; when the shown ranking changed meanwhile, that request's answer asks for it.
 		if (_myIsPegandoRanking)
 			return;
 		
@@ -361,13 +361,21 @@ public class TelaRankingController : MonoBehaviour
 		// _myRanking.temMais será false caso já tenha pego a última página
 		if (_myRanking.temMais && _myRanking.ranking.Count < (pagina * quant))
 		{
-			// The flag is cleared only on success. After an error it stays set, and further
-			// fetches are blocked until the flag is cleared.
+			// The flag is cleared when the answer arrives, on success or error.
 			_myIsPegandoRanking = true;
 			avisoAguardeMaisRankings.SetActive(true);
+			RankingType pedido = _myRanking;
 
 			// Pegando novos rankings
 			WebserviceController.instance.PegarRanking(_myRankingId, _myRankingIndex, pagina, quant, facebook, diminuiMes,(bool temMais, bool erro) => {
+				_myIsPegandoRanking = false;
+				// Desativa aviso de aguarde
+				avisoAguardeMaisRankings.SetActive(false);
+				// The period or type shown changed meanwhile, and its request was dropped: ask for it now
+				if (pedido != _myRanking) {
+					_MyPegarRanking(1, quant, true, _myRankingIndex, this.facebook);
+					return;
+				}
 				
 				// Caso ocorra algum erro, mostre a mensagem de erro padrão
 				if (erro)
@@ -378,8 +386,6 @@ public class TelaRankingController : MonoBehaviour
 				} 
 				// Caso contrário atualize a lista
 				else {
-					
-					_myIsPegandoRanking = false;
 
 					// Atualiza a lista
 					_myRanking.paginaAtual = pagina;
@@ -396,8 +402,6 @@ public class TelaRankingController : MonoBehaviour
 					if (diminuiMes < 2) {
 						setPontosPosicaoPrefs (_myRankingId, diminuiMes, _myRanking.posicao.ToString (), _myRanking.pontos.ToString ());
 					}
-					// Desativa aviso de aguarde
-					avisoAguardeMaisRankings.SetActive(false);
 				}
 
 			});
@@ -490,6 +494,7 @@ public class TelaRankingController : MonoBehaviour
 		int j = 0;
 		int k = 0;
 		bool isLiga = false;
+		bool achou = false;
 		if (PlayerPrefs.HasKey("PosicoesLigaAnterior" + ConfiguracaoTime.instance.idTime))
 		{
 			prefString = PlayerPrefs.GetString("PosicoesLigaAnterior" + ConfiguracaoTime.instance.idTime);
@@ -499,12 +504,13 @@ public class TelaRankingController : MonoBehaviour
 				if (j == 0) {
 					
 					isLiga = idLiga.ToString () == item;
+					achou = achou || isLiga;
 					
 					if (k > 0)
 						listaPosicoes += ";";
 
-					// An unknown league is never appended. It is written only when nothing is
-					// stored at all, which then replaces the whole list.
+					// An unknown league is appended after the loop, or written alone when
+					// nothing is stored at all.
 					if (isLiga)
 						listaPosicoes += idLiga.ToString ();
 					else
@@ -536,6 +542,8 @@ public class TelaRankingController : MonoBehaviour
 		// This runs when there is no key, or when the stored text is empty.
 		if (string.IsNullOrEmpty (listaPosicoes)) {
 			listaPosicoes = idLiga.ToString ()+ ";" + posicao + ";" + pontos;
+		} else if (!achou) {
+			listaPosicoes += ";" + idLiga.ToString () + ";" + posicao + ";" + pontos;
 		}
 		return listaPosicoes;
 	}

@@ -575,9 +575,9 @@ public class WebserviceController : MonoBehaviour {
                         AppData.StaticData.rankings[idLiga].rankings[rankingIndex].ranking.Add(ranking);
                     }
                 }
-                // Invited users are read only when the node exists and its AsInt is non-zero. Each
+                // Invited users are read only when the node exists and its array is not empty. Each
                 // one is stored with estado 1.
-                if (_json["Convidados"] != null && _json["Convidados"].AsInt != 0) {
+                if (_json["Convidados"] != null && _json["Convidados"].AsArray.Count != 0) {
                     foreach (JSONNode convidados in _json["Convidados"].AsArray) {
                         int idUser = convidados["id_user"].AsInt;
                         string nome = convidados["name"];
@@ -971,7 +971,7 @@ public class WebserviceController : MonoBehaviour {
         Debug.Log("" + AppData.StaticData.webServicePath + functionName + "?IdTime="+ ConfiguracaoTime.instance.idTime+"&Name=" + nomeliga + "&IdLeague=" + idLiga+"&Token=" + GameData.token);
         _req.Initialize(AppData.StaticData.webServicePath + functionName , _form, delegate (string result) {
             Debug.Log("Criar liga: " + result);
-            // A '!'-prefixed response ends here without calling onCriarLiga.
+            // A '!'-prefixed response is a failed request, told as a connection error.
             if (result[0] != '!') {
                 JSONNode _json = JSON.Parse(result);
                 Mensagens.MensagemServidor msg = new Mensagens.MensagemServidor();
@@ -986,6 +986,8 @@ public class WebserviceController : MonoBehaviour {
                     Debug.Log("Liga criada: " + msg.valor);
                 }
                 onCriarLiga(msg);
+            } else {
+                onCriarLiga(new Mensagens.MensagemServidor() { sucesso = false, mensagem = "Erro de conexão, verifique sua internet ou tente mais tarde" });
             }
         });
 

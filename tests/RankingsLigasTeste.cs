@@ -103,6 +103,7 @@ public class RankingsLigasTeste : TesteApp {
         r._PeriodoAnterior();
         r._PeriodoAnterior();
         Assert.Equal(Mes(hoje.AddMonths(-3)), r.periodoAtual.text);
+        ConferirRanking(r, RankingLoja(4));
         Popups.MostrarPopupRankingDetalhes();
         Esperar(() => !detalhes.aguarde.activeSelf, "detalhes sem palpites");
         Assert.True(detalhes.naoPossuiPalpites.activeSelf);
@@ -235,9 +236,10 @@ public class RankingsLigasTeste : TesteApp {
         Assert.Equal(new[] { 5 }, nova.Convidados);
         Popups.popupAviso._Fechar();
 
-        // Manage: the list, the count, remove after confirming.
+        // Manage: the list, the count, remove after confirming (a failed removal keeps the invite).
         botoes._Voltar();
         Assert.True(r.rootCanvas.activeSelf);
+        Esperar(() => StaticData.rankings[nova.Id].rankings[0].convidados.Any(c => c.id == 5 && c.estado == 1), "convidados no ranking da liga");
         botoes._AbrirMenuLiga();
         Popups.popupMenuLiga._GerenciarLiga();
         LigasGerenciadorController gerenciar = ligas.gerenciarUsuarios;
@@ -246,6 +248,14 @@ public class RankingsLigasTeste : TesteApp {
         LigasBuscaView membro = Linhas<LigasBuscaView>(gerenciar.lista.targetScroller).Single();
         Assert.Equal("Maria Liga", membro.nome.text);
         Assert.True(membro.mensagemConvidado.activeSelf);
+        string caminho = StaticData.webServicePath;
+        ServidorFalhando();
+        membro._Remover();
+        Popups.popupConfirmarAcao._Sim();
+        Esperar(() => Host.Logs.Any(l => l.Contains("Erro ao remover usuario")), "remoção falha");
+        Assert.True(membro.mensagemConvidado.activeSelf);
+        Assert.False(Popups.popupAviso.gameObject.activeSelf);
+        StaticData.webServicePath = caminho;
         membro._Remover();
         Assert.Equal("Tem certeza?", Popups.popupConfirmarAcao.mensagemLabel.text);
         Popups.popupConfirmarAcao._Sim();
@@ -340,6 +350,7 @@ public class RankingsLigasTeste : TesteApp {
         Assert.Equal(ano.FindIndex(x => x.id == 1) + 1, StaticData.rankings[0].rankings[0].posicao);
 
         // An answer that is not JSON: an error, nothing added; the screen shows its error and stops the period buttons.
+        string caminho = StaticData.webServicePath;
         ServidorFalhando();
         erro = null;
         WebserviceController.instance.PegarRanking(0, 0, 4, 4, false, 0, (m, e) => { temMais = m; erro = e; });
@@ -353,6 +364,10 @@ public class RankingsLigasTeste : TesteApp {
         Assert.False(r.botaoPeriodoAnterior.interactable);
         Assert.False(r.botaoProximoPeriodo.interactable);
         Assert.Equal("-", r.posicaoUsuario.text);
+        Assert.False(r.avisoAguardeMaisRankings.activeSelf);
+        StaticData.webServicePath = caminho;
+        Telas.AbrirRankingMes();
+        ConferirRanking(r, RankingLoja(1));
     }
 
     [Fact]
@@ -378,6 +393,8 @@ public class RankingsLigasTeste : TesteApp {
         Assert.Equal("5;3;20", r.setPrefsPosicoesLiga(5, "3", "20"));
         PlayerPrefs.SetString("PosicoesLigaAnterior1", "1;2;30;5;1;10;15;4;8");
         Assert.Equal("1;2;30;5;3;20;15;4;8", r.setPrefsPosicoesLiga(5, "3", "20"));
+        PlayerPrefs.SetString("PosicoesLigaAnterior1", "1;2;30");
+        Assert.Equal("1;2;30;5;3;20", r.setPrefsPosicoesLiga(5, "3", "20"));
 
         // Closing or leaving a league drops its entry, wherever it is.
         var remover = typeof(BotoesLigaController).GetMethod("removeLigaPlayerPrefs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
@@ -414,6 +431,12 @@ public class RankingsLigasTeste : TesteApp {
         StaticData.webServicePath = caminho;
         ligas.ligasConvites._AtualizarLista();
         Esperar(() => !ligas.ligasConvites.mensagemNaoPegouLista.activeSelf && StaticData.ligasConvites.Count == 1, "convites");
+        ServidorFalhando();
+        ligas.ligasConvites.AceitarConvite(3);
+        Esperar(() => Host.Logs.Any(l => l.Contains("Erro ao aceitar convites")), "aceite falho");
+        Assert.False(StaticData.rankings.ContainsKey(3) || ligas.botoesLiga.myRoot.activeSelf);
+        Assert.Single(StaticData.ligasConvites);
+        StaticData.webServicePath = caminho;
         ligas.ligasConvites.AceitarConvite(3);
         Esperar(() => StaticData.rankings.ContainsKey(3), "ranking da liga aceita");
         AppData.DataTypes.LigaRanking liga = StaticData.rankings[3];
@@ -434,5 +457,16 @@ public class RankingsLigasTeste : TesteApp {
         Assert.Equal("Você atingiu o máximo de ligas", Popups.popupAviso.textoAviso.text);
         Assert.Null(LigaLoja("Mais Uma"));
         Assert.False(ligas.botoesLiga.myRoot.activeSelf);
+
+        // Created, but the list of leagues does not come: a notice.
+        Popups.popupAviso._Fechar();
+        lock (Loja) Loja.MaxLigas = 5;
+        ligas._CriarLiga(true);
+        Popups.popupCriarLiga.nomeLiga.text = "Mais Uma";
+        Popups.popupCriarLiga._Ok();
+        ServidorFalhando();
+        Esperar(() => Popups.popupAviso.gameObject.activeSelf, "aviso de erro");
+        Assert.Equal("Erro de conexão, verifique sua internet ou tente mais tarde", Popups.popupAviso.textoAviso.text);
+        Assert.NotNull(LigaLoja("Mais Uma"));
     }
 }
