@@ -47,9 +47,10 @@ public class BotoesController : MonoBehaviour {
 				break;
 			case TipoBotoes.NormalJogoAnterior:
 				botoesNormalJogoAnterior.gameObject.SetActive(true);
+				botoesNormalJogoAnterior.MostrarBotaoVerPalpites(true);
 				break;
-			// Same bar as NormalJogoAnterior, with the view-predictions button hidden. Nothing
-			// here turns that button back on when NormalJogoAnterior is shown later.
+			// Same bar as NormalJogoAnterior, with the view-predictions button hidden;
+			// NormalJogoAnterior shows it again.
 			case TipoBotoes.NormalJogoAnteriorSemPalpites:
 				botoesNormalJogoAnterior.gameObject.SetActive(true);
 				botoesNormalJogoAnterior.MostrarBotaoVerPalpites(false);

@@ -82,14 +82,14 @@ public class PalpiteEstaticoController : MonoBehaviour
         golsController.rootObject.SetActive(true);
         palpitesController.rootObject.SetActive(true);
 
-        // Null entries are skipped in the count, but guess buttons are shown by position, so a
-        // null in the middle can hide a later non-null guess.
+        // Guess buttons are shown by position up to the last non-null guess, so a null before it
+        // keeps its slot and shows the empty-guess notice.
         int my_quantPalpites = 0;
         foreach (AppData.DataTypes.Palpite palpite in _myPalpites)
         {
             if (palpite != null)
             {
-                my_quantPalpites++;
+                my_quantPalpites = _myPalpites.IndexOf(palpite) + 1;
             }
         }
         // The match button exists only after kickoff, and the extra-guess button only before it;
@@ -319,6 +319,8 @@ public class PalpiteEstaticoController : MonoBehaviour
     /// </summary>
     private void _MySetData(bool mostrarPartida, bool mostrarPontos)
     {
+        // A null guess is shown as an empty one (only the previous match keeps nulls).
+        AppData.DataTypes.Palpite my_palpite = (_myPalpiteAtual >= 0 ? _myPalpites[_myPalpiteAtual] : null) ?? new AppData.DataTypes.Palpite();
         //Cabecalho e placar
         if (mostrarPartida)
         {
@@ -326,8 +328,8 @@ public class PalpiteEstaticoController : MonoBehaviour
         }
         else
         {
-            placarController.Initialize(_myPartida.oponente, _myPalpites[_myPalpiteAtual].placarMeuTime,
-                _myPalpites[_myPalpiteAtual].placarOponente, _myPartida.souMandante);
+            placarController.Initialize(_myPartida.oponente, my_palpite.placarMeuTime,
+                my_palpite.placarOponente, _myPartida.souMandante);
         }
         // Strictly greater keeps the first guess on ties; null guesses and guesses at -1 points
         // are never chosen.
@@ -359,7 +361,7 @@ public class PalpiteEstaticoController : MonoBehaviour
         }
         else if (mostrarPontos)
         {
-            escalacaoController.Initialize(_myPalpites[_myPalpiteAtual].jogadores, _myPalpites[_myPalpiteAtual].PegarListaDeAcertos(_myPartida.jogadoresEscalados));
+            escalacaoController.Initialize(my_palpite.jogadores, my_palpite.PegarListaDeAcertos(_myPartida.jogadoresEscalados));
         }
         else
         {
@@ -381,7 +383,7 @@ public class PalpiteEstaticoController : MonoBehaviour
         }
         else if (mostrarPontos)
         {
-            golsController.Initialize(_myPalpites[_myPalpiteAtual].goleadores, _myPartida.goleadores);
+            golsController.Initialize(my_palpite.goleadores, _myPartida.goleadores);
         }
         else
         {

@@ -36,7 +36,7 @@ public class PalpiteEstaticoGols : MonoBehaviour
                 my_encontrou = false;
                 for (my_index = 0; my_index < my_jogadores.Count; my_index++)
                 {
-                    if (my_jogadores[my_index] != null && my_jogadores[my_index].id == jogador.id)
+                    if (jogador != null && my_jogadores[my_index] != null && my_jogadores[my_index].id == jogador.id)
                     {
                         my_encontrou = true;
                         my_gols[my_index]++;

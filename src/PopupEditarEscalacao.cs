@@ -192,8 +192,8 @@ public class PopupEditarEscalacao : PopupBase
     }
 
     /// <summary>
-    /// Orders goalkeeper, defender, midfield, then attack by the first letter of the position, and
-    /// by name within the same position.
+    /// Orders goalkeeper, defender, midfield, then attack by the first letter of the position (a
+    /// full-back's empty position last), and by name within the same position.
     /// </summary>
     private void _MySortEscalados()
     {
@@ -205,8 +205,8 @@ public class PopupEditarEscalacao : PopupBase
             }
             else
             {
-                char charA = a.posicao.ToLower()[0];
-                char charB = b.posicao.ToLower()[0];
+                char charA = a.posicao.ToLower().PadRight(1)[0];
+                char charB = b.posicao.ToLower().PadRight(1)[0];
                 if (charA == 'g' || (charA == 'z' && charB != 'g') || (charA == 'm' && charB != 'g' && charB != 'z')
                     || (charA == 'a' && charB != 'g' && charB != 'z' && charB != 'm'))
                 {

@@ -108,7 +108,7 @@ public class PopupEditarGols : PopupBase
 		}
 
 		// Players in the line-up come first; then by position letter a, m, z, g; then by name.
-		// Other letters sort after these.
+		// Other letters, and the empty position of a full-back, sort after these.
 		_myListaJogadores.Sort((ObjetoGoleadorData a, ObjetoGoleadorData b) =>
 		{
 			if (a.estaNaSelecao == b.estaNaSelecao)
@@ -119,8 +119,8 @@ public class PopupEditarGols : PopupBase
 				}
 				else
 				{
-					char letraA = a.posicao.ToLower()[0];
-					char letraB = b.posicao.ToLower()[0];
+					char letraA = a.posicao.ToLower().PadRight(1)[0];
+					char letraB = b.posicao.ToLower().PadRight(1)[0];
 
 					if (
 					(letraA == 'a') ||

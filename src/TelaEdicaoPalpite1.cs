@@ -63,11 +63,11 @@ public class TelaEdicaoPalpite1 : MonoBehaviour
     }
 
     /// <summary>
-    /// The argument is not read; the field text is parsed instead. An empty field returns early so
-    /// the user can clear it while typing, and the old score is kept.
+    /// The argument is not read; the field text is parsed instead. An empty field, or a lone minus
+    /// sign, returns early so the user can clear it while typing, and the old score is kept.
     /// </summary>
     public void _AtualizarGolsMeuTime(string gols){
-        if(string.IsNullOrEmpty(placarMeuTime.text)) return;
+        if(string.IsNullOrEmpty(placarMeuTime.text) || placarMeuTime.text == "-") return;
 
         // int.Parse throws on text that is not a whole number, so the field's content type must
         // stay integer.
@@ -96,7 +96,7 @@ public class TelaEdicaoPalpite1 : MonoBehaviour
     /// Same rules as _AtualizarGolsMeuTime, applied to the opponent's score.
     /// </summary>
     public void _AtualizarGolsOponente(string gols){
-        if(string.IsNullOrEmpty(placarOponente.text)) return;
+        if(string.IsNullOrEmpty(placarOponente.text) || placarOponente.text == "-") return;
 
         _myPalpite.placarOponente = int.Parse(placarOponente.text);
 

@@ -100,7 +100,8 @@ public class VideoController : MonoBehaviour {
 
 
 	/// <summary>
-	/// Handlers are added on every call, so repeated calls make each event fire several times.
+	/// Handlers are removed before being added, so each event runs them once however often this is
+	/// called.
 	/// </summary>
 	public void carregaVideo(){
 		string novaUrlVideo = retornaUrl (PlayerPrefs.GetInt (AppData.PlayerPrefsKeys.IdVideo));
@@ -108,7 +109,9 @@ public class VideoController : MonoBehaviour {
 
 		video.gameObject.SetActive(true);
 
+		video.errorReceived -= Video_errorReceived;
 		video.errorReceived += Video_errorReceived;
+		video.prepareCompleted -= onLoaded;
 		video.prepareCompleted += onLoaded;
 
 		MidiaController.instance.PegarVideo(novaUrlVideo, (string fullFilePath) => {
@@ -178,10 +181,11 @@ public class VideoController : MonoBehaviour {
 	}	
 
 	/// <summary>
-	/// Forces landscape while playing; VideoPlayerEnd restores portrait. The end handler is added
-	/// on every call.
+	/// Forces landscape while playing; VideoPlayerEnd restores portrait. The end handler is removed
+	/// before being added, so it runs once per play.
 	/// </summary>
 	public void tocarVideo(){
+		video.loopPointReached -= VideoPlayerEnd;
 		video.loopPointReached += VideoPlayerEnd;
 
 		Screen.autorotateToLandscapeLeft = true;

@@ -56,6 +56,8 @@ public class ComponentesTeste : TesteApp {
         }
         botoes.Initialize(BotoesController.TipoBotoes.NormalJogoAnteriorSemPalpites);
         Assert.False(botoes.botoesNormalJogoAnterior.botaoVerPalpites.activeSelf);
+        botoes.Initialize(BotoesController.TipoBotoes.NormalJogoAnterior);
+        Assert.True(botoes.botoesNormalJogoAnterior.botaoVerPalpites.activeSelf);
         TituloController titulos = Achar<TituloController>(TelasController.instance.telaPalpiteEscalacao);
         titulos.Initialize(TituloController.TipoTitulo.Ranking);
         GameObject[] todos = typeof(TituloController).GetFields().Select(f => (GameObject)f.GetValue(titulos))

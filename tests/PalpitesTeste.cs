@@ -95,6 +95,7 @@ public class PalpitesTeste : TesteApp {
     public void ProximaPartidaEditadaPelosPopups() {
         Loja.PartidaPorId(11).Mandante = false;
         Loja.NovaAposta(1, 11);
+        Loja.Jogadores.Add(new Servidor.Loja.Jogador { Id = 90, IdTime = 1, Nome = "Lucas Prado", Posicao = "Lateral Direito" });
         Entrar();
         Telas._AbrirPalpiteProximaPartida(0);
         PalpiteEstaticoController tela = Telas.telaPalpiteEscalacao;
@@ -158,6 +159,10 @@ public class PalpitesTeste : TesteApp {
         // Guess 2's empty line-up shows none of guess 1's players chosen.
         tela._EditarPalpiteEscalacao();
         Assert.False(Celula<ObjetoJogadorView>(todos, v => v.id == 19).botaoSelecionado.gameObject.activeSelf);
+        // A full-back (no position letter) sorts after the forward.
+        Celula<ObjetoJogadorView>(todos, v => v.id == 90)._ClickJogador();
+        Celula<ObjetoJogadorView>(todos, v => v.id == 19)._ClickJogador();
+        Assert.Equal(new[] { 19, 90 }, escalacao.listaEscalados.targetScroller.GetComponentsInChildren<ObjetoJogadorView>().Select(v => v.id));
         SemErros();
     }
 
@@ -297,6 +302,22 @@ public class PalpitesTeste : TesteApp {
     }
 
     [Fact]
+    public void PartidaAnteriorComPrimeiroPalpiteSemId() {
+        // Guess 1 comes without an id: its slot shows the empty-guess notice, guess 2 stays reachable.
+        Loja.ApostaPorId(1001).Id = 0;
+        Entrar();
+        Telas._AbrirPartidaAnterior();
+        PalpiteEstaticoController tela = Telas.telaPalpiteEscalacao;
+        Assert.True(tela.palpitesController.botoesPalpites[1].gameObject.activeSelf);
+        Telas._AbrirPalpitePartidaAnterior(0);
+        Assert.True(tela.avisoPalpiteVazio.activeSelf);
+        Assert.False(tela.rootPontos.activeSelf);
+        Telas._AbrirPalpitePartidaAnterior(1);
+        Assert.Equal(new[] { "0", "1" }, new[] { tela.placarController.placarMandante.text, tela.placarController.placarDesafiante.text });
+        SemErros();
+    }
+
+    [Fact]
     public void InformacoesDaPartida() {
         Entrar();
         AppController.instance._MostrarInfoPartida();
@@ -347,6 +368,12 @@ public class PalpitesTeste : TesteApp {
         // Two guesses: no third one offered.
         Telas._AbrirPalpiteProximaPartida(0);
         Assert.False(botoes.botaoComprarPalpite.activeSelf);
+        // A second play ends once: one more guess asked for (refused at two), not two.
+        System.Func<int> pedidos = () => Host.Logs.Count(l => l.StartsWith("comprar palpite"));
+        Telas.AbrirVideo();
+        Esperar(() => !video.background.activeSelf && pedidos() >= 2, "o fim do segundo vídeo");
+        Host.RunUntil(() => pedidos() > 2, 1f);
+        Assert.Equal(2, pedidos());
         SemErros();
     }
 

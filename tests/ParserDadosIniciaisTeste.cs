@@ -35,7 +35,7 @@ public class ParserDadosIniciaisTeste : TesteApp {
             "\"Jogadores\":" + Jogadores + "," +
             "\"PartidaAnterior\":{\"Id\":10,\"GolsFavor\":2,\"Escalacao\":" + Escalacao + ",\"Goleadores\":[1,1]," +
                 "\"Apostas\":[{\"IdAposta\":5,\"PontosPlacar\":5,\"PontosEscalacao\":3,\"PontosGols\":2,\"Escalacao\":[1,2,99],\"Goleadores\":[1]},{\"GolsFavor\":1}]}," +
-            "\"ProximaPartida\":{\"Id\":11,\"Status\":3,\"Apostas\":[{\"IdAposta\":9},{\"IdAposta\":4}]}}");
+            "\"ProximaPartida\":{\"Id\":11,\"Status\":3,\"Apostas\":[{\"IdAposta\":9},{\"GolsFavor\":1},{\"IdAposta\":4}]}}");
 
         Assert.Equal(7, StaticData.idUsuario);
         Assert.True(string.IsNullOrEmpty(StaticData.idFacebook));

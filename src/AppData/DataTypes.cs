@@ -44,11 +44,10 @@ namespace AppData
 				resultado.Add(jogador);
 			}
 
-			// A null on either side returns 1 even when x and y are swapped, so the comparer is
-			// not consistent and the placement of nulls is not defined.
+			// Nulls sort last.
 			resultado.Sort ( delegate(DataTypes.Jogador x, DataTypes.Jogador y) {
 				if (x == null || y == null)
-					return 1;
+					return (x == null ? 1 : 0) - (y == null ? 1 : 0);
 				else
 				{
 					if( x.posicao > y.posicao )
@@ -113,7 +112,7 @@ namespace AppData
 
 		/// <summary>
 		/// Returns the highest-scoring guess, or null when there are none. Ties keep the earliest.
-		/// Element 0 is used as the starting value without a null check.
+		/// Element 0 is the starting value; a null one gives way to the first non-null guess.
 		/// </summary>
 		public static DataTypes.Palpite PegarMelhorPalpitePartidaAnterior(){
 			if (StaticData.palpitesPartidaAnterior == null || StaticData.palpitesPartidaAnterior.Count == 0)
@@ -121,7 +120,7 @@ namespace AppData
 
 			DataTypes.Palpite melhorPalpite = StaticData.palpitesPartidaAnterior[0];
 			foreach (DataTypes.Palpite p in StaticData.palpitesPartidaAnterior) {
-				if (p != null && p.pontos > melhorPalpite.pontos)
+				if (p != null && (melhorPalpite == null || p.pontos > melhorPalpite.pontos))
 					melhorPalpite = p;
 			}
 

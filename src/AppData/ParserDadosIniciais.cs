@@ -122,8 +122,8 @@ namespace AppData
 
 
 
-            // Next match bets are sorted by id so index order matches bet order; x.id - y.id is
-            // fine for positive ids.
+            // Next match bets are sorted by id so index order matches bet order; entries without an
+            // id are dropped first, so x.id - y.id only meets positive ids.
             if (N["ProximaPartida"] != null && String.Compare(N["ProximaPartida"], "null") != 0)
             {
                 JSONNode nodeProximaPartida = N["ProximaPartida"];
@@ -138,6 +138,7 @@ namespace AppData
                     AppData.StaticData.palpitesProximaPartida[i] = LerPalpite(N_apostasProximo);
                     i++;
                 }
+                AppData.StaticData.palpitesProximaPartida.RemoveAll(p => p == null);
 
                 AppData.StaticData.palpitesProximaPartida.Sort(new System.Comparison<Palpite>((Palpite x, Palpite y) =>
                 {
