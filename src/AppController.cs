@@ -193,7 +193,7 @@ public class AppController : MonoBehaviour
 				Debug.Log(" -p-p-p- palpites prox partida = " + StaticData.palpitesProximaPartida.Count + "  -p-p-p- ");
 				// Fewer than two guesses for the next match leaves room for one extra guess,
 				// unlocked by a video or, failing that, an ad.
-				if (StaticData.palpitesProximaPartida.Count < 2)
+				if (StaticData.palpitesProximaPartida.Count < GameData.Constants.MaxApostasPorRodada)
 				{
 					//Buscar as urls da propaganda e verificar a possibilidade de tocar o video
 					WebserviceController.instance.BuscarVideos((temVideo) =>
@@ -239,13 +239,12 @@ public class AppController : MonoBehaviour
             {
                 // A response containing "!" is treated as a connection error and leaves the notice
                 // flags unchanged.
-                bool ww = result.Contains("!");
-                if (!ww)
+                if (!result.Contains("!"))
                 {
                     myJson = JSON.Parse(result);
-                    StaticData.temMensagem = myJson["TemMensagem"].AsInt == 1 ? true : false;
-                    StaticData.temConvite = myJson["TemConvite"].AsInt == 1 ? true : false;
-                    StaticData.temPromocao = myJson["TemPromocao"].AsInt == 1 ? true : false;
+                    StaticData.temMensagem = myJson["TemMensagem"].AsInt == 1;
+                    StaticData.temConvite = myJson["TemConvite"].AsInt == 1;
+                    StaticData.temPromocao = myJson["TemPromocao"].AsInt == 1;
 
                     Debug.Log("avisos \n tem mensagem: " + StaticData.temMensagem + " - tem convite: " + StaticData.temConvite + " - tem promocao: " + StaticData.temPromocao );
                     InterfaceMenuHamburguer.instance.AtivaAvisos();
@@ -411,26 +410,26 @@ public class AppController : MonoBehaviour
         ControladorFacebook.instance.Login(OnLoginFacebookCadastrar);
     }
 
-	private void OnLoginFacebook(string ok)
+	private void OnLoginFacebook(string erro)
 	{
-		OnLoginFacebookCadastrarFinal(ok, false);
+		OnLoginFacebookCadastrarFinal(erro, false);
 	}
 
-    private void OnLoginFacebookCadastrar(string ok)
+    private void OnLoginFacebookCadastrar(string erro)
     {
-        OnLoginFacebookCadastrarFinal(ok, true);
+        OnLoginFacebookCadastrarFinal(erro, true);
     }
 
-    private void OnLoginFacebookCadastrarFinal(string ok, bool cadastrar = false)
+    private void OnLoginFacebookCadastrarFinal(string erro, bool cadastrar = false)
     {
-        if (!string.IsNullOrEmpty(ok))
+        if (!string.IsNullOrEmpty(erro))
         {
             //Erro no login total
             ControladorFacebook.instance.Logout();
-            Debug.Log("(app controller) Erro login facebook:\n" + ok);
+            Debug.Log("(app controller) Erro login facebook:\n" + erro);
             // An error containing "cancelado" means the user cancelled. The popup just closes,
             // with no retry and no change to the attempt count.
-            if (!ok.ToLower().Contains("cancelado"))
+            if (!erro.ToLower().Contains("cancelado"))
             {
                 _myTentativas++;
                 // After three failed attempts the counter resets and the waiting popup closes
@@ -438,7 +437,7 @@ public class AppController : MonoBehaviour
                 if (_myTentativas >= 3)
                 {
                     _myTentativas = 0;
-                    Debug.LogError("Não conseguiu fazer login no facebook:\n" + ok);
+                    Debug.LogError("Não conseguiu fazer login no facebook:\n" + erro);
                     PopupController.instance.FecharPopups();
                     return;
                 }

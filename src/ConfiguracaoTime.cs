@@ -172,7 +172,7 @@ public class ConfiguracaoTime : MonoBehaviour
 
         // Each newly loaded scene can bring its own main camera, so the background colour is
         // applied again after every load.
-        SceneManager.sceneLoaded += delegate (Scene arg0, LoadSceneMode arg1) {
+        SceneManager.sceneLoaded += delegate (Scene cena, LoadSceneMode modo) {
             Camera.main.backgroundColor = GetColor(0);
         };
 

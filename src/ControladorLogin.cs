@@ -95,11 +95,11 @@ public class ControladorLogin : MonoBehaviour
 
 	public void TestarConexao()
 	{
-		interfaceLogin.MostarAvisoConectando();
+		interfaceLogin.MostrarAvisoConectando();
 		WebserviceController.instance.TestConnection(OnTesteConexao);
 	}
 
-	private void OnTesteConexao(bool ok, string str, string strButton, string url)
+	private void OnTesteConexao(bool ok, string aviso, string textButton, string url)
 	{
 		if (!ok)
 		{
@@ -107,8 +107,8 @@ public class ControladorLogin : MonoBehaviour
 			if (_myTentativas >= 3)
 			{
 				_myTentativas = 0;
-				interfaceLogin.MostrarAvisoPing(str, strButton, url);
-				Debug.LogError(str);
+				interfaceLogin.MostrarAvisoPing(aviso, textButton, url);
+				Debug.LogError(aviso);
 			}
 			else
 			{
@@ -258,13 +258,13 @@ public class ControladorLogin : MonoBehaviour
 		ControladorFacebook.instance.Login(OnLoginFacebook);
 	}
 
-	void OnLoginFacebook(string ok)
+	void OnLoginFacebook(string erro)
 	{
-		Debug.Log("--> logou facebook:\n" + ok);
+		Debug.Log("--> logou facebook:\n" + erro);
 
-		if (!string.IsNullOrEmpty(ok))
+		if (!string.IsNullOrEmpty(erro))
 		{			
-			if (ok.ToLower().Contains("cancelado"))
+			if (erro.ToLower().Contains("cancelado"))
 			{
 				_MostrarTelaLogin();
 			}
@@ -274,7 +274,7 @@ public class ControladorLogin : MonoBehaviour
 				if (_myTentativas >= 3)
 				{
 					_myTentativas = 0;
-					Debug.LogError("Não conseguiu fazer login no facebook:\n" + ok);
+					Debug.LogError("Não conseguiu fazer login no facebook:\n" + erro);
 					RetornoErroLogin("ERRO COM FACEBOOK");
 				}
 				else
@@ -298,7 +298,7 @@ public class ControladorLogin : MonoBehaviour
 		PlayerPrefs.SetInt(AppData.PlayerPrefsKeys.LoginFacebook, 1);
 		PlayerPrefs.DeleteKey(AppData.PlayerPrefsKeys.LoginNormal);
 		PlayerPrefs.SetString(AppData.PlayerPrefsKeys.Nome, nome);
-		PlayerPrefs.SetString(AppData.PlayerPrefsKeys.IdFacebook, ControladorFacebook.id.ToString());
+		PlayerPrefs.SetString(AppData.PlayerPrefsKeys.IdFacebook, ControladorFacebook.id);
 		PlayerPrefs.SetInt(AppData.PlayerPrefsKeys.IdVideo, int.Parse(id_video));
 
 		ControladorAnalytics.RegistrarEvento(ControladorAnalytics.Geral.NovaInstalacao);

@@ -71,7 +71,7 @@ public class InterfaceLoginController : MonoBehaviour
         logoPequeno.SetActive (!grande);
     }
     ////////////////////////////////////////// POP-UPS
-    public void MostarAvisoConectando()
+    public void MostrarAvisoConectando()
     {
         ApagarTodasAsTelas();
         avisoConectando.SetActive(true);

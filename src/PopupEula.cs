@@ -66,17 +66,17 @@ public class PopupEula : PopupBase
             StringBuilder t1 = new StringBuilder(16000);
             StringBuilder t2 = new StringBuilder(16000);
 
-            string[] temp = textoEula.Split(new char[] { '\n', '\r' });
-            for (int i = 0; i < temp.Length; i++)
+            string[] linhas = textoEula.Split(new char[] { '\n', '\r' });
+            for (int i = 0; i < linhas.Length; i++)
             {
                 if (t1.Length < 15500)
                 {
-                    t1.Append(temp[i]);
+                    t1.Append(linhas[i]);
                     t1.Append('\n');
                 }
                 else
                 {
-                    t2.Append(temp[i]);
+                    t2.Append(linhas[i]);
                     t2.Append('\n');
                 }
             }

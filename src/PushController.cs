@@ -8,15 +8,15 @@ using UnityEngine;
 /// </summary>
 public static class PushController
 {
-    static OneSignal.NotificationOpened _mygnoOpened;
+    static OneSignal.NotificationOpened _myNotificationOpened;
     static OneSignal.IdsAvailableCallback _myIdsAvaliable;
     public static void Initialize()
     {
         // Initialize OneSignal
         OneSignal.UnityBuilder builder = OneSignal.StartInit(ConfiguracaoTime.instance.oneSignalId, ConfiguracaoTime.instance.oneSignalGoogleProj);
-        if (_mygnoOpened == null)  
-        	_mygnoOpened = new OneSignal.NotificationOpened(HandleNotificationOpened);
-        builder.HandleNotificationOpened(_mygnoOpened).EndInit();
+        if (_myNotificationOpened == null)  
+        	_myNotificationOpened = new OneSignal.NotificationOpened(HandleNotificationOpened);
+        builder.HandleNotificationOpened(_myNotificationOpened).EndInit();
 
         OneSignal.inFocusDisplayType = OneSignal.OSInFocusDisplayOption.Notification;
 
