@@ -54,9 +54,7 @@ public class ListaTimesController : MonoBehaviour, IEnhancedScrollerDelegate
 	private float calculoTamanho (int dataIndex)
 	{
 		// Fixed row height shared by every team cell; it must match the prefab layout.
-		float algo = 204.48f;
-
-		return algo;
+		return 204.48f;
 	}
 	
 	public EnhancedScrollerCellView GetCellView (EnhancedScroller scroller, int dataIndex, int cellIndex)

@@ -24,7 +24,7 @@ public class PopupDigiteCodigo : PopupBase
 
     public void AtivaMudarSenha()
     {
-        if (codigo.text == string.Empty || codigo.text == string.Empty)
+        if (codigo.text == string.Empty)
         {
             feedbackMsg.text = "Codigo vazio";
             return;

@@ -23,7 +23,7 @@ public class PopupEsqueciSenha : PopupBase
 
     public void PedirCodigo()
     {
-        if ( email.text == string.Empty || email.text == string.Empty)
+        if (email.text == string.Empty)
         {
             feedbackMsg.text = "Email em branco";
             return;

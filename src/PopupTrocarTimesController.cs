@@ -38,7 +38,7 @@ public class PopupTrocarTimesController : PopupBase
             resetaMsgFeedback();
             // The lists are refilled by pegarTodosOsTimes before this callback runs, so they are
             // read here and not before.
-            this.listaTimesController.Initialize(StaticData.listaTodosTimes, true, new Delegates.IntDelegate(this.OnSelecionaTime));
+            this.listaTimesController.Initialize(StaticData.listaTodosTimes, true, OnSelecionaTime);
             Debug.Log("count times: " + StaticData.listaTimesAtivados.Count);
             // Closing is blocked while no team is active, since Fechar needs at least one
             // activated team to fall back on.
@@ -88,7 +88,7 @@ public class PopupTrocarTimesController : PopupBase
     {
         this.buttonTrocarDeTime.gameObject.SetActive(true);
         this.buttonAtivarNovoTime.gameObject.SetActive(false);
-        this.listaTimesController.Initialize(StaticData.listaTodosTimes, true, new Delegates.IntDelegate(this.OnSelecionaTime));
+        this.listaTimesController.Initialize(StaticData.listaTodosTimes, true, OnSelecionaTime);
         resetaMsgFeedback();
         
 
@@ -108,7 +108,7 @@ public class PopupTrocarTimesController : PopupBase
         this.buttonTrocarDeTime.gameObject.SetActive(false);
         this.buttonAtivarNovoTime.gameObject.SetActive(true);
         resetaMsgFeedback();
-        this.listaTimesController.Initialize(StaticData.listaTimesAtivados, false, new Delegates.IntDelegate(this.OnSelecionaTime));
+        this.listaTimesController.Initialize(StaticData.listaTimesAtivados, false, OnSelecionaTime);
 
     }
 
