@@ -38,7 +38,7 @@ public class BotoesProximoJogo : MonoBehaviour {
     public void MostrarComprarPalpiteDesativado()
     {
         Debug.Log(" --- mostrar palpite desativado --- ");
-        botaoPalpite2.gameObject.SetActive(value: false);
+        botaoPalpite2.gameObject.SetActive(false);
         botaoComprarPalpiteAtivado.gameObject.SetActive(false);
         botaoComprarPalpiteDesativado.gameObject.SetActive(true);
     }

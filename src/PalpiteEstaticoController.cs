@@ -94,7 +94,7 @@ public class PalpiteEstaticoController : MonoBehaviour
         }
         // The match button exists only after kickoff, and the extra-guess button only before it;
         // either video source being ready counts as a video, and only below two guesses.
-        palpitesController.Initialize(!proximaPartida, my_quantPalpites, my_quantPalpites < 2 && (VideoController.temVideo || ControladorPropaganda.temVideo));
+        palpitesController.Initialize(!proximaPartida, my_quantPalpites, my_quantPalpites < GameData.Constants.MaxApostasPorRodada && (VideoController.temVideo || ControladorPropaganda.temVideo));
     }
 
     /// <summary>

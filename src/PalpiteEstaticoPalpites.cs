@@ -81,7 +81,7 @@ public class PalpiteEstaticoPalpites : MonoBehaviour
     public static void SetComprarPalpite(bool mostrarBotao, bool podeComprar = false)
     {
         _myGetInstance.botaoComprarPalpite.SetActive(_myGetInstance._myMostrarJogo || !mostrarBotao ? false : podeComprar);
-        _myGetInstance.botaoNaoTemVideo.SetActive(!_myGetInstance._myMostrarJogo && mostrarBotao == true && !podeComprar);
+        _myGetInstance.botaoNaoTemVideo.SetActive(!_myGetInstance._myMostrarJogo && mostrarBotao && !podeComprar);
         // The layout is rebuilt because changing which buttons are active changes the row width.
         _myGetInstance.controladorLayoutBotoes.SetLayoutHorizontal();
     }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using System.Globalization;
 
 public class PalpiteEstaticoPlacar : MonoBehaviour
 {
@@ -22,7 +21,6 @@ public class PalpiteEstaticoPlacar : MonoBehaviour
     public void Initialize(string oponente, int placarMeuTime, int placarOponente, bool souMandante)
     {
         string my_timeMandante, my_placarMandante, my_timeDesafiante, my_placarDesafiante;
-        TextInfo my_textInfo = new CultureInfo("pt-BR", false).TextInfo;
 
         if (souMandante)
         {

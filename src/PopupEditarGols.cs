@@ -51,59 +51,59 @@ public class PopupEditarGols : PopupBase
 		{
 			if (_jogador != null)
 			{
-				ObjetoGoleadorData necessarioCadastrarJogadorSelecionado = new ObjetoGoleadorData();
-				necessarioCadastrarJogadorSelecionado.id = _jogador.id;
-				necessarioCadastrarJogadorSelecionado.nome = _jogador.nome;
-				necessarioCadastrarJogadorSelecionado.posicao = _jogador.posicaoString;
+				ObjetoGoleadorData novoJogador = new ObjetoGoleadorData();
+				novoJogador.id = _jogador.id;
+				novoJogador.nome = _jogador.nome;
+				novoJogador.posicao = _jogador.posicaoString;
 
-				necessarioCadastrarJogadorSelecionado.estaNaSelecao = false;
+				novoJogador.estaNaSelecao = false;
 
 				//verifica se esta na lista
 				foreach (Jogador _j in listaEscalados)
 				{
-					if (_j.id == necessarioCadastrarJogadorSelecionado.id)
+					if (_j.id == novoJogador.id)
 					{
-						necessarioCadastrarJogadorSelecionado.estaNaSelecao = true;
+						novoJogador.estaNaSelecao = true;
 						break;
 					}
 				}
 
-				necessarioCadastrarJogadorSelecionado.gols = 0;
+				novoJogador.gols = 0;
 
 				foreach (Jogador _g in listaGoleadores)
 				{
-					if (_g.id == necessarioCadastrarJogadorSelecionado.id)
+					if (_g.id == novoJogador.id)
 					{
 						// A player listed twice gets gols 2 and a single chip showing "2", not two
 						// chips.
-						necessarioCadastrarJogadorSelecionado.gols += 1;
+						novoJogador.gols += 1;
 
 						bool criarObjetoSelecionado = true;
 
 						foreach (ObjetoGoleadorView _go in _myListaSelecionados)
 						{
-							if (_go.id == necessarioCadastrarJogadorSelecionado.id)
+							if (_go.id == novoJogador.id)
 							{
 								//Ja existe o item do goleador selecionado, nao é preciso criar outro, apenas atualizar o numero de gols
 								criarObjetoSelecionado = false;
-								_go.gols.text = necessarioCadastrarJogadorSelecionado.gols.ToString();
+								_go.gols.text = novoJogador.gols.ToString();
 								break;
 							}
 						}
 
 						if (criarObjetoSelecionado)
 						{
-							_MyCriaJogadorSelecionado(necessarioCadastrarJogadorSelecionado);
+							_MyCriaJogadorSelecionado(novoJogador);
 						}
 					}
 				}
 
 				// Every player gets the same podeMaisGols, because the limit applies to the team
 				// total, not to each player.
-				necessarioCadastrarJogadorSelecionado.podeMaisGols = _myGols < _myMaxGols;
-				necessarioCadastrarJogadorSelecionado.podeMenosGols = necessarioCadastrarJogadorSelecionado.gols > 0;
+				novoJogador.podeMaisGols = _myGols < _myMaxGols;
+				novoJogador.podeMenosGols = novoJogador.gols > 0;
 
-				_myListaJogadores.Add(necessarioCadastrarJogadorSelecionado);
+				_myListaJogadores.Add(novoJogador);
 			}
 		}
 
@@ -183,9 +183,8 @@ public class PopupEditarGols : PopupBase
 								// stops the loop after the list changes.
 								if (jogador.gols <= 0)
 								{
-									ObjetoGoleadorView _toDestroy = _gs;
-									_myListaSelecionados.Remove(_toDestroy);
-									Destroy(_toDestroy.gameObject);
+									_myListaSelecionados.Remove(_gs);
+									Destroy(_gs.gameObject);
 									break;
 								}
 								else
@@ -208,8 +207,7 @@ public class PopupEditarGols : PopupBase
 
 			// Keeps the current scroll position when reloading, so the list does not jump back to
 			// the top.
-			float aux = listaController.targetScroller.NormalizedScrollPosition;
-			listaController.targetScroller.ReloadData(aux);
+			listaController.targetScroller.ReloadData(listaController.targetScroller.NormalizedScrollPosition);
 		}
 	}
 
@@ -241,7 +239,7 @@ public class PopupEditarGols : PopupBase
 
 	private void _MyCriaJogadorSelecionado(ObjetoGoleadorData jogadorData)
 	{
-		ObjetoGoleadorView _go = Instantiate(prefabSelecionado) as ObjetoGoleadorView;
+		ObjetoGoleadorView _go = Instantiate(prefabSelecionado);
 		_go.id = jogadorData.id;
 		_go.nome.text = jogadorData.nomeAbreviado;
 		// A new chip always starts at one goal; the callers update it for any later goals.

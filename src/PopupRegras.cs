@@ -174,9 +174,7 @@ public class PopupRegras : PopupBase
     public void _MostrarRegulamento()
     {
         FecharOutrasTelas(TipoTela.Regulamento);
-        int version = AppData.StaticData.regulamentoVersao;
-
-        if (version > 0)
+        if (AppData.StaticData.regulamentoVersao > 0)
         {
             textRegulamento.text = AppData.StaticData.regulamento;
         }
