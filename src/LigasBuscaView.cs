@@ -88,7 +88,7 @@ public class LigasBuscaView : EnhancedScrollerCellView
 			mensagemConvidado.SetActive(convidar);
 			botaoConvidar.gameObject.SetActive(!convidar);
 			botaoDesconvidar.gameObject.SetActive(convidar);
-			if(convidar == false){
+			if(!convidar){
 				PopupController.instance.MostrarAviso("Retirado o convite com sucesso", null);
 			}else{
 				PopupController.instance.MostrarAviso("Usuario convidado com sucesso", null);

@@ -99,8 +99,8 @@ public class LigasController : MonoBehaviour
                 id = -1;
             }
 
-            WebserviceController.instance.CriarLiga(nomeLiga, id, (idLiga) => {
-                if (idLiga.sucesso)
+            WebserviceController.instance.CriarLiga(nomeLiga, id, (mensagem) => {
+                if (mensagem.sucesso)
                 {
                     // Leagues are reloaded before navigating so AppData.StaticData.rankings
                     // contains the returned id.
@@ -112,10 +112,10 @@ public class LigasController : MonoBehaviour
                                 {
                                     // The local name is patched after the reload, keeping the new
                                     // name in rankings.
-                                    AppData.StaticData.rankings[idLiga.valor].nomeLiga = nomeLiga;
+                                    AppData.StaticData.rankings[mensagem.valor].nomeLiga = nomeLiga;
                                 }
 
-                                _MostrarLiga(idLiga.valor);
+                                _MostrarLiga(mensagem.valor);
                             }
                             else
                             {
@@ -126,7 +126,7 @@ public class LigasController : MonoBehaviour
                 }
                 else
                 {
-                    PopupController.instance.MostrarAviso(idLiga.mensagem);
+                    PopupController.instance.MostrarAviso(mensagem.mensagem);
                 }
             });
         });

@@ -462,9 +462,9 @@ public class TelaRankingController : MonoBehaviour
 		}
 	}
 
-	private void setPontosPosicaoPrefs(int idLiga,int id, string posicao, string pontos){
+	private void setPontosPosicaoPrefs(int idLiga,int diminuiMes, string posicao, string pontos){
 		Debug.Log ("------> setPontosPosicaoPrefs - posicao = " + posicao + " - idLiga = " + idLiga + " - pontos = " + pontos);
-		if (id == 1)
+		if (diminuiMes == 1)
 		{
 			if (idLiga > 0) {
 				// Per team, the value holds a list of all leagues, and only this league's entry is
@@ -560,7 +560,7 @@ public class TelaRankingController : MonoBehaviour
 			StaticData.facebookPictures = new Dictionary<string, Sprite>(GameDataConstants.QuantUsuariosRankingPorPagina);
 		foreach (ObjetoRankingData _usuario in lista)
 		{
-			if (_usuario != null && _usuario != null && !string.IsNullOrEmpty(_usuario.idFacebook))
+			if (_usuario != null && !string.IsNullOrEmpty(_usuario.idFacebook))
 			{
 				if (!StaticData.facebookPictures.ContainsKey(_usuario.idFacebook))
 				{
