@@ -85,9 +85,9 @@ public class WebserviceController : MonoBehaviour {
             JSONNode res = JSON.Parse(result);
             Debug.Log("resultado cadastro:\n" + result);
             if (res["Sucesso"].AsBool) {
-                onCadastro((string)res["Token"]);
+                onCadastro(res["Token"]);
             } else {
-                onError((string)res["Mensagem"]);
+                onError(res["Mensagem"]);
             }
         });
     }
@@ -196,9 +196,9 @@ public class WebserviceController : MonoBehaviour {
             Debug.Log("Result: " + result);
             JSONNode _json = JSON.Parse(result);
             if (_json["Sucesso"].AsBool) {
-                onOk((string)_json["Mensagem"]);
+                onOk(_json["Mensagem"]);
             } else {
-                onError((string)_json["Mensagem"]);
+                onError(_json["Mensagem"]);
             }
         });
     }
@@ -219,7 +219,7 @@ public class WebserviceController : MonoBehaviour {
             if (_json["Sucesso"].AsBool) {
                 onOk();
             } else {
-                onError((string)_json["Mensagem"]);
+                onError(_json["Mensagem"]);
             }
         });
     }
@@ -238,7 +238,7 @@ public class WebserviceController : MonoBehaviour {
             if (_json["Sucesso"].AsBool) {
                 onOk("Removido com sucesso");
             } else {
-                onError((string)_json["Mensagem"]);
+                onError(_json["Mensagem"]);
             }
         });
     }
@@ -283,8 +283,8 @@ public class WebserviceController : MonoBehaviour {
         WWWForm _form = new WWWForm();
         _form.AddField("Token", GameData.token);
         _form.AddField("IdTime", ConfiguracaoTime.instance.idTime);
-        WebserviceRequest _reqst = gameObject.AddComponent<WebserviceRequest>();
-        _reqst.Initialize(AppData.StaticData.webServicePath + "CriarAposta", _form, delegate (string result) {
+        WebserviceRequest _req = gameObject.AddComponent<WebserviceRequest>();
+        _req.Initialize(AppData.StaticData.webServicePath + "CriarAposta", _form, delegate (string result) {
             Debug.Log("comprar aposta:\n" + result);
             // A purchase counts as successful only when the body contains "true" and is not
             // '!'-prefixed. -1 is the failure value handed to the callback in place of an id.
@@ -356,7 +356,7 @@ public class WebserviceController : MonoBehaviour {
                 } else {
                     JSONNode _json = JSON.Parse(result);
                     Debug.LogWarning("Erro ao salvar palpite: " + result);
-                    PopupController.instance.MostrarAviso((string)_json["Mensagem"]);
+                    PopupController.instance.MostrarAviso(_json["Mensagem"]);
                     onPalpiteSalvo(false);
                 }
             }
@@ -386,7 +386,7 @@ public class WebserviceController : MonoBehaviour {
                 } else {
                     JSONNode _json = JSON.Parse(result);
                     Debug.LogWarning("Erro ao salvar palpite: " + result);
-                    PopupController.instance.MostrarAviso((string)_json["Mensagem"]);
+                    PopupController.instance.MostrarAviso(_json["Mensagem"]);
                     onPalpiteSalvo(false);
                 }
             }
@@ -416,7 +416,7 @@ public class WebserviceController : MonoBehaviour {
                 } else {
                     JSONNode _json = JSON.Parse(result);
                     Debug.LogWarning("Erro ao salvar palpite: " + result);
-                    PopupController.instance.MostrarAviso((string)_json["Mensagem"]);
+                    PopupController.instance.MostrarAviso(_json["Mensagem"]);
                     onPalpiteSalvo(false);
                 }
             }
@@ -447,7 +447,7 @@ public class WebserviceController : MonoBehaviour {
         WebserviceRequest _req = gameObject.AddComponent<WebserviceRequest>();
         _req.Initialize(AppData.StaticData.webServicePath + "inserirCodigoConvite", _form, delegate (string result) {
             JSONNode _json = JSON.Parse(result);
-            onConvite(_json["Sucesso"].AsBool, (string)_json["Mensagem"]);
+            onConvite(_json["Sucesso"].AsBool, _json["Mensagem"]);
         });
     }
 
@@ -578,10 +578,10 @@ public class WebserviceController : MonoBehaviour {
                 // Invited users are read only when the node exists and its array is not empty. Each
                 // one is stored with estado 1.
                 if (_json["Convidados"] != null && _json["Convidados"].AsArray.Count != 0) {
-                    foreach (JSONNode convidados in _json["Convidados"].AsArray) {
-                        int idUser = convidados["id_user"].AsInt;
-                        string nome = convidados["name"];
-                        string idFacebook = convidados["id_facebook"];
+                    foreach (JSONNode convidado in _json["Convidados"].AsArray) {
+                        int idUser = convidado["id_user"].AsInt;
+                        string nome = convidado["name"];
+                        string idFacebook = convidado["id_facebook"];
                         LigasBuscaData user = new LigasBuscaData {
                             id = idUser,
                             nome = nome,
@@ -641,20 +641,20 @@ public class WebserviceController : MonoBehaviour {
                 // ToString keeps the JSON quotes. Turning them into spaces leaves a leading space,
                 // so index 1 after splitting on ' ' is the date part of a "YYYY-MM-DD hh:mm:ss"
                 // value. That part is split on '-'.
-                string auxStr = rankingDetalhesEnviado["data"].ToString().Replace('"', ' ');
-                string[] auxStrArray = auxStr.Split(' ');
-                auxStrArray = auxStrArray[1].Split('-');
+                string texto = rankingDetalhesEnviado["data"].ToString().Replace('"', ' ');
+                string[] partesData = texto.Split(' ');
+                partesData = partesData[1].Split('-');
 
                 // Reorders the three parts to day/month/year. "YYYY-MM-DD" becomes "DD/MM/YYYY".
-                auxStr = auxStrArray[2] + "/" + auxStrArray[1] + "/" + auxStrArray[0];
+                texto = partesData[2] + "/" + partesData[1] + "/" + partesData[0];
 
-                _novoRankingDetalhes.data = auxStr;
+                _novoRankingDetalhes.data = texto;
 
                 // The quotes become spaces, so the opponent name keeps a leading and a trailing
                 // space.
-                auxStr = rankingDetalhesEnviado["adversary"].ToString().Replace('"', ' ');
+                texto = rankingDetalhesEnviado["adversary"].ToString().Replace('"', ' ');
 
-                _novoRankingDetalhes.adversario = auxStr;
+                _novoRankingDetalhes.adversario = texto;
                 _novoRankingDetalhes.placar = rankingDetalhesEnviado["match_score"].AsInt.ToString();
                 _novoRankingDetalhes.escalacao = rankingDetalhesEnviado["escalation"].AsInt.ToString();
                 _novoRankingDetalhes.gols = rankingDetalhesEnviado["goals"].AsInt.ToString();
@@ -698,27 +698,27 @@ public class WebserviceController : MonoBehaviour {
                 AppData.StaticData.temMaisBares = _json["TemMais"].AsBool;
                 Debug.Log("==> webservice: static "+ AppData.StaticData.temMaisBares + ", json: "+ _json["TemMais"].AsBool);
                 if (_json["Lista"].AsArray.Count > 0) {
-                    foreach (JSONNode bareEnviado in _json["Lista"].AsArray) {
+                    foreach (JSONNode barEnviado in _json["Lista"].AsArray) {
                         ObjetoBaresData _novoBar = new ObjetoBaresData() {
-                            id = bareEnviado["id"].AsInt,
-                            id_bar = bareEnviado["id_bar"].AsInt,
-                            nome = (string)bareEnviado["titulo"],
-                            endereco = (string)bareEnviado["endereco"],
-                            descricao = (string)bareEnviado["descricao"],
-                            adversario = (string)bareEnviado["adversario"],
-                            isMandante = bareEnviado["is_mandante"].AsBool,
-                            dataInicio = (string)bareEnviado["data_hora_inicio"],
-                            dataFim = (string)bareEnviado["data_hora_fim"],
-                            codigo = (string)bareEnviado["cod_usuario"],
-                            status = (AppData.DataTypes.StatusPromocao)bareEnviado["status"].AsInt,
+                            id = barEnviado["id"].AsInt,
+                            id_bar = barEnviado["id_bar"].AsInt,
+                            nome = barEnviado["titulo"],
+                            endereco = barEnviado["endereco"],
+                            descricao = barEnviado["descricao"],
+                            adversario = barEnviado["adversario"],
+                            isMandante = barEnviado["is_mandante"].AsBool,
+                            dataInicio = barEnviado["data_hora_inicio"],
+                            dataFim = barEnviado["data_hora_fim"],
+                            codigo = barEnviado["cod_usuario"],
+                            status = (AppData.DataTypes.StatusPromocao)barEnviado["status"].AsInt,
                             resultado = string.Empty,
-                            requisitos = new AppData.DataTypes.RequisitoPromocao[bareEnviado["requisito"].Count],
+                            requisitos = new AppData.DataTypes.RequisitoPromocao[barEnviado["requisito"].Count],
                             foto = null
                         };
 
                         // The photo loads asynchronously. The bar is added to the list with foto
                         // still null, and the sprite appears whenever the texture arrives.
-                        MidiaController.instance.PegarTextura("http://server.example/upload/fotos_bar/" + (string)bareEnviado["id_bar"]+"/"+(string)bareEnviado["foto"], delegate (Texture tex2D) {
+                        MidiaController.instance.PegarTextura("http://server.example/upload/fotos_bar/" + barEnviado["id_bar"]+"/"+barEnviado["foto"], delegate (Texture tex2D) {
                             _novoBar.foto = Sprite.Create(
                             (Texture2D)tex2D,
                             new Rect(0f, 0f, tex2D.width, tex2D.height),
@@ -729,13 +729,13 @@ public class WebserviceController : MonoBehaviour {
 
                         // There is one RequisitoPromocao per entry of "requisito", and the array
                         // was sized to match above.
-                        for(int i=0; i< bareEnviado["requisito"].Count; i++) {
+                        for(int i=0; i< barEnviado["requisito"].Count; i++) {
                             _novoBar.requisitos[i] = new AppData.DataTypes.RequisitoPromocao();
-                            _novoBar.requisitos[i].idPromocao = bareEnviado["requisito"][i]["idPromocao"].AsInt;
-                            _novoBar.requisitos[i].idRequisito = bareEnviado["requisito"][i]["idRequisito"].AsInt;
-                            _novoBar.requisitos[i].descricao = (string)bareEnviado["requisito"][i]["descricao"];
-                            _novoBar.requisitos[i].status = bareEnviado["requisito"][i]["status"].AsInt;
-                            _novoBar.requisitos[i].isCheckIn = bareEnviado["requisito"][i]["isCheckIn"].AsBool;
+                            _novoBar.requisitos[i].idPromocao = barEnviado["requisito"][i]["idPromocao"].AsInt;
+                            _novoBar.requisitos[i].idRequisito = barEnviado["requisito"][i]["idRequisito"].AsInt;
+                            _novoBar.requisitos[i].descricao = barEnviado["requisito"][i]["descricao"];
+                            _novoBar.requisitos[i].status = barEnviado["requisito"][i]["status"].AsInt;
+                            _novoBar.requisitos[i].isCheckIn = barEnviado["requisito"][i]["isCheckIn"].AsBool;
                         }
 
                         // Bars are appended to listaBares, which is not cleared here, so pages
@@ -767,7 +767,7 @@ public class WebserviceController : MonoBehaviour {
 
         WebserviceRequest _req = gameObject.AddComponent<WebserviceRequest>();
         // The second request component is created up front even when no check-in follows.
-        WebserviceRequest _req2 = gameObject.AddComponent<WebserviceRequest>();
+        WebserviceRequest _reqCheckIn = gameObject.AddComponent<WebserviceRequest>();
         JSONNode _json = null;
         Debug.Log("" + AppData.StaticData.webServicePath + "PegarPromocaoMyTeam?Token=" + GameData.token + "&IdTime=" + ConfiguracaoTime.instance.idTime + "&IdPromocao=" + idPromocao);
 
@@ -777,46 +777,45 @@ public class WebserviceController : MonoBehaviour {
             Debug.Log(_json["Lista"].AsArray.Count);
             Debug.Log(_json["Lista"].AsArray);
             Debug.Log(_json["Lista"]);
-            List<ObjetoBaresData> _novaLista = new List<ObjetoBaresData>(_json["Lista"].AsArray.Count);
             ObjetoBaresData _novoBar = null;
             // Only the last entry of "Lista" survives in _novoBar. With an empty list the callback
             // receives null.
-            foreach (JSONNode bareEnviado in _json["Lista"].AsArray) {
+            foreach (JSONNode barEnviado in _json["Lista"].AsArray) {
                 Debug.Log("a");
                 _novoBar = new ObjetoBaresData() {
-                    id = bareEnviado["id"].AsInt,
-                    id_bar = bareEnviado["id_bar"].AsInt,
-                    nome = bareEnviado["nome_bar"],
-                    endereco = bareEnviado["endereco"],
-                    descricao = bareEnviado["descricao"],
-                    adversario = bareEnviado["adversario"],
-                    isMandante = bareEnviado["is_mandante"].AsBool,
-                    dataInicio = bareEnviado["data_hora_inicio"],
-                    dataFim = bareEnviado["data_hora_fim"],
-                    codigo = bareEnviado["cod_usuario"],
-                    status = (AppData.DataTypes.StatusPromocao)bareEnviado["status"].AsInt,
+                    id = barEnviado["id"].AsInt,
+                    id_bar = barEnviado["id_bar"].AsInt,
+                    nome = barEnviado["nome_bar"],
+                    endereco = barEnviado["endereco"],
+                    descricao = barEnviado["descricao"],
+                    adversario = barEnviado["adversario"],
+                    isMandante = barEnviado["is_mandante"].AsBool,
+                    dataInicio = barEnviado["data_hora_inicio"],
+                    dataFim = barEnviado["data_hora_fim"],
+                    codigo = barEnviado["cod_usuario"],
+                    status = (AppData.DataTypes.StatusPromocao)barEnviado["status"].AsInt,
                     resultado = string.Empty,
-                    requisitos = new AppData.DataTypes.RequisitoPromocao[bareEnviado["requisito"].Count],
+                    requisitos = new AppData.DataTypes.RequisitoPromocao[barEnviado["requisito"].Count],
                     foto = null
                 };
 
-                for (int i = 0; i < bareEnviado["requisito"].Count; i++) {
+                for (int i = 0; i < barEnviado["requisito"].Count; i++) {
                     _novoBar.requisitos[i] = new AppData.DataTypes.RequisitoPromocao();
-                    _novoBar.requisitos[i].idPromocao = bareEnviado["requisito"][i]["idPromocao"].AsInt;
-                    _novoBar.requisitos[i].idRequisito = bareEnviado["requisito"][i]["idRequisito"].AsInt;
-                    _novoBar.requisitos[i].descricao = (string)bareEnviado["requisito"][i]["descricao"];
-                    _novoBar.requisitos[i].status = bareEnviado["requisito"][i]["status"].AsInt;
-                    _novoBar.requisitos[i].isCheckIn = bareEnviado["requisito"][i]["isCheckIn"].AsBool;
+                    _novoBar.requisitos[i].idPromocao = barEnviado["requisito"][i]["idPromocao"].AsInt;
+                    _novoBar.requisitos[i].idRequisito = barEnviado["requisito"][i]["idRequisito"].AsInt;
+                    _novoBar.requisitos[i].descricao = barEnviado["requisito"][i]["descricao"];
+                    _novoBar.requisitos[i].status = barEnviado["requisito"][i]["status"].AsInt;
+                    _novoBar.requisitos[i].isCheckIn = barEnviado["requisito"][i]["isCheckIn"].AsBool;
                 }
             }
             if (executaCheckIn) {
-                WWWForm _form2 = new WWWForm();
-                _form2.AddField("Token", GameData.token);
-                _form2.AddField("IdPromocao", idPromocao);
+                WWWForm _formCheckIn = new WWWForm();
+                _formCheckIn.AddField("Token", GameData.token);
+                _formCheckIn.AddField("IdPromocao", idPromocao);
                 Debug.Log("" + AppData.StaticData.webServicePath + "ModificaRequisitoCheckIn?Token=" + GameData.token + "&IdPromocao=" + idPromocao);
-                _req2.Initialize(AppData.StaticData.webServicePath + "ModificaRequisitoCheckIn", _form2, delegate (string result2) {
-                    _json = JSON.Parse(result2);
-                    Debug.Log(result2);
+                _reqCheckIn.Initialize(AppData.StaticData.webServicePath + "ModificaRequisitoCheckIn", _formCheckIn, delegate (string resultCheckIn) {
+                    _json = JSON.Parse(resultCheckIn);
+                    Debug.Log(resultCheckIn);
                     if (_json["Sucesso"].AsBool) {
                         // This assumes the check-in requirement is element 0 and that at least one
                         // requirement exists. It sets status 1 locally, unlike the 2 used in
@@ -911,7 +910,7 @@ public class WebserviceController : MonoBehaviour {
                 novaPromocao.requisitos[i] = new AppData.DataTypes.RequisitoPromocao();
                 novaPromocao.requisitos[i].idPromocao = _json["requisito"][i]["idPromocao"].AsInt;
                 novaPromocao.requisitos[i].idRequisito = _json["requisito"][i]["idRequisito"].AsInt;
-                novaPromocao.requisitos[i].descricao = (string)_json["requisito"][i]["descricao"];
+                novaPromocao.requisitos[i].descricao = _json["requisito"][i]["descricao"];
                 novaPromocao.requisitos[i].status = _json["requisito"][i]["status"].AsInt;
                 novaPromocao.requisitos[i].isCheckIn = _json["requisito"][i]["isCheckIn"].AsBool;
             }
@@ -1060,7 +1059,7 @@ public class WebserviceController : MonoBehaviour {
         });
     }
 
-    public void RemoverUsuarioLigas(int idLiga, int idUsuario, Delegates.BoolDelegate onConvidarUsuario) {
+    public void RemoverUsuarioLigas(int idLiga, int idUsuario, Delegates.BoolDelegate onRemoverUsuario) {
         WWWForm _form = new WWWForm();
         _form.AddField("IdLeague", idLiga);
         _form.AddField("IdUser", idUsuario);
@@ -1070,10 +1069,10 @@ public class WebserviceController : MonoBehaviour {
         _req.Initialize(AppData.StaticData.webServicePath + "RemoverUsuarioLiga", _form, delegate (string result) {
             Debug.Log("remover usuario:\n" + result);
             if (result[0] != '!' && result.Contains("true")) {
-                onConvidarUsuario(true);
+                onRemoverUsuario(true);
             } else {
                 Debug.LogWarning("Erro ao remover usuario");
-                onConvidarUsuario(false);
+                onRemoverUsuario(false);
             }
         });
     }
@@ -1152,7 +1151,7 @@ public class WebserviceController : MonoBehaviour {
         });
     }
 
-    public void FecharOuSairLiga (int idLiga, bool fecharLiga, Delegates.BoolDelegate onAceitarConvites) {
+    public void FecharOuSairLiga (int idLiga, bool fecharLiga, Delegates.BoolDelegate onSairLiga) {
         WWWForm _form = new WWWForm();
         _form.AddField("IdLeague", idLiga);
         _form.AddField("Token", GameData.token);
@@ -1164,10 +1163,10 @@ public class WebserviceController : MonoBehaviour {
         _req.Initialize(AppData.StaticData.webServicePath + funcao, _form, delegate (string result) {
             Debug.Log("sair liga:\n" + result);
             if (result[0] != '!' && result.Contains("true")) {
-                onAceitarConvites(true);
+                onSairLiga(true);
             } else {
                 Debug.LogWarning("Erro ao sair da liga");
-                onAceitarConvites(false);
+                onSairLiga(false);
             }
         });
     }
@@ -1200,17 +1199,17 @@ public class WebserviceController : MonoBehaviour {
             if (result[0] != '!') {
                 JSONNode _json = JSON.Parse(result);
                 if (_json["Sucesso"].AsBool) {
-                    foreach (JSONNode usrs in _json["Usuarios"].AsArray) {
+                    foreach (JSONNode usuarioEnviado in _json["Usuarios"].AsArray) {
                         LigasBuscaData usuario = new LigasBuscaData();
-                        usuario.id = usrs["id"].AsInt;
-                        usuario.nome = usrs["name"];
-                        usuario.idFacebook = usrs["id_facebook"];
+                        usuario.id = usuarioEnviado["id"].AsInt;
+                        usuario.nome = usuarioEnviado["name"];
+                        usuario.idFacebook = usuarioEnviado["id_facebook"];
                         if (buscar) {
-                            usuario.estado = usrs["estado"].AsInt;
+                            usuario.estado = usuarioEnviado["estado"].AsInt;
                         } else {
                             // The list endpoint returns ativo as 0 or 1. Adding 1 maps it onto
                             // estado 1 or 2, the same range the search endpoint returns directly.
-                            usuario.estado = usrs["ativo"].AsInt + 1;
+                            usuario.estado = usuarioEnviado["ativo"].AsInt + 1;
                         }
                         usuario.tipoBusca = buscar;
                         AppData.StaticData.usuariosBuscaLiga.Add(usuario);
@@ -1253,7 +1252,7 @@ public class WebserviceController : MonoBehaviour {
             WWW _www = null;
             string urlImg = "http://server.example/public/img/";
             Debug.Log("urlImg 0 = " + urlImg);
-            urlImg += (string)json[i]["img"];
+            urlImg += json[i]["img"];
             Debug.Log("urlImg 1 = " + urlImg);
             _www = new WWW(urlImg);
             yield return _www;
@@ -1264,7 +1263,7 @@ public class WebserviceController : MonoBehaviour {
                 if (_www.texture == null) {
                     Debug.LogWarning("Textura baixada veio vazia:\n" + _www.error + "\nCaminho: " + _www.url);
                 } else {
-                    ControladorBanners.instance.carregaBanner(i, (string)json[i]["id"], _www.texture, (string)json[i]["url"], urlImg, (string)json[i]["img"]);
+                    ControladorBanners.instance.carregaBanner(i, json[i]["id"], _www.texture, json[i]["url"], urlImg, json[i]["img"]);
                 }
             }
         }
@@ -1286,7 +1285,7 @@ public class WebserviceController : MonoBehaviour {
                 for (int i = 0; i < arr.Count; i++) {
                     AppData.StaticData.videoUrls[i] = new Video();
                     AppData.StaticData.videoUrls[i].id = arr[i]["id"].AsInt;
-                    AppData.StaticData.videoUrls[i].url = (string)arr[i]["nome"];
+                    AppData.StaticData.videoUrls[i].url = arr[i]["nome"];
                 }
             } else {
                 Debug.Log("-=-=-=-=>>> Não existe propagandas");
@@ -1319,33 +1318,33 @@ public class WebserviceController : MonoBehaviour {
             foreach (JSONNode _feedFace in _json.AsArray) {
                 ObjetoSocialData _novaNoticiaSocial = new ObjetoSocialData();
 
-                string[] auxNome;
+                string[] partesUrl;
                     // The picture URL is split on '/'. Index 6 requires at least seven segments,
                     // and anything after '?' is dropped.
-                    auxNome = _feedFace["full_picture"].ToString().Split('/');
-                    string nome = auxNome[6].Split('?')[0];
+                    partesUrl = _feedFace["full_picture"].ToString().Split('/');
+                    string nome = partesUrl[6].Split('?')[0];
 
                     // The quoted JSON text is split on '"', so index 1 is the bare URL used for
                     // the texture below.
-                    auxNome = _feedFace["full_picture"].ToString().Split('"');
+                    partesUrl = _feedFace["full_picture"].ToString().Split('"');
 
                     // Splitting on '+' drops the UTC offset. Remove(0,1) drops the leading quote,
                     // and 'T' becomes a space so DateTime.Parse accepts it.
-                    string[] auxDate = _feedFace["created_time"].ToString().Split('+');
-                    auxDate[0] = auxDate[0].Replace('T', ' ').Remove(0, 1);
+                    string[] partesData = _feedFace["created_time"].ToString().Split('+');
+                    partesData[0] = partesData[0].Replace('T', ' ').Remove(0, 1);
 
-                    DateTime auxData1 = DateTime.Parse(auxDate[0]);
+                    DateTime dataPublicacao = DateTime.Parse(partesData[0]);
                     // A fixed three-hour shift is applied to the parsed time.
-                    auxData1 = auxData1.AddHours(-3);
+                    dataPublicacao = dataPublicacao.AddHours(-3);
 
-                    string data = auxData1.ToString("dd") + " de " + auxData1.ToString("MMMM", System.Globalization.CultureInfo.CreateSpecificCulture("pt-BR"));
+                    string data = dataPublicacao.ToString("dd") + " de " + dataPublicacao.ToString("MMMM", System.Globalization.CultureInfo.CreateSpecificCulture("pt-BR"));
                     // The year is shown only when it differs from the current year. For example,
                     // "05 de março" this year, but "05 de março de" plus the year otherwise.
-                    if (auxData1.ToString("yyyy").CompareTo(DateTime.Now.ToString("yyyy")) != 0) {
-                        data = data + " de " + auxData1.ToString("yyyy");
+                    if (dataPublicacao.ToString("yyyy").CompareTo(DateTime.Now.ToString("yyyy")) != 0) {
+                        data = data + " de " + dataPublicacao.ToString("yyyy");
                     }
                     // "hh:mm tt" gives a 12-hour clock with an AM/PM marker.
-                    string hora = auxData1.ToString("hh:mm tt");
+                    string hora = dataPublicacao.ToString("hh:mm tt");
                  
                     _novaNoticiaSocial.data = data +" - "+ hora;
                 _novaNoticiaSocial.mensagem = _feedFace["message"];
@@ -1355,7 +1354,7 @@ public class WebserviceController : MonoBehaviour {
 
                 // The texture arrives later through the cache. The scroller is reloaded each time
                 // one lands.
-                TextureCache.GetTexture(auxNome[1], AppData.StaticData.fotoSocialLocalPath, delegate (Texture2D texture) {
+                TextureCache.GetTexture(partesUrl[1], AppData.StaticData.fotoSocialLocalPath, delegate (Texture2D texture) {
                     _novaNoticiaSocial.image = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), Vector2.one * .5f);
                     listaSocial.targetScroller.ReloadData(0f);
                 });
@@ -1508,7 +1507,6 @@ public class WebserviceController : MonoBehaviour {
 
     public void BuscarMensagens(Delegates.EmptyDelegate onFinish) {
         // Messages are appended to listaMensagens without clearing it first.
-        int teste = 0;
         WWWForm Form = new WWWForm();
         Form.AddField("IdTime", ConfiguracaoTime.instance.idTime);
         Form.AddField("Token", GameData.token);
@@ -1519,16 +1517,15 @@ public class WebserviceController : MonoBehaviour {
             foreach (JSONNode _mensagem in _json.AsArray) {
                 Debug.Log(_mensagem["mensagem"]);
 
-                ObjetoMensagensData auxMensagens = new ObjetoMensagensData();
+                ObjetoMensagensData _novaMensagem = new ObjetoMensagensData();
 
-                auxMensagens.data = "Data: " + (string)_mensagem["data"];
-                auxMensagens.assunto = "Assunto: " + (string)_mensagem["assunto"];
-                auxMensagens.remetente = "Remetente: " + (string)_mensagem["remetente"];
-                auxMensagens.mensagem = "Mensagem: " + (string)_mensagem["mensagem"];
+                _novaMensagem.data = "Data: " + _mensagem["data"];
+                _novaMensagem.assunto = "Assunto: " + _mensagem["assunto"];
+                _novaMensagem.remetente = "Remetente: " + _mensagem["remetente"];
+                _novaMensagem.mensagem = "Mensagem: " + _mensagem["mensagem"];
 
-                AppData.StaticData.listaMensagens.Add(auxMensagens);
+                AppData.StaticData.listaMensagens.Add(_novaMensagem);
 
-                teste++;
             }
             onFinish();
         });
@@ -1625,13 +1622,13 @@ public class WebserviceController : MonoBehaviour {
                 // text are stored so AtualizaEULA can finish the login.
                 if (!_json["AceitouTermos"].AsBool) {
                     AppData.StaticData.idUsuario = _json["IdUser"].AsInt;
-                    AppData.StaticData.termosDeUso = (string)_json["Termos"];
+                    AppData.StaticData.termosDeUso = _json["Termos"];
                     // The team id is stored in both branches.
                     ControladorLogin.idTime = _json["IdTime"].AsInt;
-                    onLogin(string.Empty, (string)_json["IdVideo"]);
+                    onLogin(string.Empty, _json["IdVideo"]);
                 } else {
                     ControladorLogin.idTime = _json["IdTime"].AsInt;
-                    onLogin(_json["Token"], (string)_json["IdVideo"]);
+                    onLogin(_json["Token"], _json["IdVideo"]);
                 }
             } else {
                 onError(_json["Mensagem"]);
@@ -1806,15 +1803,15 @@ public class WebserviceController : MonoBehaviour {
                         // "after". For example, with Depois at 12 and a new Posicao of 9, the
                         // result is Antes=12 and Depois=9.
                         PlayerPrefs.SetString("PosicaoAntes" + ConfiguracaoTime.instance.idTime, PlayerPrefs.GetString("PosicaoDepois" + ConfiguracaoTime.instance.idTime));
-                        PlayerPrefs.SetString("PosicaoDepois" + ConfiguracaoTime.instance.idTime, (string)_json["Posicao"]);
+                        PlayerPrefs.SetString("PosicaoDepois" + ConfiguracaoTime.instance.idTime, _json["Posicao"]);
                     }
                     if (_json["Pontos"] != string.Empty) {
                         PlayerPrefs.SetString("PontosAntes" + ConfiguracaoTime.instance.idTime, PlayerPrefs.GetString("PontosDepois" + ConfiguracaoTime.instance.idTime));
-                        PlayerPrefs.SetString("PontosDepois" + ConfiguracaoTime.instance.idTime, (string)_json["Pontos"]);
+                        PlayerPrefs.SetString("PontosDepois" + ConfiguracaoTime.instance.idTime, _json["Pontos"]);
                     }
                     if (_json["PosicoesLigas"] != string.Empty) {
                         PlayerPrefs.SetString("PosicoesLigaAnterior" + ConfiguracaoTime.instance.idTime, PlayerPrefs.GetString("PosicoesLigaDepois" + ConfiguracaoTime.instance.idTime));
-                        PlayerPrefs.SetString("PosicoesLigaDepois" + ConfiguracaoTime.instance.idTime, (string)_json["PosicoesLigas"]);
+                        PlayerPrefs.SetString("PosicoesLigaDepois" + ConfiguracaoTime.instance.idTime, _json["PosicoesLigas"]);
                     }
                 }
 
