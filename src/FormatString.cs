@@ -17,9 +17,7 @@ public static class FormatString {
 
 		DateTime _inicio = new DateTime(_ano, _mes, _dia, _horas, _minutos, 0);
 
-		DayOfWeek _dow = _inicio.DayOfWeek;
-
-		string _result = _dow.ToString();
+		string _result = _inicio.DayOfWeek.ToString();
 
 		switch (_result){
 		case "Monday":

@@ -105,8 +105,8 @@ public class MidiaController: MonoBehaviour
             {
                 //Caso haja alguma url na string, usar a mesma como caminho remoto
                 caminhoRemoto = nameOfFile;
-                var ss = nameOfFile.Split('/');
-                filename = ss[ss.Length - 1];
+                var partes = nameOfFile.Split('/');
+                filename = partes[partes.Length - 1];
             }
             else
             {

@@ -20,7 +20,7 @@ public class UnitTest_Servidor : MonoBehaviour {
 	/// </summary>
 	public static void TestarWebserviceTestes() {
 		GameObject go = new GameObject("_Testes webservice");
-		UnitTest_Servidor us = go.AddComponent<UnitTest_Servidor>();
+		go.AddComponent<UnitTest_Servidor>();
 	}
 
 	private void Start() {

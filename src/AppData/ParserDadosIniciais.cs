@@ -176,7 +176,7 @@ namespace AppData
                     nome = jogadorInfo["Nome"].Value.ToUpper(),
                     fotoUrl = jogadorInfo["Foto"],
                     posicao = Conversoes.StringToPosicaoJogador(jogadorInfo["Posicao"]),
-                    ativo = jogadorInfo["Ativo"].AsInt == 1 ? true : false
+                    ativo = jogadorInfo["Ativo"].AsInt == 1
                 };
 
                 lista.Add(jogador);
@@ -207,7 +207,7 @@ namespace AppData
             partidaInfo.estadio = dadosPartida["Estadio"];
             partidaInfo.data = dadosPartida["Data"];
             partidaInfo.oponente = dadosPartida["Adversario"];
-            partidaInfo.souMandante = dadosPartida["Mandante"].AsInt == 1 ? true : false;
+            partidaInfo.souMandante = dadosPartida["Mandante"].AsInt == 1;
             partidaInfo.placarMeuTime = dadosPartida["GolsFavor"].AsInt;
             partidaInfo.placarOponente = dadosPartida["GolsContra"].AsInt;
             partidaInfo.status = dadosPartida["Status"].AsInt;
@@ -273,16 +273,16 @@ namespace AppData
                 if (dadosPalpite["Escalacao"].AsArray != null && dadosPalpite["Escalacao"].AsArray.Count > 0)
                 {
                     JSONArray jogadoresDoPalpite = dadosPalpite["Escalacao"].AsArray;
-                    var Jtemp = new List<Jogador>(11);
+                    var listaJogadores = new List<Jogador>(11);
                     for (int j_i = 0; j_i < jogadoresDoPalpite.Count; j_i++)
                     {
                         // Ids not found among the loaded players are dropped rather than stored as
                         // null.
                         Jogador jogador = Methods.PegarJogadorPorId(jogadoresDoPalpite[j_i].AsInt, StaticData.jogadores);
                         if(jogador != null)
-                            Jtemp.Add(jogador);
+                            listaJogadores.Add(jogador);
                     }
-                    palpiteInfo.jogadores = Methods.OrdenarListaDeJogadoresPorPosicao( Jtemp );
+                    palpiteInfo.jogadores = Methods.OrdenarListaDeJogadoresPorPosicao( listaJogadores );
                 }
 
                 if (dadosPalpite["Goleadores"].AsArray != null && dadosPalpite["Goleadores"].AsArray.Count > 0)
@@ -290,14 +290,14 @@ namespace AppData
 
                     JSONArray goleadoresDoPalpite = dadosPalpite["Goleadores"].AsArray;
 
-                    var Gtemp = new List<Jogador>(11);
+                    var listaGoleadores = new List<Jogador>(11);
                     for (int j_i = 0; j_i < goleadoresDoPalpite.Count; j_i++)
                     {
                         Jogador jogador = Methods.PegarJogadorPorId(goleadoresDoPalpite[j_i].AsInt, StaticData.jogadores);
                         if (jogador != null)
-                            Gtemp.Add(jogador);
+                            listaGoleadores.Add(jogador);
                     }
-                    palpiteInfo.goleadores = Methods.OrdenarListaDeJogadoresPorPosicao(Gtemp);
+                    palpiteInfo.goleadores = Methods.OrdenarListaDeJogadoresPorPosicao(listaGoleadores);
                 }
             }
             else
