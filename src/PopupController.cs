@@ -74,39 +74,38 @@ public class PopupController : MonoBehaviour
     {
         popup.gameObject.SetActive(false);
 
-        // Despite its name, true here means the background must stay open.
-        bool fecharBackground = false;
+        bool manterBackground = false;
 
         // popupNotificacao is absent from this list, so an open notification never keeps the
         // background visible.
-        if (popupComprarPalpite != null && popupComprarPalpite.gameObject.activeSelf) { fecharBackground = true; }
-        if (popupRegras != null && popupRegras.gameObject.activeSelf) { fecharBackground = true; }
-        if (popupContato != null && popupContato.gameObject.activeSelf) { fecharBackground = true; }
-        if (popupSenhaNome != null && popupSenhaNome.gameObject.activeSelf) { fecharBackground = true; }
-        if (popupEula != null && popupEula.gameObject.activeSelf) { fecharBackground = true; }
-        if (popupPush != null && popupPush.gameObject.activeSelf) { fecharBackground = true; }
-        if (popupAguarde != null && popupAguarde.gameObject.activeSelf) { fecharBackground = true; }
-        if (popupAviso != null && popupAviso.gameObject.activeSelf) { fecharBackground = true; }
-        if (popupConfirmarAcao != null && popupConfirmarAcao.gameObject.activeSelf) { fecharBackground = true; }
-        if (popupMenuLiga != null && popupMenuLiga.gameObject.activeSelf) { fecharBackground = true; }
-        if (popupCriarLiga != null && popupCriarLiga.gameObject.activeSelf) { fecharBackground = true; }
-        if (popupPromocao != null && popupPromocao.gameObject.activeSelf) { fecharBackground = true; }
-        if (popupInfoPartida != null && popupInfoPartida.gameObject.activeSelf) { fecharBackground = true; }
-        if (popupEsqueciSenha != null && popupEsqueciSenha.gameObject.activeSelf) { fecharBackground = true; }
-        if (popupDigiteCodigo != null && popupDigiteCodigo.gameObject.activeSelf) { fecharBackground = true; }
-        if (popupCriarNovaSenha != null && popupCriarNovaSenha.gameObject.activeSelf) { fecharBackground = true; }
-        if (popupAvisoCheckIn != null && popupAvisoCheckIn.gameObject.activeSelf) { fecharBackground = true; }
-        if (popupRankingDetalhes != null && popupRankingDetalhes.gameObject.activeSelf) { fecharBackground = true; }
-        if (popupTimesController != null && popupTimesController.gameObject.activeSelf) { fecharBackground = true; }
-        if (popupTrocarTimesController != null && popupTrocarTimesController.gameObject.activeSelf) { fecharBackground = true; }
-        if (popupTimesMiniController != null && popupTimesMiniController.gameObject.activeSelf) { fecharBackground = true; }
-        if (popupEditarPlacar != null && popupEditarPlacar.gameObject.activeSelf) { fecharBackground = true; }
-        if (popupEditarEscalacao != null && popupEditarEscalacao.gameObject.activeSelf) { fecharBackground = true; }
-        if (popupEditarGols != null && popupEditarGols.gameObject.activeSelf) { fecharBackground = true; }
+        if (popupComprarPalpite != null && popupComprarPalpite.gameObject.activeSelf) { manterBackground = true; }
+        if (popupRegras != null && popupRegras.gameObject.activeSelf) { manterBackground = true; }
+        if (popupContato != null && popupContato.gameObject.activeSelf) { manterBackground = true; }
+        if (popupSenhaNome != null && popupSenhaNome.gameObject.activeSelf) { manterBackground = true; }
+        if (popupEula != null && popupEula.gameObject.activeSelf) { manterBackground = true; }
+        if (popupPush != null && popupPush.gameObject.activeSelf) { manterBackground = true; }
+        if (popupAguarde != null && popupAguarde.gameObject.activeSelf) { manterBackground = true; }
+        if (popupAviso != null && popupAviso.gameObject.activeSelf) { manterBackground = true; }
+        if (popupConfirmarAcao != null && popupConfirmarAcao.gameObject.activeSelf) { manterBackground = true; }
+        if (popupMenuLiga != null && popupMenuLiga.gameObject.activeSelf) { manterBackground = true; }
+        if (popupCriarLiga != null && popupCriarLiga.gameObject.activeSelf) { manterBackground = true; }
+        if (popupPromocao != null && popupPromocao.gameObject.activeSelf) { manterBackground = true; }
+        if (popupInfoPartida != null && popupInfoPartida.gameObject.activeSelf) { manterBackground = true; }
+        if (popupEsqueciSenha != null && popupEsqueciSenha.gameObject.activeSelf) { manterBackground = true; }
+        if (popupDigiteCodigo != null && popupDigiteCodigo.gameObject.activeSelf) { manterBackground = true; }
+        if (popupCriarNovaSenha != null && popupCriarNovaSenha.gameObject.activeSelf) { manterBackground = true; }
+        if (popupAvisoCheckIn != null && popupAvisoCheckIn.gameObject.activeSelf) { manterBackground = true; }
+        if (popupRankingDetalhes != null && popupRankingDetalhes.gameObject.activeSelf) { manterBackground = true; }
+        if (popupTimesController != null && popupTimesController.gameObject.activeSelf) { manterBackground = true; }
+        if (popupTrocarTimesController != null && popupTrocarTimesController.gameObject.activeSelf) { manterBackground = true; }
+        if (popupTimesMiniController != null && popupTimesMiniController.gameObject.activeSelf) { manterBackground = true; }
+        if (popupEditarPlacar != null && popupEditarPlacar.gameObject.activeSelf) { manterBackground = true; }
+        if (popupEditarEscalacao != null && popupEditarEscalacao.gameObject.activeSelf) { manterBackground = true; }
+        if (popupEditarGols != null && popupEditarGols.gameObject.activeSelf) { manterBackground = true; }
 
         // Any new popup field has to be added to this list too, or the background will vanish
         // under it.
-        if (!fecharBackground)
+        if (!manterBackground)
         {
             background.SetActive(false);
         }

@@ -18,9 +18,7 @@ public class TrocaCorText : MonoBehaviour {
 	{
 		if (ConfiguracaoTime.instance != null)
 		{
-		    // This local shadows the outraCor field, which is read explicitly as this.outraCor
-		    // when a listed id matches idTime.
-		    int outraCor = novaCor;
+		    int corEscolhida = novaCor;
 
             if (outraCorParaTimes)
             {
@@ -34,7 +32,7 @@ public class TrocaCorText : MonoBehaviour {
                     {
                         if (idDoTime == ConfiguracaoTime.instance.idTime)
                         {
-                            outraCor = this.outraCor;
+                            corEscolhida = outraCor;
                             break;
                         }
                     }
@@ -42,9 +40,8 @@ public class TrocaCorText : MonoBehaviour {
             }
 
             Text text = gameObject.GetComponent<Text>();
-            Color newColor = ConfiguracaoTime.instance.GetColor(outraCor);
-            Color transparency = text.color;
-            newColor.a = transparency.a;
+            Color newColor = ConfiguracaoTime.instance.GetColor(corEscolhida);
+            newColor.a = text.color.a;
             text.color = newColor;
 
             // The outline colour always uses novaCorOutline, even when another colour was picked
