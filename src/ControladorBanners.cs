@@ -75,15 +75,15 @@ public class ControladorBanners : MonoBehaviour
     }
 
     /// <summary>
-    /// i indexes bannerSprite and must be below its length. The sprite is built from spr, not from
+    /// i indexes bannerSprite and must be below its length. The sprite is built from textura, not from
     /// the texture the cache callback returns.
     /// </summary>
-    public void carregaBanner(int i, string id,Texture2D spr, string url, string urlImg, string fileName)
+    public void carregaBanner(int i, string id,Texture2D textura, string url, string urlImg, string fileName)
     {
 		CustomHelpers.TextureCache.GetTexture(urlImg, Application.persistentDataPath + "/" + fileName, (Texture2D text2D) => {
 			bannerSprite[i] = new Banner();
 			bannerSprite[i].id = id;
-			bannerSprite[i].sprite = Sprite.Create(spr, new Rect(0, 0, spr.width, spr.height), Vector2.one*0.5f);
+			bannerSprite[i].sprite = Sprite.Create(textura, new Rect(0, 0, textura.width, textura.height), Vector2.one*0.5f);
 			// An empty url keeps whatever url the Banner already had.
 			if (!string.IsNullOrEmpty(url))
 			{

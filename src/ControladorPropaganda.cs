@@ -71,10 +71,10 @@ public class ControladorPropaganda : MonoBehaviour
             }
             else
             {
-                string _myAdUnitInter = ConfiguracaoTime.instance.adMobAndroidInter;
-                Debug.Log("--> interst ad unit id: " + _myAdUnitInter);
+                string myAdUnitInter = ConfiguracaoTime.instance.adMobAndroidInter;
+                Debug.Log("--> interst ad unit id: " + myAdUnitInter);
 
-                _myInterstitial = new InterstitialAd(_myAdUnitInter);
+                _myInterstitial = new InterstitialAd(myAdUnitInter);
                 _myInterstitial.OnAdLoaded += OnInterstitialLoaded;
                 _myInterstitial.OnAdFailedToLoad += OnInterstitialFailedToLoad;
                 _myInterstitial.OnAdOpening += OnInterstitialOpened;

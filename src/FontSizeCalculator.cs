@@ -12,9 +12,7 @@ public static class FontSizeCalculator {
 
 		for(int i = 0; i < text.Length; i++){
 			
-			char _myChar = text[i];
-
-			switch(_myChar){
+			switch(text[i]){
 			case '\'':
 			case ',':
 			case '.':
@@ -57,11 +55,11 @@ public static class FontSizeCalculator {
 
 			Debug.Log("--> font: "+startFontSize+", _result: "+(_result * startFontSize)+", _lines: "+((maxHeight  - 40) / startFontSize));
 
-			float _myTextTotalWidth = _result * startFontSize;
+			float myTextTotalWidth = _result * startFontSize;
 			// 40 units of height are kept free before counting lines.
 			float _lines = (maxHeight  - 40) / startFontSize;
 
-			if(_myTextTotalWidth < (maxWidth * _lines)){
+			if(myTextTotalWidth < (maxWidth * _lines)){
 				return startFontSize;
 			}
 

@@ -50,8 +50,8 @@ public class RectPosTweenX : MonoBehaviour
         var _progress = 0f;
 
         // Loop ends once x is within one frame's expected step (deltaTime * speed * 2) of the
-        // target, then line 61 snaps it there. The margin grows with speed, so larger durations
-        // stop further away.
+        // target, then the assignment after the loop snaps it there. The margin grows with speed,
+        // so larger durations stop further away.
         while (Mathf.Abs(_myRectTransform.anchoredPosition.x - _to) > Time.deltaTime * speed * 2f)
         {
             // Progress reaches 1 after speed seconds; e.g. speed 0.5 at 60 fps adds about 0.033
